@@ -1,0 +1,11 @@
+using UnityEngine;
+
+// Registers every scene builder under the name the game's code loads it by.
+public static class Scenes
+{
+	public static void RegisterAll()
+	{
+		EngineHost.RegisterScene("Logo", LogoScene.Build);
+		EngineHost.RegisterScene("Title", TitleScene.Build);
+	}
+}
