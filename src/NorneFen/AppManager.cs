@@ -1,0 +1,7 @@
+namespace NorneFen
+{
+	public class AppManager : ManagerBase<AppManager>
+	{
+		public string appName;
+	}
+}

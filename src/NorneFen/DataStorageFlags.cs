@@ -1,0 +1,9 @@
+namespace NorneFen
+{
+	[System.Flags]
+	public enum DataStorageFlags
+	{
+		Local = 1,
+		Network = 2,
+	}
+}

@@ -1,0 +1,10 @@
+namespace NorneFen.FX
+{
+	public enum SoundType
+	{
+		BGM,
+		FX,
+		Ambience,
+		UI,
+	}
+}

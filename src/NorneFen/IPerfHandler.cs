@@ -1,0 +1,7 @@
+namespace NorneFen
+{
+	public interface IPerfHandler
+	{
+		void OnOptionChanged(int level);
+	}
+}

@@ -1,0 +1,30 @@
+using NorneFen.Logic;
+
+namespace NorneFen
+{
+	/// <summary>
+	/// Singleton status machine: the first instance is kept across scene loads, later ones destroy themselves.
+	/// </summary>
+	public class ManagerLogic<T, S> : LogicStatusBase<S> where T : ManagerLogic<T, S> where S : struct, System.Enum
+	{
+		private static T mInstance;
+
+		public static T instance
+		{
+			get { return mInstance; }
+		}
+
+		protected override void Awake()
+		{
+			base.Awake();
+			if (mInstance && mInstance != this)
+			{
+				Destroy(gameObject);
+				return;
+			}
+			mInstance = (T)this;
+			if (transform.parent == null)
+				DontDestroyOnLoad(gameObject);
+		}
+	}
+}

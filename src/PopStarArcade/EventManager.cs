@@ -1,0 +1,8 @@
+using NorneFen;
+
+namespace PopStarArcade
+{
+	public class EventManager : EventManagerBase<EventType>
+	{
+	}
+}
