@@ -29,7 +29,7 @@ namespace NorneFen
 			{
 				// Registration failures are logged rather than thrown so enabling the component
 				// never aborts.
-				ManagerLogic<NorneFen.Network.LoginManager, LoginStatus>.instance.onLoggedIn.Add(OnLoggedIn);
+				ManagerLogic<NorneFen.LoginManager, LoginStatus>.instance.onLoggedIn.Add(OnLoggedIn);
 			}
 			catch (System.Exception exception)
 			{
@@ -40,9 +40,9 @@ namespace NorneFen
 		{
 			// The login manager may already be destroyed during shutdown, so only unregister when
 			// it still exists.
-			if (ManagerLogic<NorneFen.Network.LoginManager, LoginStatus>.instance != null)
+			if (ManagerLogic<NorneFen.LoginManager, LoginStatus>.instance != null)
 			{
-				ManagerLogic<NorneFen.Network.LoginManager, LoginStatus>.instance.onLoggedIn.Remove(OnLoggedIn);
+				ManagerLogic<NorneFen.LoginManager, LoginStatus>.instance.onLoggedIn.Remove(OnLoggedIn);
 			}
 		}
 

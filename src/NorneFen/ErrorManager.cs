@@ -78,7 +78,7 @@ namespace NorneFen {
 			try {
 				form = new WWWForm ();
 				form.AddField ("Type", reportType);
-				form.AddField ("Version", NorneFen.CurrentBundleVersion.version);
+				form.AddField ("Version", CurrentBundleVersion.version);
 				form.AddField ("Time", time.ToString ());
 				form.AddField ("Text", reportText);
 

@@ -98,9 +98,7 @@ namespace NorneFen
 				}
 				
 				mItemCount = Mathf.Max(0, value);
-				// Observers get the raw value passed in, which can be negative, while the stored
-				// count is clamped.
-				UpdateData("itemCount", value);
+				UpdateData("itemCount", mItemCount);
 				OnChangeItemCount();
 			}
 		}

@@ -104,13 +104,13 @@ namespace NorneFen
 				return;
 			
 			var isLoggedIn = false;
-			if (!Util.ParseBool(data, "isLoggedIn", ref isLoggedIn) || !isLoggedIn)
+			if (!MiniJSON.Util.ParseBool(data, "isLoggedIn", ref isLoggedIn) || !isLoggedIn)
 				return;
 			
 			var str = string.Empty;
-			if (Util.ParseString(data, "snsType", ref str))
+			if (MiniJSON.Util.ParseString(data, "snsType", ref str))
 				snsType = str;
-			if (Util.ParseString(data, "clientType", ref str))
+			if (MiniJSON.Util.ParseString(data, "clientType", ref str))
 				clientType = str;
 			
 			// Tears down any current session before restarting, and the pass flags make the

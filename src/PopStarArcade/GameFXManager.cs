@@ -8,7 +8,6 @@ using NorneFen.GUI;
 using NorneFen.Network;
 using NorneFen.UI;
 using UnityEngine;
-using Logger = NorneFen.Logger;
 using Random = UnityEngine.Random;
 
 namespace PopStarArcade

@@ -116,16 +116,16 @@ namespace NorneFen.Mail
 				return;
 			
 			var str = string.Empty;
-			if (Util.ParseString(data, CONTENT_TYPE, ref str) && !string.IsNullOrEmpty(str))
+			if (MiniJSON.Util.ParseString(data, CONTENT_TYPE, ref str) && !string.IsNullOrEmpty(str))
 			{
 				mItemTemplate = ManagerBase<ItemManager>.instance.GetTemplateByGuid(str);
 				
 				// ItemCount may arrive as a number or as a numeric string; an unparsable or zero
 				// count drops the item.
-				if (mItemTemplate && !Util.ParseInt(data, "ItemCount", ref mItemCount))
+				if (mItemTemplate && !MiniJSON.Util.ParseInt(data, "ItemCount", ref mItemCount))
 				{
 					str = string.Empty;
-					if (!Util.ParseString(data, "ItemCount", ref str) || !int.TryParse(str, out mItemCount) || mItemCount == 0)
+					if (!MiniJSON.Util.ParseString(data, "ItemCount", ref str) || !int.TryParse(str, out mItemCount) || mItemCount == 0)
 					{
 						Logger.LogWarning("MailContentItem.ParseContentText() warning : item '" + mItemTemplate.itemName + "' count error !!!");
 						mItemTemplate = null;
@@ -135,7 +135,7 @@ namespace NorneFen.Mail
 			}
 			
 			// Overwrites the empty default only when the key holds a string.
-			Util.ParseString(data, "Message", ref mMessage);
+			MiniJSON.Util.ParseString(data, "Message", ref mMessage);
 		}
 		
 		protected void MakeContentText()
