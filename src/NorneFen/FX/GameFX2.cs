@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+namespace NorneFen.FX
+{
+	/// <summary>
+	/// An effect with a second particle system; callers wait pendingDelay before going on.
+	/// </summary>
+	[Serializable]
+	public class GameFX2 : GameFX
+	{
+		public ParticleSystem particleSystem2;
+		public Transform psParent2;
+		public float pendingDelay = 1f;
+
+		protected override void Launch(ParticleSystem particles, Transform at)
+		{
+			base.Launch(particles, at);
+			if (particles == particleSystem)
+				base.Launch(particleSystem2, psParent2);
+		}
+
+		public override void Stop()
+		{
+			base.Stop();
+			if (particleSystem2)
+				particleSystem2.Stop(true);
+		}
+	}
+}
