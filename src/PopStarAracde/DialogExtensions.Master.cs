@@ -2,7 +2,7 @@ using NorneFen.UI;
 using System;
 using UnityEngine;
 
-namespace PopStarAracde {
+namespace PopStarArcade {
 	/// <summary>
 	/// Notice dialog that keeps the base behaviour but draws no content body.
 	/// </summary>

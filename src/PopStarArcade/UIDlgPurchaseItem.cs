@@ -109,7 +109,7 @@ namespace PopStarArcade
 		{
 			PurchaseProduct( itemTemplate.productId );
 			
-			if( SceneManager.GetActiveScene().name != "GamePlay" || SceneManager.GetActiveScene().name != "SingleGame" )
+			if( SceneManager.GetActiveScene().name != "GamePlay" && SceneManager.GetActiveScene().name != "SingleGame" )
 				CloseDialog();
 		}
 

@@ -15,7 +15,7 @@ namespace NorneFen.UI
 		public UILabel labelSubject;
 		public GameObject objectNew;
 
-		public string timeFormat = "MM/DD";
+		public string timeFormat = "MM/dd";
 
 		override protected void InitItem ()
 		{
