@@ -1,4 +1,7 @@
 using UnityEngine;
+using NorneFen;
+using NorneFen.FX;
+using PopStarArcade;
 
 // The Title scene: the managers the first scene holds, kept across scene loads, and the login.
 public static class TitleScene
@@ -6,5 +9,14 @@ public static class TitleScene
 	public static void Build()
 	{
 		new GameObject("Title");
+
+		// Framework managers: each on its own object, kept across scene loads (a later Title finds them and drops its copies).
+		new GameObject("DataManager").AddComponent<DataManager>();
+		new GameObject("AppManager").AddComponent<AppManager>().appName = "PopStarArcade";
+		new GameObject("DataStorageManager").AddComponent<DataStorageManager>();
+		new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
+		new GameObject("SoundManager").AddComponent<SoundManager>();
+		new GameObject("ObjectCacheManager").AddComponent<ObjectCacheManager>();
+		new GameObject("EventManager").AddComponent<EventManager>();
 	}
 }
