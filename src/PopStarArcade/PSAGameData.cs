@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace PopStarArcade
@@ -12,6 +13,10 @@ namespace PopStarArcade
 	{
 		public string keyMaxScore = "MaxScore";
 		public string keyMaxStage = "MaxStage";
+		/// <summary>
+		/// Opened letters; opening them belongs to the letters issue, so none is opened yet.
+		/// </summary>
+		public List<bool> mLetterOpened = new List<bool>();
 
 		public int weekMaxScore
 		{
@@ -33,6 +38,21 @@ namespace PopStarArcade
 				var today = DateTime.Today;
 				return "WeekMaxScore/" + today.AddDays(-(((int)today.DayOfWeek + 6) % 7)).ToString("yyyyMMdd");
 			}
+		}
+
+		public bool IsLetterOpened(int index)
+		{
+			return index < mLetterOpened.Count && mLetterOpened[index];
+		}
+
+		public int OpenLetter(string letters, char letter)
+		{
+			return -1;
+		}
+
+		public void ClearLetter()
+		{
+			mLetterOpened.Clear();
 		}
 
 		public void NewGame()

@@ -1639,7 +1639,7 @@ namespace PopStarArcade
 					var cellInfo = GetCellInfo(i, j);
 
 					if (cellInfo != null) {
-						cellInfo.debug = true;
+						cellInfo.debug = debug;
 					}
 				}
 			}

@@ -7,5 +7,13 @@ namespace PopStarArcade
 	/// </summary>
 	public class UIDlgStageResult : UIDialogBase
 	{
+		/// <summary>
+		/// The player goes on: the cleared stage is followed by the next one.
+		/// </summary>
+		public void OnClickNext()
+		{
+			CloseDialog();
+			StageLogic.instance.EnterStatus(StageLogicStatus.NextStage);
+		}
 	}
 }

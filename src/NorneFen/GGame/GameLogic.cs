@@ -52,7 +52,6 @@ namespace NorneFen.GGame
 
 		protected virtual void OnEnterInit()
 		{
-			gameGrid.ClearList();
 			gameGrid.InitList();
 		}
 
