@@ -17,7 +17,7 @@ namespace MiniJSON
 		{
 			foreach (FieldInfo f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				if (!f.IsNotSerialized) dict[f.Name] = ToJson(f.GetValue(obj));
+				if (!f.IsDefined(typeof(NonSerializedAttribute))) dict[f.Name] = ToJson(f.GetValue(obj));
 			}
 		}
 
@@ -26,7 +26,7 @@ namespace MiniJSON
 			foreach (FieldInfo f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				object v;
-				if (!f.IsNotSerialized && dict.TryGetValue(f.Name, out v)) f.SetValue(obj, FromJson(v, f.FieldType));
+				if (!f.IsDefined(typeof(NonSerializedAttribute)) && dict.TryGetValue(f.Name, out v)) f.SetValue(obj, FromJson(v, f.FieldType));
 			}
 		}
 
