@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.Component and Behaviour (not Unity's code): everything is delegated to the GameObject.
+using System;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject m_GameObject;
+
+		public GameObject gameObject { get { Alive(); return m_GameObject; } }
+		public Transform transform { get { return gameObject.transform; } }
+		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+
+		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
+		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+		public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObject.GetComponentsInParent<T>(includeInactive); }
+
+		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				if (m_Enabled == value) return;
+				m_Enabled = value;
+				MonoBehaviour mb = this as MonoBehaviour;
+				if (mb != null && !m_Destroyed) EngineHost.UpdateEnabled(mb);
+			}
+		}
+
+		public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && m_GameObject.activeInHierarchy; } }
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.Input (not Unity's code): keys pressed through EngineHost.PressKey are down for one frame;
+// there is no mouse or touch.
+namespace UnityEngine
+{
+	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input
+	{
+		public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key); }
+		public static bool GetKey(KeyCode key) { return EngineHost.keysDown.Contains(key); }
+		public static bool GetMouseButton(int button) { return false; }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
+	}
+}
