@@ -226,7 +226,7 @@ namespace PopStarArcade
 					settling = true;
 					cell.moving = true;
 					cell.moveSpeed = Mathf.Min(cell.moveSpeed + cellSettings.gravity * Time.deltaTime, cellSettings.maxFallSpeed);
-					position.y = Mathf.MoveTowards(position.y, target.y, cell.moveSpeed * Time.deltaTime);
+					position.y = MoveTowards(position.y, target.y, cell.moveSpeed * Time.deltaTime);
 					cell.transform.localPosition = position;
 					if (position.y == target.y) {
 						cell.moveSpeed = 0f;
@@ -251,11 +251,16 @@ namespace PopStarArcade
 				Vector3 position = cell.transform.localPosition;
 
 				cell.moving = true;
-				position.x = Mathf.MoveTowards(position.x, target.x, cellSettings.shiftSpeed * Time.deltaTime);
+				position.x = MoveTowards(position.x, target.x, cellSettings.shiftSpeed * Time.deltaTime);
 				cell.transform.localPosition = position;
 				if (position.x == target.x)
 					Land(cellInfo);
 			}
+		}
+
+		private static float MoveTowards(float current, float target, float maxDelta)
+		{
+			return Mathf.Abs(target - current) <= maxDelta ? target : current + Mathf.Sign(target - current) * maxDelta;
 		}
 
 		private void Land(PSACellInfo cellInfo)

@@ -12,19 +12,5 @@ namespace NorneFen.FX
 		public ParticleSystem particleSystem2;
 		public Transform psParent2;
 		public float pendingDelay = 1f;
-
-		protected override void Launch(ParticleSystem particles, Transform at)
-		{
-			base.Launch(particles, at);
-			if (particles == particleSystem)
-				base.Launch(particleSystem2, psParent2);
-		}
-
-		public override void Stop()
-		{
-			base.Stop();
-			if (particleSystem2)
-				particleSystem2.Stop(true);
-		}
 	}
 }

@@ -1,0 +1,116 @@
+using UnityEngine;
+using NorneFen;
+using NorneFen.GGame;
+using NorneFen.UI;
+using PopStarArcade;
+
+// The GamePlay and SingleGame scenes (one builder, their GameTypeSelector differs): StageLogic running
+// PSALogic on the star grid under "Cells", the score, target and stage labels and the effects.
+// Everything is built inactive and wired first, then switched on, as a loaded scene would be.
+public static class GamePlayScene
+{
+	public static void BuildGamePlay() { Build(GameType.SNS); }
+
+	public static void BuildSingleGame() { Build(GameType.Single); }
+
+	static void Build(GameType gameType)
+	{
+		if (!PSADataManager.instance) new GameObject("PSADataManager").AddComponent<PSADataManager>();
+		if (!MissionManager.instance) new GameObject("MissionManager").AddComponent<MissionManager>();
+
+		GameObject selector = Root("GameTypeSelector");
+		selector.AddComponent<GameTypeSelector>().gameType = gameType;
+
+		GameObject uiRoot = Root("UI Root(2D)");
+		uiRoot.AddComponent<UIRoot>();
+		Child(uiRoot, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		GameObject panel = Child(uiRoot, "Panel (Main)");
+		panel.AddComponent<UIPanel>();
+		GameObject background = Child(panel, "Background");
+		background.AddComponent<BoxCollider>();
+		background.AddComponent<PSABackground>();
+
+		GameObject logicObject = Root("GameLogic");
+		StageLogic stageLogic = logicObject.AddComponent<StageLogic>();
+		PSALogic logic = logicObject.AddComponent<PSALogic>();
+		PSAFactors factors = logicObject.AddComponent<PSAFactors>();
+		logic.gameFactors = factors;
+		logic.gameSerializer = logicObject.AddComponent<PSASerializer>();
+		stageLogic.gameLogic = logic;
+
+		GameObject top = Child(panel, "Anchor (Top)");
+		UILabel score = Label(top, "Score", factors, "score");
+		Label(top, "Target", factors, "targetScore");
+		Label(top, "Stage", stageLogic, "stage").gameObject.tag = "levelNum";
+		logic.objectScore = score.gameObject;
+		logic.labelSelection = Child(top, "Selection").AddComponent<UILabel>();
+		logic.labelSelection.gameObject.AddComponent<iTweenDebut>();
+		logic.objectBonus = Child(top, "Bonus");
+		logic.labelBonus = Child(logic.objectBonus, "Label").AddComponent<UILabel>();
+		logic.popScoreFX = Child(top, "CellScore").AddComponent<GameCellScore>();
+		logic.popScoreFX.labelScore = logic.popScoreFX.gameObject.AddComponent<UILabel>();
+		logic.popScoreFX.target = score.transform;
+		logic.popScoreFX.gameObject.SetActive(false);
+		logic.missionItem = Child(top, "Mission").AddComponent<UIMissionItem>();
+		logic.spriteLettersOpened = new UISprite[logic.letters.Length];
+		for (int i = 0; i < logic.letters.Length; i++)
+			logic.spriteLettersOpened[i] = Child(top, "Letter " + logic.letters[i]).AddComponent<UISprite>();
+
+		GameObject cells = Child(panel, "Cells");
+		PSAGrid grid = cells.AddComponent<PSAGrid>();
+		grid.cellManager = cells.AddComponent<PSACellManager>();
+		grid.rows = logic.gameRows;
+		grid.columns = logic.gameColumns;
+		grid.itemSize = new Vector2(64f, 64f);
+		grid.itemTemplate = CellTemplate(cells);
+		logic.gameGrid = grid;
+
+		GameObject bottom = Child(panel, "Anchor (Bottom)");
+		Child(bottom, "ItemSlotsMask").AddComponent<BoxCollider>().gameObject.AddComponent<ItemSlotsMask>();
+
+		GameObject fx = Root("GameFXManager");
+		fx.AddComponent<GameFXManager>();
+
+		foreach (GameObject root in new[] { selector, uiRoot, logicObject, fx })
+			root.SetActive(true);
+	}
+
+	static PSACell CellTemplate(GameObject cells)
+	{
+		GameObject go = Child(cells, "PSACell");
+		go.transform.localPosition = new Vector3(-288f, 288f, 0f);
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<SpringPosition>();
+		go.AddComponent<UIDragCamera2>();
+		PSACell cell = go.AddComponent<PSACell>();
+		cell.cellSprite = Child(go, "Sprite").AddComponent<UISprite>();
+		cell.labelText = Child(go, "Label").AddComponent<UILabel>();
+		cell.objectSelected = Child(go, "Selected");
+		cell.audioLanding = new AudioClip();
+		go.SetActive(false);
+		return cell;
+	}
+
+	static UILabel Label(GameObject parent, string name, DataContainer container, string dataName)
+	{
+		UILabel label = Child(parent, name).AddComponent<UILabel>();
+		UIDisplayData display = label.gameObject.AddComponent<UIDisplayData>();
+		display.dataContainer = container;
+		display.dataName = dataName;
+		return label;
+	}
+
+	static GameObject Root(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+}
