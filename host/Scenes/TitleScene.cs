@@ -9,6 +9,7 @@ public static class TitleScene
 	public static void Build()
 	{
 		new GameObject("Title");
+		UIRootBuilder.Build();
 
 		// Framework managers: each on its own object, kept across scene loads (a later Title finds them and drops its copies).
 		new GameObject("DataManager").AddComponent<DataManager>();

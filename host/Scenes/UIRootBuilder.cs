@@ -1,0 +1,95 @@
+using System;
+using UnityEngine;
+using NorneFen.UI;
+using PopStarArcade;
+
+// The scene's "UI Root(2D)" and the game's UIManager with its dialog prefabs, kept under an inactive root.
+public static class UIRootBuilder
+{
+	public static void Build()
+	{
+		GameObject root = new GameObject("UI Root(2D)");
+		root.AddComponent<UIRoot>();
+		Child(root.transform, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+
+		GameObject managerObject = new GameObject("UIManager");
+		managerObject.SetActive(false);
+		PopStarArcade.UIManager manager = managerObject.AddComponent<PopStarArcade.UIManager>();
+		Transform prefabs = Child(managerObject.transform, "Dialogs").transform;
+		prefabs.gameObject.SetActive(false);
+
+		foreach(DialogType type in Enum.GetValues(typeof(DialogType)))
+			manager.dialogPrefabs.Add(UIDialogData.New(type.ToString(), null));
+		manager.dialogPrefabs[(int)DialogType.Common].dialog = Common<UIDlgCommon>(prefabs, "Dialog(Common)");
+		manager.dialogPrefabs[(int)DialogType.UseItem].dialog = UseItem(prefabs);
+		UIDlgActionList actionList = Common<UIDlgActionList>(prefabs, "Dialog(ActionList)");
+		actionList.buttonSpacing = 100f;
+		manager.dialogPrefabs[(int)DialogType.ActionList].dialog = actionList;
+		manager.dialogPrefabs[(int)DialogType.StageResult].dialog = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
+
+		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
+		manager.waitingDialog.closeOnEscape = false;
+		manager.loadingSceneDialog = Dialog<UIDialogBase>(prefabs, "Dialog(Loading)");
+		manager.loadingSceneDialog.closeOnEscape = false;
+		manager.loadingTexture = new Texture2D(1, 1);
+
+		managerObject.SetActive(true);
+	}
+
+	static GameObject Child(Transform parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		return go;
+	}
+
+	static UILabel Label(Transform parent, string name)
+	{
+		return Child(parent, name).AddComponent<UILabel>();
+	}
+
+	// A dialog prefab is its own UIRoot with a camera taking its input.
+	static T Dialog<T>(Transform prefabs, string name) where T : UIDialogBase
+	{
+		GameObject go = Child(prefabs, name);
+		go.AddComponent<UIRoot>();
+		go.AddComponent<Camera>();
+		go.AddComponent<UICamera>();
+		return go.AddComponent<T>();
+	}
+
+	static UIDialogButton Button(Transform parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<UISprite>();
+		UIDialogButton button = go.AddComponent<UIDialogButton>();
+		button.label = Label(go.transform, "Label");
+		return button;
+	}
+
+	// Title, text, the X button and the (inactive) template of the buttons AddLabelButton adds.
+	static T Common<T>(Transform prefabs, string name) where T : UIDlgCommon
+	{
+		T dialog = Dialog<T>(prefabs, name);
+		Transform t = dialog.transform;
+		dialog.objectTitle = Child(t, "Title");
+		dialog.labelTitle = dialog.objectTitle.AddComponent<UILabel>();
+		dialog.labelText = Label(t, "Text");
+		UIDialogButton close = Button(t, "Close");
+		close.closeOnClick = true;
+		dialog.closeButton = close.gameObject;
+		dialog.buttonTemplate = Button(t, "Button");
+		dialog.buttonTemplate.transform.localPosition = new Vector3(0f, -150f, 0f);
+		dialog.buttonTemplate.gameObject.SetActive(false);
+		return dialog;
+	}
+
+	static UIDlgUseItem UseItem(Transform prefabs)
+	{
+		UIDlgUseItem dialog = Common<UIDlgUseItem>(prefabs, "Dialog(UseItem)");
+		dialog.spriteIcon = Child(dialog.transform, "Icon").AddComponent<UISprite>();
+		dialog.labelItemName = Label(dialog.transform, "ItemName");
+		dialog.labelItemCount = Label(dialog.transform, "ItemCount");
+		return dialog;
+	}
+}
