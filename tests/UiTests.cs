@@ -1,0 +1,162 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
+using NorneFen;
+using NorneFen.UI;
+using NorneFen.Util;
+using Xunit;
+using UIManager = PopStarArcade.UIManager;
+
+public class UiTests : EngineTest
+{
+	[Fact]
+	public void CommonDialogShowsTextRunsItsButtonAndClosesOnEscape()
+	{
+		LoadScene("Title");
+		UIDlgCommon quit = UIManager.instance.OpenCommonDialog("Quit");
+		EngineHost.Frame();
+		Assert.Equal("Quit", quit.labelTitle.text);
+		Assert.Equal("Do you want to quit the game?", quit.labelText.text);
+		Assert.Equal("Cancel", GameObject.Find("Dialog(Common)(Clone)/Button0/Label").GetComponent<UILabel>().text);
+		Assert.Equal("OK", GameObject.Find("Dialog(Common)(Clone)/Button1/Label").GetComponent<UILabel>().text);
+		EngineHost.Click(GameObject.Find("Dialog(Common)(Clone)/Button0"));
+		Assert.Null(Generic.topDialog);
+
+		UIDlgCommon below = UIManager.instance.OpenCommonDialog();
+		UIDlgCommon dialog = UIManager.instance.OpenErrorDialog();
+		object clicked = null;
+		dialog.AddLabelButton("Button/Yes", true, delegate(UIDialogBase dlg, object arg) { clicked = arg; }).clickArg = "yes";
+		EngineHost.Click(GameObject.Find("Dialog(Common)(Clone)/Button1"));
+		Assert.Equal("yes", clicked);
+		Assert.True(dialog.closeCalled);
+		Assert.Same(below, Generic.topDialog);
+
+		UIDlgCommon top = UIManager.instance.OpenCommonDialog();
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame();
+		Assert.Same(top, Generic.topDialog);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame();
+		Assert.Same(below, Generic.topDialog);
+	}
+
+	[Fact]
+	public void WaitingOverlayStaysUntilEveryIdHasEnded()
+	{
+		LoadScene("Title");
+		UICamera sceneCamera = GameObject.Find("UI Root(2D)/Camera").GetComponent<UICamera>();
+		UIManager.instance.StartWaiting("a");
+		UIManager.instance.StartWaiting("b");
+		UIDialogBase overlay = Generic.topDialog;
+		Assert.IsType<UIDlgWaiting>(overlay);
+		Assert.False(sceneCamera.enabled);
+
+		UIManager.instance.EndWaiting("a");
+		EngineHost.Frame();
+		Assert.Same(overlay, Generic.topDialog);
+		UIManager.instance.EndWaiting("b");
+		Assert.Null(Generic.topDialog);
+		Assert.True(sceneCamera.enabled);
+	}
+
+	[Fact]
+	public void DisplayDataLabelShowsAnObservedValueAndFollowsIt()
+	{
+		LoadScene("Title");
+		ItemTemplate item = new GameObject("Item").AddComponent<ItemTemplate>();
+		item.description = "first";
+		GameObject go = new GameObject("Description");
+		go.SetActive(false);
+		UILabel label = go.AddComponent<UILabel>();
+		UIDisplayData display = go.AddComponent<UIDisplayData>();
+		display.dataContainer = item;
+		display.dataName = "description";
+		go.SetActive(true);
+		EngineHost.Frame();
+		item.UpdateData("description");
+		Assert.Equal("first", label.text);
+
+		item.description = "second";
+		item.UpdateData("description");
+		Assert.Equal("second", label.text);
+	}
+
+	[Fact]
+	public void GridBuildsItsItemsAndFindsDataByPosition()
+	{
+		LoadScene("Title");
+		UIGrid grid = new GameObject("Grid").AddComponent<UIGrid>();
+		GameObject template = new GameObject("Cell");
+		template.SetActive(false);
+		template.transform.parent = grid.transform;
+		template.AddComponent<BoxCollider>();
+		template.AddComponent<SpringPosition>();
+		template.AddComponent<UIDragCamera2>();
+		grid.itemTemplate = template.AddComponent<UIGridItem>();
+		grid.rows = 2;
+		grid.columns = 3;
+		grid.itemSize = new Vector2(100f, 80f);
+		grid.InitList();
+
+		UIGridItem item = GameObject.Find("Grid/Cell (1,2)").GetComponent<UIGridItem>();
+		Assert.Same(item, grid.GetItem(1, 2));
+		Assert.Equal(5, item.index);
+		Assert.Equal(new Vector3(200f, -80f, 0f), item.transform.localPosition);
+		Assert.NotNull(GameObject.Find("Grid/Cell (0,0)"));
+
+		int row, col;
+		UIGridItemData data;
+		Assert.True(grid.GetItemData(new Vector3(230f, -60f, 0f), out row, out col, out data));
+		Assert.Same(item.itemData, data);
+		Assert.False(grid.GetItemData(new Vector3(-90f, 0f, 0f), out row, out col, out data));
+	}
+
+	[Fact]
+	public void LoadTextureFetchesAUrlOnceForSeveralTextures()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/self.png";
+		probe.Stop();
+		byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
+		int hits = 0;
+		using HttpListener server = new HttpListener();
+		server.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
+		server.Start();
+		Task.Run(delegate()
+		{
+			try
+			{
+				while(true)
+				{
+					HttpListenerContext context = server.GetContext();
+					Interlocked.Increment(ref hits);
+					context.Response.OutputStream.Write(png, 0, png.Length);
+					context.Response.Close();
+				}
+			}
+			catch(Exception) { }
+		});
+
+		LoadScene("Title");
+		UITexture a = new GameObject("A").AddComponent<UITexture>();
+		UITexture b = new GameObject("B").AddComponent<UITexture>();
+		UIManager.instance.LoadTexture(url, a, null);
+		UIManager.instance.LoadTexture(url, b, null);
+		for(int i = 0; i < 500 && !a.mainTexture; i++)
+		{
+			EngineHost.Frame();
+			Thread.Sleep(10);
+		}
+		Assert.NotNull(a.mainTexture);
+		Assert.Same(a.mainTexture, b.mainTexture);
+
+		UITexture c = new GameObject("C").AddComponent<UITexture>();
+		UIManager.instance.LoadTexture(url, c, null);
+		Assert.Same(a.mainTexture, c.mainTexture);
+		Assert.Equal(1, hits);
+	}
+}
