@@ -24,6 +24,7 @@ public class UiTests : EngineTest
 		Assert.Equal("OK", GameObject.Find("Dialog(Common)(Clone)/Button1/Label").GetComponent<UILabel>().text);
 		EngineHost.Click(GameObject.Find("Dialog(Common)(Clone)/Button0"));
 		Assert.Null(Generic.topDialog);
+		EngineHost.Frame();
 
 		UIDlgCommon below = UIManager.instance.OpenCommonDialog();
 		UIDlgCommon dialog = UIManager.instance.OpenErrorDialog();
