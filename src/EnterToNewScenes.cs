@@ -16,7 +16,7 @@ public class EnterToNewScenes : MonoBehaviour {
 		AsyncOperation async;
 
 		// Loads the Title scene asynchronously.
-		async =SceneManager.LoadSceneAsync(SceneManager.GetSceneByName("Title").name);
+		async =SceneManager.LoadSceneAsync("Title");
 
 		yield return async;
 

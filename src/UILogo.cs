@@ -8,8 +8,6 @@ public class UILogo : MonoBehaviour
 	}
 	private void ChangeScenes()
 	{
-		// GetSceneByName only finds loaded scenes, so the name comes back valid only if Title is
-		// already loaded.
-		SceneManager.LoadScene(SceneManager.GetSceneByName("Title").name);
+		SceneManager.LoadScene("Title");
 	}
 }

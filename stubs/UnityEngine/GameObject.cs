@@ -9,7 +9,6 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
-		internal string m_Name;
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true, m_DontDestroy;
 		readonly Transform m_Transform;

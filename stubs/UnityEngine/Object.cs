@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		string m_Name;
+		internal string m_Name;
 		internal bool m_Destroyed;
 		public HideFlags hideFlags { get; set; }
 
