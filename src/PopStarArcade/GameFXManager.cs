@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using NorneFen;
 using NorneFen.FX;
 using NorneFen.GGame;
-using NorneFen.GUI;
 using NorneFen.Network;
 using NorneFen.UI;
 using UnityEngine;
