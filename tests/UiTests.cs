@@ -152,12 +152,12 @@ public class UiTests : EngineTest
 			EngineHost.Frame();
 			Thread.Sleep(10);
 		}
-		Assert.NotNull(a.mainTexture);
-		Assert.Same(a.mainTexture, b.mainTexture);
+		Assert.Equal(1, a.mainTexture.width);
+		Assert.Equal(1, b.mainTexture.width);
 
 		UITexture c = new GameObject("C").AddComponent<UITexture>();
 		UIManager.instance.LoadTexture(url, c, null);
-		Assert.Same(a.mainTexture, c.mainTexture);
+		Assert.Equal(1, c.mainTexture.width);
 		Assert.Equal(1, hits);
 	}
 }

@@ -54,6 +54,7 @@ public class UIPanel : MonoBehaviour
 	[SerializeField] Vector2 mClipOffset;
 	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
+	public int startingRenderQueue = 3000;
 }
 
 public class UIRoot : MonoBehaviour { }

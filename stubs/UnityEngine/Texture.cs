@@ -87,5 +87,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
+		public int renderQueue { get; set; } = 3000;
 	}
 }
