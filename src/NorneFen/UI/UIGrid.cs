@@ -14,6 +14,10 @@ namespace NorneFen.UI
 		public int columns = 1;
 		public Vector2 itemSize = new Vector2(100f, 100f);
 		public UIGridItem itemTemplate;
+		/// <summary>
+		/// When set, each cell also gets a clone of it behind its item.
+		/// </summary>
+		public UIGridItemBack itemBackTemplate;
 		public UIDraggableCamera2 draggableCamera;
 
 		public bool ignoreInput = false;
@@ -24,6 +28,7 @@ namespace NorneFen.UI
 
 		protected UIGridItemData[,] mDataArray;
 		protected List<UIGridItem> mMovers = new List<UIGridItem>();
+		protected List<UIGridItemBack> mBacks = new List<UIGridItemBack>();
 		private Bounds mGridBounds;
 
 		public UIGridItemData[,] dataArray { get { return mDataArray; } }
@@ -81,8 +86,22 @@ namespace NorneFen.UI
 
 			foreach(UIGridItemData data in mDataArray)
 			{
+				if(itemBackTemplate) SpawnBack(data.row, data.column);
 				SpawnItem(itemTemplate, data);
 			}
+		}
+
+		private void SpawnBack(int row, int col)
+		{
+			UIGridItemBack back = Instantiate(itemBackTemplate);
+			back.transform.parent = itemBackTemplate.transform.parent;
+			back.transform.localScale = itemBackTemplate.transform.localScale;
+			Vector3 position = GetOriginPosition(row, col);
+			position.z = itemBackTemplate.transform.localPosition.z;
+			back.transform.localPosition = position;
+			back.gameObject.SetActive(true);
+			back._InitBack(this, row, col);
+			mBacks.Add(back);
 		}
 
 		public void ClearList()
@@ -91,6 +110,11 @@ namespace NorneFen.UI
 			{
 				RemoveMover(mover);
 			}
+			foreach(UIGridItemBack back in mBacks)
+			{
+				if(back) Destroy(back.gameObject);
+			}
+			mBacks.Clear();
 
 			if(mDataArray == null) return;
 			foreach(UIGridItemData data in mDataArray)
