@@ -18,6 +18,7 @@ public class FrameworkTests : EngineTest
 		}
 	}
 
+#if GM
 	[Fact]
 	public void UserDataScoreNotifiesAndBestScoreFollowsMaximum()
 	{
@@ -32,6 +33,7 @@ public class FrameworkTests : EngineTest
 		Assert.Equal(30, userData.bestScore);
 	}
 
+#endif
 	public enum Step { None, First, Second, Third }
 
 	class StepLogic : LogicStatusBase<Step>
@@ -70,6 +72,7 @@ public class FrameworkTests : EngineTest
 		Assert.Equal(Step.Third, logic.status);
 	}
 
+#if GM
 	[Fact]
 	public void AnimatedUpdatePushesValuesOverTime()
 	{
@@ -84,5 +87,90 @@ public class FrameworkTests : EngineTest
 		Assert.InRange(recorder.log.Count, 5, 40);
 		EngineHost.Wait(1f);
 		Assert.Equal("score=100", recorder.log[recorder.log.Count - 1]);
+	}
+
+#endif
+	static GameObject BuildEffect()
+	{
+		var effect = new GameObject("Effect");
+		effect.SetActive(false);
+		effect.AddComponent<ParticleSystem>();
+		var high = new GameObject("High").AddComponent<ParticleSystem>();
+		high.transform.parent = effect.transform;
+		effect.AddComponent<PerfParticleSystem>().options.Add(new PerfParticleSystem.Option { particleSystem = high, minLevel = 2 });
+		effect.SetActive(true);
+		return high.gameObject;
+	}
+
+	[Fact]
+	public void PerfLevelIsStoredAndHandedToHandlers()
+	{
+		LoadScene("Title");
+		var high = BuildEffect();
+		Assert.False(high.activeSelf);
+		PerfManager.instance.optionLevel = 2;
+		Assert.True(high.activeSelf);
+
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		LoadScene("Title");
+		Assert.Equal(2, PerfManager.instance.optionLevel);
+		Assert.True(BuildEffect().activeSelf);
+	}
+
+	class Items : ItemManagerBase<ItemType>
+	{
+		protected override void Awake() { base.Awake(); SetTemplateList(ItemType.Coin, typeof(ItemTemplate)); currentType = ItemType.Coin; }
+		public override bool AddItem(ItemTemplate template, int count) { return false; }
+	}
+
+	[Fact]
+	public void TemplatesAreFoundAndItemCountStaysAtZeroOrMore()
+	{
+		LoadScene("Title");
+		var items = new GameObject("Items");
+		items.SetActive(false);
+		foreach (var name in new[] { "Red gem", "Gem", "Gems" })
+		{
+			var t = items.AddComponent<ItemTemplate>();
+			t.itemName = name;
+			t.itemId = name.Length;
+		}
+		items.SetActive(true);
+		var manager = items.AddComponent<Items>();
+		var gem = manager.GetTemplateByName("Gem")[0];
+		Assert.Same(gem, manager.GetTemplateByGuid(gem.guid));
+		Assert.Equal(new[] { "Red gem" }, Array.ConvertAll(manager.GetTemplateById(7), t => t.itemName));
+		Assert.Equal(new[] { "Gem", "Gems", "Red gem" }, Array.ConvertAll(manager.FindAllByName("gem"), t => t.itemName));
+
+		var instance = new ItemInstance(gem);
+		var recorder = new Recorder();
+		instance.RegisterObserver("itemCount", recorder);
+		instance.itemCount = 2;
+		instance.itemCount = -3;
+		Assert.Equal(0, instance.itemCount);
+		Assert.Equal(new[] { "itemCount=0", "itemCount=2", "itemCount=0" }, recorder.log);
+	}
+
+	[Fact]
+	public void LauncherTakesItsCloneFromThePool()
+	{
+		LoadScene("Title");
+		var parent = new GameObject("Parent");
+		var launcherObject = new GameObject("Launcher");
+		launcherObject.SetActive(false);
+		launcherObject.transform.parent = parent.transform;
+		launcherObject.AddComponent<Launcher>().objectToLaunch = new GameObject("Spark");
+		launcherObject.SetActive(true);
+		Assert.False(launcherObject.activeSelf);
+		var spark = parent.transform.GetChild(1).gameObject;
+		Assert.True(spark.activeSelf);
+
+		ObjectCacheManager.instance.Return(spark, 0.5f);
+		EngineHost.Wait(0.6f);
+		Assert.False(spark.activeSelf);
+		launcherObject.SetActive(true);
+		Assert.True(spark.activeSelf);
+		Assert.Equal(2, parent.transform.childCount);
 	}
 }

@@ -18,5 +18,7 @@ public static class TitleScene
 		new GameObject("SoundManager").AddComponent<SoundManager>();
 		new GameObject("ObjectCacheManager").AddComponent<ObjectCacheManager>();
 		new GameObject("EventManager").AddComponent<EventManager>();
+		new GameObject("PerfManager").AddComponent<PerfManager>();
+		new GameObject("ErrorManager").AddComponent<ErrorManager>();
 	}
 }

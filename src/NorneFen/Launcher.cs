@@ -48,8 +48,8 @@ namespace NorneFen
 			{
 				return;
 			}
-			Launch();
 			mLaunched = true;
+			Launch();
 		}
 		protected virtual void OnDisable()
 		{
