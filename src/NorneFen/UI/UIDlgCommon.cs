@@ -28,7 +28,7 @@ namespace NorneFen.UI
 		/// <summary>
 		/// A key without a text stays as it is, so plain text passes through.
 		/// </summary>
-		protected static string Localize(string key)
+		private static string Localize(string key)
 		{
 			if(string.IsNullOrEmpty(key) || !LocalizationManager.instance) return key;
 			return LocalizationManager.instance.Get(key);
