@@ -18,22 +18,6 @@ public class FrameworkTests : EngineTest
 		}
 	}
 
-#if GM
-	[Fact]
-	public void UserDataScoreNotifiesAndBestScoreFollowsMaximum()
-	{
-		LoadScene("Title");
-		var userData = GameManager.instance.userData;
-		var recorder = new Recorder();
-		DataManager.instance.RegisterObserver(userData, "score", recorder);
-		DataManager.instance.RegisterObserver(userData, "bestScore", recorder);
-		GameManager.instance.AddScore(30);
-		GameManager.instance.AddScore(-10);
-		Assert.Equal(new[] { "score=0", "bestScore=0", "bestScore=30", "score=30", "score=20" }, recorder.log);
-		Assert.Equal(30, userData.bestScore);
-	}
-
-#endif
 	public enum Step { None, First, Second, Third }
 
 	class StepLogic : LogicStatusBase<Step>
@@ -72,24 +56,6 @@ public class FrameworkTests : EngineTest
 		Assert.Equal(Step.Third, logic.status);
 	}
 
-#if GM
-	[Fact]
-	public void AnimatedUpdatePushesValuesOverTime()
-	{
-		LoadScene("Title");
-		var userData = GameManager.instance.userData;
-		var recorder = new Recorder();
-		DataManager.instance.RegisterObserver(userData, "score", recorder);
-		userData.UpdateData("score", 0, 100, 0.5f, 1f);
-		EngineHost.Wait(0.4f);
-		Assert.Equal(new[] { "score=0" }, recorder.log);
-		EngineHost.Wait(0.6f);
-		Assert.InRange(recorder.log.Count, 5, 40);
-		EngineHost.Wait(1f);
-		Assert.Equal("score=100", recorder.log[recorder.log.Count - 1]);
-	}
-
-#endif
 	static GameObject BuildEffect()
 	{
 		var effect = new GameObject("Effect");
@@ -172,5 +138,21 @@ public class FrameworkTests : EngineTest
 		launcherObject.SetActive(true);
 		Assert.True(spark.activeSelf);
 		Assert.Equal(2, parent.transform.childCount);
+	}
+
+	[Fact]
+	public void AnimatedUpdatePushesValuesOverTime()
+	{
+		LoadScene("Title");
+		var item = new ItemInstance(null);
+		var recorder = new Recorder();
+		item.RegisterObserver("itemCount", recorder);
+		item.UpdateData("itemCount", 0, 100, 0.5f, 1f);
+		EngineHost.Wait(0.4f);
+		Assert.Equal(new[] { "itemCount=0" }, recorder.log);
+		EngineHost.Wait(0.6f);
+		Assert.InRange(recorder.log.Count, 5, 40);
+		EngineHost.Wait(1f);
+		Assert.Equal("itemCount=100", recorder.log[recorder.log.Count - 1]);
 	}
 }
