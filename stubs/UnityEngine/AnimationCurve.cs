@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		Keyframe[] m_Keys;
 		public AnimationCurve(params Keyframe[] keys) { m_Keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone(); System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
-		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } }
+		internal Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } }
 
 		public float Evaluate(float time)
 		{

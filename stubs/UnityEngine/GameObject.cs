@@ -84,14 +84,12 @@ namespace UnityEngine
 			foreach (Transform child in t.m_Children.ToArray()) CollectChildren(child, type, includeInactive, add);
 		}
 
-		public T GetComponentInParent<T>() { T[] all = GetComponentsInParent<T>(false); return all.Length > 0 ? all[0] : default(T); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
+		public T GetComponentInParent<T>()
 		{
-			List<T> found = new List<T>();
 			for (Transform t = transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.m_GameObject.activeInHierarchy)
-					foreach (Component c in t.m_GameObject.m_Components) if (c is T) found.Add((T)(object)c);
-			return found.ToArray();
+				if (t.m_GameObject.activeInHierarchy)
+					foreach (Component c in t.m_GameObject.m_Components) if (c is T) return (T)(object)c;
+			return default(T);
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

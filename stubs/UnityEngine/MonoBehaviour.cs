@@ -10,14 +10,10 @@ namespace UnityEngine
 		internal bool m_Awake, m_Live, m_Started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
 			foreach (MethodInfo m in EngineHost.FindMethods(GetType(), methodName))
-			{
-				int n = m.GetParameters().Length;
-				if (n <= 1 && typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) return StartCoroutine((IEnumerator)m.Invoke(this, n == 0 ? null : new[] { value }), methodName);
-			}
+				if (m.GetParameters().Length == 0 && typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
@@ -36,8 +32,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(co => co.owner == this && co.routine == routine); }
 		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(co => co.owner == this && co.method == methodName); }
-		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(co => co == routine); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(co => co.owner == this); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{

@@ -93,12 +93,6 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 		public Vector3 min { get { return center - size / 2f; } }
 		public Vector3 max { get { return center + size / 2f; } }
-		public void Encapsulate(Vector3 p)
-		{
-			Vector3 lo = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z)), hi = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
-			center = (lo + hi) / 2f;
-			size = hi - lo;
-		}
 	}
 
 	public struct Ray

@@ -70,7 +70,7 @@ namespace UnityEngine
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? failure : null; } }
-		public byte[] bytes { get { return done && result != null ? result : new byte[0]; } }
+		byte[] bytes { get { return done && result != null ? result : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
 		public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
