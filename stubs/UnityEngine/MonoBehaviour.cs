@@ -32,6 +32,8 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(co => co.owner == this && co.routine == routine); }
 		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(co => co.owner == this && co.method == methodName); }
+		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(co => co == routine); }
+		public void StopAllCoroutines() { EngineHost.StopCoroutines(co => co.owner == this); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{

@@ -93,6 +93,12 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 		public Vector3 min { get { return center - size / 2f; } }
 		public Vector3 max { get { return center + size / 2f; } }
+		public void Encapsulate(Vector3 p)
+		{
+			Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p);
+			center = (lo + hi) / 2f;
+			size = hi - lo;
+		}
 	}
 
 	public struct Ray
