@@ -36,6 +36,8 @@ public static class GamePlayScene
 		PSAFactors factors = logicObject.AddComponent<PSAFactors>();
 		logic.gameFactors = factors;
 		logic.gameSerializer = logicObject.AddComponent<PSASerializer>();
+		logicObject.AddComponent<Setting>();
+		logic.audioStageFailed = new AudioClip[0];
 		stageLogic.gameLogic = logic;
 
 		GameObject top = Child(panel, "Anchor (Top)");
@@ -63,16 +65,34 @@ public static class GamePlayScene
 		grid.columns = logic.gameColumns;
 		grid.itemSize = new Vector2(64f, 64f);
 		grid.itemTemplate = CellTemplate(cells);
-		logic.gameGrid = grid;
+		((GameLogic)logic).gameGrid = grid;
 
 		GameObject bottom = Child(panel, "Anchor (Bottom)");
 		Child(bottom, "ItemSlotsMask").AddComponent<BoxCollider>().gameObject.AddComponent<ItemSlotsMask>();
+
+		GameObject prefabs = Root("Prefabs");
+		logic.returnItem = ContinueDialog(prefabs, "Dialog(Continue)");
+		logic.stageSuccessDialog = ContinueDialog(prefabs, "Dialog(StageClear)");
 
 		GameObject fx = Root("GameFXManager");
 		fx.AddComponent<GameFXManager>();
 
 		foreach (GameObject root in new[] { selector, uiRoot, logicObject, fx })
 			root.SetActive(true);
+	}
+
+	// The offer to go on at the first end of a stage: giving up hides it and ends the stage.
+	static GameObject ContinueDialog(GameObject prefabs, string name)
+	{
+		GameObject go = Child(prefabs, name);
+		go.AddComponent<Camera>();
+		go.AddComponent<UICamera>();
+		HideDiaolg hide = go.AddComponent<HideDiaolg>();
+		UIButton giveUp = Child(go, "GiveUp").AddComponent<UIButton>();
+		giveUp.gameObject.AddComponent<BoxCollider>();
+		EventDelegate.Add(giveUp.onClick, hide.HideDialog);
+		EventDelegate.Add(giveUp.onClick, hide.ReturnToGame);
+		return go;
 	}
 
 	static PSACell CellTemplate(GameObject cells)

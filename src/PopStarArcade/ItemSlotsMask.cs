@@ -18,12 +18,6 @@ namespace PopStarArcade
 			ChangeCollider(false);
 		}
 
-		void OnDestroy()
-		{
-			if (instanceMask == this)
-				instanceMask = null;
-		}
-
 		public void ChangeCollider(bool on)
 		{
 			if (mCollider)

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace PopStarArcade
 {
 	/// <summary>
-	/// The player's lasting records: the best score of this week and of all time, the best stage,
-	/// kept in PlayerPrefs under keyMaxScore/keyMaxStage and the week's key.
+	/// The player's lasting records - the bests of all time (stats, in PlayerPrefs under keyMaxScore and
+	/// keyMaxStage) and of this week - and the log of the game in play.
 	/// </summary>
 	[Serializable]
 	public class PSAGameData
@@ -17,15 +17,23 @@ namespace PopStarArcade
 		/// Opened letters; opening them belongs to the letters issue, so none is opened yet.
 		/// </summary>
 		public List<bool> mLetterOpened = new List<bool>();
+		[NonSerialized] public PSAGameLog gameLog;
+
+		private PSAGameStats mStats;
+
+		public PSAGameStats stats
+		{
+			get
+			{
+				if (mStats == null)
+					mStats = new PSAGameStats { maxScore = PlayerPrefs.GetInt(keyMaxScore, 0), maxStage = PlayerPrefs.GetInt(keyMaxStage, 0) };
+				return mStats;
+			}
+		}
 
 		public int weekMaxScore
 		{
 			get { return PlayerPrefs.GetInt(weekKey, 0); }
-		}
-
-		public int maxScore
-		{
-			get { return PlayerPrefs.GetInt(keyMaxScore, 0); }
 		}
 
 		/// <summary>
@@ -55,12 +63,22 @@ namespace PopStarArcade
 			mLetterOpened.Clear();
 		}
 
+		/// <summary>
+		/// Starts the log of a new game at the player's rank now.
+		/// </summary>
 		public void NewGame()
 		{
+			gameLog = new PSAGameLog();
+			gameLog.startRank = RankEffectLogic.GetSelfRank(out gameLog.rankUsers);
+			gameLog.SaveLog();
 		}
 
+		/// <summary>
+		/// A resumed or loaded game goes on with its log.
+		/// </summary>
 		public void StartGame()
 		{
+			gameLog = PSAGameLog.LoadLog();
 		}
 
 		public void NewStage()
@@ -74,12 +92,13 @@ namespace PopStarArcade
 		{
 			int stage = StageLogic.instance.stage;
 
-			if (stage > PlayerPrefs.GetInt(keyMaxStage, 0))
-				PlayerPrefs.SetInt(keyMaxStage, stage);
+			if (stage > stats.maxStage)
+				PlayerPrefs.SetInt(keyMaxStage, stats.maxStage = stage);
 		}
 
 		/// <summary>
-		/// At the final end of a game (not while a retry may still follow) records its score.
+		/// At the final end of a game (not while a retry may still follow) records its score and the
+		/// rank it reached.
 		/// </summary>
 		public void EndGame(bool retry)
 		{
@@ -90,8 +109,12 @@ namespace PopStarArcade
 
 			if (score > weekMaxScore)
 				PlayerPrefs.SetInt(weekKey, score);
-			if (score > maxScore)
-				PlayerPrefs.SetInt(keyMaxScore, score);
+			if (score > stats.maxScore)
+				PlayerPrefs.SetInt(keyMaxScore, stats.maxScore = score);
+			if (gameLog != null) {
+				gameLog.endRank = RankEffectLogic.GetSelfRank(out gameLog.rankUsers);
+				gameLog.SaveLog();
+			}
 		}
 	}
 }

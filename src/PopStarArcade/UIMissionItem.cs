@@ -33,6 +33,8 @@ namespace PopStarArcade
 
 		public void RefreshMission()
 		{
+			if (mission == null)
+				return;
 			mission.Validate();
 
 			PSACellManager cm = PSALogic.instance.gameGrid.cellManager as PSACellManager;

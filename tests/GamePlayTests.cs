@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using NorneFen.GGame;
+using NorneFen.Util;
+using PopStarArcade;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class GamePlayTests : EngineTest
+{
+	// Title, then GamePlay, until the stage waits for a tap.
+	static PSALogic StartStage(int isSingleClick = 0)
+	{
+		PlayerPrefs.SetInt("IsSingleClick", isSingleClick);
+		LoadScene("Title");
+		LoadScene("GamePlay");
+		WaitFor(() => PSALogic.instance.status == GameLogicStatus.Playing && !PSALogic.instance.gameGrid.isBusy);
+		return PSALogic.instance;
+	}
+
+	static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++) EngineHost.Frame();
+		Assert.True(done());
+	}
+
+	static char Checker(int row, int column) { return (row + column) % 2 == 0 ? '1' : '2'; }
+
+	// Colours the board cell by cell (digit 1..5) and lets the logic check it again.
+	static void SetBoard(PSALogic logic, Func<int, int, char> colour)
+	{
+		for (int r = 0; r < 10; r++)
+			for (int c = 0; c < 10; c++)
+				logic.GetCellInfo(r, c).starType = colour(r, c) - '0';
+		logic.checkGameEnd = true;
+	}
+
+	static string Row(PSALogic logic, int row)
+	{
+		return string.Concat(Enumerable.Range(0, 10).Select(c => logic.GetCellInfo(row, c).isEmpty ? "." : logic.GetCellInfo(row, c).starType.ToString()));
+	}
+
+	static void Tap(PSALogic logic, int row, int column)
+	{
+		EngineHost.Click(logic.GetCellInfo(row, column).cell.gameObject);
+	}
+
+	static void Settle(PSALogic logic)
+	{
+		EngineHost.Frame();
+		WaitFor(() => !logic.gameGrid.isBusy && !logic.isPopping && GameCellScore.instanceCount == 0);
+	}
+
+	static string Label(string name)
+	{
+		return GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/" + name).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void NewGameShowsATenByTenBoardOfFiveColoursAndTheTarget()
+	{
+		PSALogic logic = StartStage();
+		var cells = Enumerable.Range(0, 100).Select(i => logic.GetCellInfo(i / 10, i % 10)).ToList();
+		Assert.All(cells, cell => Assert.InRange(cell.starType, 1, 5));
+		Assert.Equal(5, cells.Select(cell => cell.cell.cellSprite.spriteName).Distinct().Count());
+		Assert.Equal("1,000", Label("Target"));
+		Assert.Equal("1", Label("Stage"));
+	}
+
+	[Fact]
+	public void APressPopsAGroupStarsFallEmptyColumnsCloseLeftALoneStarStays()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, (r, c) => c == 0 ? '3' : c == 5 && r >= 8 ? '4' : Checker(r, c));
+		Settle(logic);
+		Tap(logic, 4, 0);
+		Settle(logic);
+		Assert.Equal(500, logic.gameFactors.score);
+		Assert.Equal("212121212.", Row(logic, 0));
+		Assert.Equal("121242121.", Row(logic, 9));
+		Tap(logic, 9, 4);
+		Settle(logic);
+		Assert.Equal(520, logic.gameFactors.score);
+		Assert.Equal("2121.1212.", Row(logic, 0));
+		Assert.Equal("121212121.", Row(logic, 9));
+		Tap(logic, 5, 0);
+		Settle(logic);
+		Assert.Equal(520, logic.gameFactors.score);
+		Assert.Equal("121212121.", Row(logic, 9));
+	}
+
+	[Fact]
+	public void InDoubleClickModeTheFirstPressSelectsTheSecondPops()
+	{
+		PSALogic logic = StartStage(1);
+		SetBoard(logic, (r, c) => c == 5 && r >= 8 ? '4' : Checker(r, c));
+		Settle(logic);
+		Tap(logic, 9, 5);
+		EngineHost.Frame();
+		Assert.True(logic.GetCellInfo(8, 5).isSelected && logic.GetCellInfo(9, 5).isSelected);
+		Assert.Equal("2", logic.GetCellInfo(8, 5).cell.labelText.text);
+		Assert.Equal("2 stars: 20 points", logic.labelSelection.text);
+		Assert.Equal(0, logic.gameFactors.score);
+		Tap(logic, 8, 5);
+		Settle(logic);
+		Assert.Equal(20, logic.gameFactors.score);
+		Assert.True(logic.GetCellInfo(0, 5).isEmpty);
+	}
+
+	[Fact]
+	public void AStageEndsWithItsBonusAndAReachedTargetGoesOnToTheNextStage()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, (r, c) => r == 0 && c == 0 ? '2' : r == 0 && c == 2 ? '3' : '1');
+		Settle(logic);
+		Tap(logic, 9, 9);
+		Settle(logic);
+		Assert.Equal("23........", Row(logic, 9));
+		WaitFor(() => Generic.topDialog is UIDlgStageResult);
+		Assert.Equal(5 * 98 * 98 + 2000 - 200 * 2 * 2, logic.gameFactors.score);
+		EngineHost.Click(GameObject.Find("Dialog(StageResult)(Clone)/Next"));
+		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
+		Assert.Equal("2", Label("Stage"));
+		Assert.Equal("2,500", Label("Target"));
+
+		SetBoard(logic, (r, c) => '5');
+		Settle(logic);
+		Tap(logic, 0, 0);
+		WaitFor(() => Generic.topDialog is UIDlgStageResult);
+		Assert.Equal(49220 + 5 * 100 * 100 + 2500, logic.gameFactors.score);
+	}
+
+	[Fact]
+	public void AMissedTargetOffersTheRetryThenTheGameResultAndGoesBack()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, Checker);
+		WaitFor(() => GameObject.Find("Dialog(Continue)(Clone)"));
+		EngineHost.Click(GameObject.Find("Dialog(Continue)(Clone)/GiveUp"));
+		WaitFor(() => Generic.topDialog is UIDlgResurrection);
+		Assert.Equal(GameLogicStatus.Failure, logic.status);
+		Assert.Equal(StageLogicStatus.WaitRetry, StageLogic.instance.status);
+		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Close"));
+		WaitFor(() => Generic.topDialog is UIDlgGameResult);
+		EngineHost.Click(GameObject.Find("Dialog(GameResult)(Clone)/Close"));
+		WaitFor(() => SceneManager.GetActiveScene().name == "Main");
+	}
+}
