@@ -25,7 +25,9 @@ public static class UIRootBuilder
 		UIDlgActionList actionList = Common<UIDlgActionList>(prefabs, "Dialog(ActionList)");
 		actionList.buttonSpacing = 100f;
 		manager.dialogPrefabs[(int)DialogType.ActionList].dialog = actionList;
-		manager.dialogPrefabs[(int)DialogType.StageResult].dialog = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
+		UIDlgStageResult stageResult = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
+		EventDelegate.Add(Child(stageResult.transform, "Next").AddComponent<UIButton>().onClick, stageResult.OnClickNext);
+		manager.dialogPrefabs[(int)DialogType.StageResult].dialog = stageResult;
 
 		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
 		manager.waitingDialog.closeOnEscape = false;
