@@ -41,6 +41,7 @@ namespace UnityEngine
 			Application.ResetEvents();
 			SceneManager.ResetEvents();
 			Purchasing.UnityPurchasing.ResetStandIn();
+			Advertisements.Advertisement.ResetStandIn();
 			PlayerPrefs.Load();
 			loggedErrors.Clear();
 		}

@@ -1,5 +1,6 @@
-// Stand-ins for UnityEngine.Advertisements and UnityEngine.SocialPlatforms (not Unity's code). Ads: none is ever
-// ready, and showing one fails. Social: the local user signs in at once, with no friends, achievements or scores.
+// Stand-ins for UnityEngine.Advertisements and UnityEngine.SocialPlatforms (not Unity's code). Ads: none is ready
+// unless a test's own call (Advertisement.LoadAd) loads one; showing one ends with that ad's result, else it fails.
+// Social: the local user signs in at once, with no friends, achievements or scores.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -10,12 +11,26 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		static readonly System.Collections.Generic.Queue<ShowResult> loaded = new System.Collections.Generic.Queue<ShowResult>();
+		static bool showing;
+
+		// Stand-in only (not Unity API): one ad is ready, and showing it ends with this result. Only tests call it.
+		public static void LoadAd(ShowResult result) { loaded.Enqueue(result); }
+
+		internal static void ResetStandIn() { loaded.Clear(); showing = false; }
+
 		public static string gameId { get { return null; } }
 		public static bool isInitialized { get { return false; } }
-		public static bool isShowing { get { return false; } }
-		public static bool IsReady() { return false; }
-		public static bool IsReady(string placementId) { return false; }
-		public static void Show(string placementId, ShowOptions options) { if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Failed); }
+		public static bool isShowing { get { return showing; } }
+		public static bool IsReady() { return loaded.Count > 0; }
+		public static bool IsReady(string placementId) { return loaded.Count > 0; }
+
+		public static void Show(string placementId, ShowOptions options)
+		{
+			ShowResult result = loaded.Count > 0 ? loaded.Dequeue() : ShowResult.Failed;
+			showing = result != ShowResult.Failed;
+			EngineHost.later.Add(() => { showing = false; if (options != null && options.resultCallback != null) options.resultCallback(result); });
+		}
 	}
 }
 

@@ -59,7 +59,7 @@ namespace Teldafen.Services
       //        	‘Item ID’:  Item/package name
       //        	Cart type: (Optional) Store  or funnel that the player has come through 
 
-      GameAnalytics.NewBusinessEvent(currencyCode, quantity, name, sku, IAPCartType);
+      GameAnalytics.NewBusinessEvent(currencyCode, (int)System.Math.Round(price * 100), name, sku, IAPCartType);
     }
 
     public void LogScreen(string identifier)

@@ -275,7 +275,7 @@ namespace Teldafen.Services
 				item.price_string = p.metadata.localizedPriceString;
 				item.price_decimal = (double)p.metadata.localizedPrice;
 				item.price_code = p.metadata.isoCurrencyCode;
-				item.type = p.definition.type;
+				item.type = (PurchaseItem.IAPTypeEnum)p.definition.type;
 				item.id = p.definition.id;
 			}
 			

@@ -84,9 +84,8 @@ namespace Teldafen.Utility
 			}
 			else
 			{
-				// Without a placeholder, the shared white texture is returned and cached for this
-				// url.
-				retTex = Texture2D.whiteTexture;
+				// Without a placeholder, a texture of its own (the download must not overwrite the shared white texture).
+				retTex = new Texture2D(2, 2);
 			}
 			
 			StartCoroutine(LoadImageCoroutine(url, retTex));
