@@ -143,7 +143,7 @@ public class FrameworkTests : EngineTest
 		Assert.Equal(new[] { "Red gem" }, Array.ConvertAll(manager.GetTemplateById(7), t => t.itemName));
 		Assert.Equal(new[] { "Gem", "Gems", "Red gem" }, Array.ConvertAll(manager.FindAllByName("gem"), t => t.itemName));
 
-		var instance = new ItemInstance(gem);
+		var instance = new NorneFen.ItemInstance(gem);
 		var recorder = new Recorder();
 		instance.RegisterObserver("itemCount", recorder);
 		instance.itemCount = 2;

@@ -66,7 +66,7 @@ namespace PopStarArcade
 		{
 			// Clones the hidden template button. Every coin pack uses the continue icon and its
 			// store price string.
-			UIDlgPurchaseButton comp = Util.Generic.Instantiate<UIDlgPurchaseButton>(purchaseButton);
+			UIDlgPurchaseButton comp = NorneFen.Util.Generic.Instantiate<UIDlgPurchaseButton>(purchaseButton);
 			comp.useCoin = false;
 			comp.spriteItem.spriteName = "Item_Icon_Shop_Continue";
 			comp.spriteItem.MakePixelPerfect ();

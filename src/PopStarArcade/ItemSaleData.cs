@@ -1,0 +1,9 @@
+namespace PopStarArcade
+{
+	/// <summary>
+	/// An item offered for sale (the purchase dialog's sale list).
+	/// </summary>
+	public class ItemSaleData
+	{
+	}
+}
