@@ -8,6 +8,7 @@ public static class TitleScene
 {
 	public static void Build()
 	{
+		var store = ServicesBuilder.BuildStack();
 		new GameObject("Title");
 		UIRootBuilder.Build();
 
@@ -21,5 +22,6 @@ public static class TitleScene
 		new GameObject("EventManager").AddComponent<EventManager>();
 		new GameObject("PerfManager").AddComponent<PerfManager>();
 		new GameObject("ErrorManager").AddComponent<ErrorManager>();
+		ServicesBuilder.BuildManagers(store);
 	}
 }

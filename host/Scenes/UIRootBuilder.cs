@@ -26,6 +26,7 @@ public static class UIRootBuilder
 		actionList.buttonSpacing = 100f;
 		manager.dialogPrefabs[(int)DialogType.ActionList].dialog = actionList;
 		manager.dialogPrefabs[(int)DialogType.StageResult].dialog = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
+		manager.dialogPrefabs[(int)DialogType.PurchaseCoin].dialog = PurchaseCoin(prefabs);
 
 		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
 		manager.waitingDialog.closeOnEscape = false;
@@ -90,6 +91,16 @@ public static class UIRootBuilder
 		dialog.spriteIcon = Child(dialog.transform, "Icon").AddComponent<UISprite>();
 		dialog.labelItemName = Label(dialog.transform, "ItemName");
 		dialog.labelItemCount = Label(dialog.transform, "ItemCount");
+		return dialog;
+	}
+
+	// The coin shop: a button per bundle, named after it, and Close.
+	static UIDlgPurchaseCoin PurchaseCoin(Transform prefabs)
+	{
+		UIDlgPurchaseCoin dialog = Dialog<UIDlgPurchaseCoin>(prefabs, "Dialog(PurchaseCoin)");
+		foreach (EventDelegate.Callback click in new EventDelegate.Callback[] { dialog.OnClickPurchase_HammerBundle, dialog.OnClickPurchase_BrushBundle,
+			dialog.OnClickPurchase_ShuffleBundle, dialog.OnClickPurchase_RetryBundle, dialog.OnClickPurchase_ValueBundle, dialog.CloseDialog })
+			Child(dialog.transform, click.Method.Name.Replace("OnClickPurchase_", "").Replace("Dialog", "")).AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
 		return dialog;
 	}
 }
