@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using NorneFen;
-using NorneFen.Json;
 using NorneFen.Asset;
 using NorneFen.Notice;
 

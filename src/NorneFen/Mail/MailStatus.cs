@@ -1,0 +1,9 @@
+namespace NorneFen.Mail
+{
+	public enum MailStatus
+	{
+		New,
+		ContentReceived,
+		Deleted,
+	}
+}

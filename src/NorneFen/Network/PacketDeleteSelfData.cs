@@ -1,0 +1,33 @@
+namespace NorneFen.Network
+{
+	/// <summary>
+	/// Removes one of the player's values from the server.
+	/// </summary>
+	public class DeleteSelfDataRequest : PacketDataBase
+	{
+		public string Key;
+	}
+
+	public class DeleteSelfDataResponse : ResponsePacketDataBase
+	{
+	}
+
+	public class PHDeleteSelfData : PacketHandler<DeleteSelfDataRequest, DeleteSelfDataResponse>
+	{
+		public override int requestPacketType
+		{
+			get
+			{
+				return 15;
+			}
+		}
+
+		public override int responsePacketType
+		{
+			get
+			{
+				return 16;
+			}
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using NorneFen.Network;
+using NorneFen.UI;
+
+namespace NorneFen.Notice
+{
+	/// <summary>
+	/// Fetches the after-reward notice (noticeId) from the server and shows it in its dialog.
+	/// </summary>
+	public class NoticeAFManager : ManagerBase<NoticeAFManager>
+	{
+		public string noticeId;
+		public UIDlgNoticeAFContent dialog;
+
+		public void ReqeuestNoticeAF()
+		{
+			PHNoticeAFContent.instance.RequestNoticeAFContent(noticeId, OnNoticeAFContent);
+		}
+
+		private void OnNoticeAFContent(NoticeAFContentRequest request, NoticeAFContentResponse response)
+		{
+			if (response.errorCode != Network.ErrorCode.OK)
+				return;
+			UIDlgNoticeAFContent dlg = Util.Generic.OpenDialog<UIDlgNoticeAFContent>(dialog);
+			dlg.DisplayContent(new NoticeAFData { title = response.Content });
+		}
+	}
+}
