@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using FlurrySDK;
@@ -51,12 +50,14 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void AnalyticsEventReachesEveryService()
+	public void ScreenEventReachesEveryAnalyticsService()
 	{
+		FB.sentEvents.Clear();
+		Flurry.sentEvents.Clear();
+		GameAnalytics.sentEvents.Clear();
 		LoadScene("Title");
-		TeldafenServiceStack.instance.sharedAnalytics.LogEvent("Gameplay", "RetryAd", new Dictionary<string, object> { { "Level", 3 } });
-		Assert.Contains("Gameplay_RetryAd", FB.sentEvents);
-		Assert.Contains("Gameplay_RetryAd", Flurry.sentEvents);
-		Assert.Contains("Gameplay:RetryAd", GameAnalytics.sentEvents);
+		Assert.Equal(new[] { "Screen_Title" }, FB.sentEvents);
+		Assert.Equal(new[] { "Screen.Title" }, Flurry.sentEvents);
+		Assert.Equal(new[] { "Title" }, GameAnalytics.sentEvents);
 	}
 }

@@ -9,7 +9,7 @@ public static class TitleScene
 	public static void Build()
 	{
 		var store = ServicesBuilder.BuildStack();
-		new GameObject("Title");
+		new GameObject("Title").AddComponent<LogScreenOnEnable>().screenID = "Title";
 		UIRootBuilder.Build();
 
 		// Framework managers: each on its own object, kept across scene loads (a later Title finds them and drops its copies).
