@@ -28,6 +28,7 @@ public static class UIRootBuilder
 		UIDlgStageResult stageResult = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
 		EventDelegate.Add(Child(stageResult.transform, "Next").AddComponent<UIButton>().onClick, stageResult.OnClickNext);
 		manager.dialogPrefabs[(int)DialogType.StageResult].dialog = stageResult;
+		manager.dialogPrefabs[(int)DialogType.PurchaseCoin].dialog = PurchaseCoin(prefabs);
 
 		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
 		manager.waitingDialog.closeOnEscape = false;
@@ -92,6 +93,16 @@ public static class UIRootBuilder
 		dialog.spriteIcon = Child(dialog.transform, "Icon").AddComponent<UISprite>();
 		dialog.labelItemName = Label(dialog.transform, "ItemName");
 		dialog.labelItemCount = Label(dialog.transform, "ItemCount");
+		return dialog;
+	}
+
+	// The coin shop: a button per bundle, named after it, and Close.
+	static UIDlgPurchaseCoin PurchaseCoin(Transform prefabs)
+	{
+		UIDlgPurchaseCoin dialog = Dialog<UIDlgPurchaseCoin>(prefabs, "Dialog(PurchaseCoin)");
+		foreach (EventDelegate.Callback click in new EventDelegate.Callback[] { dialog.OnClickPurchase_HammerBundle, dialog.OnClickPurchase_BrushBundle,
+			dialog.OnClickPurchase_ShuffleBundle, dialog.OnClickPurchase_RetryBundle, dialog.OnClickPurchase_ValueBundle, dialog.CloseDialog })
+			Child(dialog.transform, click.Method.Name.Replace("OnClickPurchase_", "").Replace("Dialog", "")).AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
 		return dialog;
 	}
 }
