@@ -16,7 +16,7 @@ namespace NorneFen.FX
 		public Transform parent;
 
 		private FXManager mHost;
-		private Coroutine mProcess;
+		private UnityEngine.Coroutine mProcess;
 		private bool mIsPlaying;
 
 		public bool isPlaying
