@@ -7,5 +7,6 @@ public static class Scenes
 	{
 		EngineHost.RegisterScene("Logo", LogoScene.Build);
 		EngineHost.RegisterScene("Title", TitleScene.Build);
+		EngineHost.RegisterScene("Main", MainScene.Build);
 	}
 }

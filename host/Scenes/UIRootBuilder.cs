@@ -25,6 +25,7 @@ public static class UIRootBuilder
 		UIDlgActionList actionList = Common<UIDlgActionList>(prefabs, "Dialog(ActionList)");
 		actionList.buttonSpacing = 100f;
 		manager.dialogPrefabs[(int)DialogType.ActionList].dialog = actionList;
+		manager.dialogPrefabs[(int)DialogType.NoticeContent].dialog = Common<PopStarArcade.UIDlgNoticeContent>(prefabs, "Dialog(NoticeContent)");
 		manager.dialogPrefabs[(int)DialogType.StageResult].dialog = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
 
 		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
@@ -36,20 +37,20 @@ public static class UIRootBuilder
 		managerObject.SetActive(true);
 	}
 
-	static GameObject Child(Transform parent, string name)
+	public static GameObject Child(Transform parent, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		return go;
 	}
 
-	static UILabel Label(Transform parent, string name)
+	public static UILabel Label(Transform parent, string name)
 	{
 		return Child(parent, name).AddComponent<UILabel>();
 	}
 
 	// A dialog prefab is its own UIRoot with a camera taking its input.
-	static T Dialog<T>(Transform prefabs, string name) where T : UIDialogBase
+	public static T Dialog<T>(Transform prefabs, string name) where T : UIDialogBase
 	{
 		GameObject go = Child(prefabs, name);
 		go.AddComponent<UIRoot>();
@@ -58,7 +59,7 @@ public static class UIRootBuilder
 		return go.AddComponent<T>();
 	}
 
-	static UIDialogButton Button(Transform parent, string name)
+	public static UIDialogButton Button(Transform parent, string name)
 	{
 		GameObject go = Child(parent, name);
 		go.AddComponent<UISprite>();
@@ -68,7 +69,7 @@ public static class UIRootBuilder
 	}
 
 	// Title, text, the X button and the (inactive) template of the buttons AddLabelButton adds.
-	static T Common<T>(Transform prefabs, string name) where T : UIDlgCommon
+	public static T Common<T>(Transform prefabs, string name) where T : UIDlgCommon
 	{
 		T dialog = Dialog<T>(prefabs, name);
 		Transform t = dialog.transform;

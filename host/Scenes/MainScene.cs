@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+using NorneFen;
+using NorneFen.UI;
+using PopStarArcade;
+
+// The lobby (Main): start game, mailbox, ranking and notices. A button opens its dialog prefab through the
+// UIManager, as the scene's button calls UIManager.OpenDialog with the prefab for its parameter.
+public static class MainScene
+{
+	public static void Build()
+	{
+		new GameObject("Main");
+		GameObject root = new GameObject("UI Root(2D)");
+		root.AddComponent<UIRoot>();
+		UIRootBuilder.Child(root.transform, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		Transform lobby = UIRootBuilder.Child(root.transform, "Lobby").transform;
+		Transform prefabs = new GameObject("Dialogs").transform;
+		prefabs.gameObject.SetActive(false);
+
+		UIDialogBase notices = Notices(prefabs);
+		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
+	}
+
+	static void Button(Transform parent, string name, EventDelegate.Callback onClick)
+	{
+		GameObject go = UIRootBuilder.Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		UIRootBuilder.Label(go.transform, "Label").text = name;
+		EventDelegate.Add(go.AddComponent<UIButton>().onClick, onClick);
+	}
+
+	// The notice list: one row a notice, newest first; a row opens the notice.
+	static UIDialogBase Notices(Transform prefabs)
+	{
+		UIDlgCommon dialog = UIRootBuilder.Common<UIDlgCommon>(prefabs, "Dialog(Notices)");
+		GameObject listObject = UIRootBuilder.Child(dialog.transform, "NoticeList");
+		listObject.SetActive(false);
+		UINoticeList list = listObject.AddComponent<UINoticeList>();
+		list.itemSize = new Vector2(600f, 80f);
+		list.errorContent = "Dialog/Error/Notice/Content";
+		GameObject item = UIRootBuilder.Child(listObject.transform, "Notice");
+		item.SetActive(false);
+		PopStarArcade.UINoticeListItem template = item.AddComponent<PopStarArcade.UINoticeListItem>();
+		template.labelTime = UIRootBuilder.Label(item.transform, "Time");
+		template.labelSubject = UIRootBuilder.Label(item.transform, "Subject");
+		template.objectNew = UIRootBuilder.Child(item.transform, "New");
+		list.itemTemplate = template;
+		listObject.SetActive(true);
+		return dialog;
+	}
+}

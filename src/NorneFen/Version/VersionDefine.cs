@@ -1,0 +1,11 @@
+namespace NorneFen.Version
+{
+	public static class VersionDefine
+	{
+		public enum GameVersionState
+		{
+			None,
+			Update,
+		}
+	}
+}
