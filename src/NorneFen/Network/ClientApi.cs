@@ -129,9 +129,9 @@ namespace NorneFen.Network
             var packetDictinary = new Dictionary<string, object>();
             packetDictinary["Type"] = packetType;
             packetDictinary["PacketId"] = packetId;
-            packetDictinary["SNS"] = "SNSQQ";
+            packetDictinary["SNS"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.snsType;
             packetDictinary["GameName"] = mGameName;
-            packetDictinary["UserId"] = "88888";
+            packetDictinary["UserId"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfId;
             packetDictinary["SessionId"] = mSessionId;
             return packetDictinary;
         }
