@@ -143,7 +143,8 @@ public class GamePlayTests : EngineTest
 		Assert.Equal(StageLogicStatus.WaitRetry, StageLogic.instance.status);
 		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Close"));
 		WaitFor(() => Generic.topDialog is UIDlgGameResult);
-		EngineHost.Click(GameObject.Find("Dialog(GameResult)(Clone)/Close"));
+		WaitFor(() => GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
+		EngineHost.Click(GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
 		WaitFor(() => SceneManager.GetActiveScene().name == "Main");
 	}
 }

@@ -15,9 +15,6 @@ public static class GamePlayScene
 
 	static void Build(GameType gameType)
 	{
-		if (!PSADataManager.instance) new GameObject("PSADataManager").AddComponent<PSADataManager>();
-		if (!MissionManager.instance) new GameObject("MissionManager").AddComponent<MissionManager>();
-
 		GameObject selector = Root("GameTypeSelector");
 		selector.AddComponent<GameTypeSelector>().gameType = gameType;
 
@@ -81,6 +78,47 @@ public static class GamePlayScene
 			root.SetActive(true);
 	}
 
+	// The retry offer after a missed target (a UIManager prefab).
+	public static UIDlgResurrection ResurrectionDialog(Transform prefabs)
+	{
+		UIDlgResurrection dialog = UIRootBuilder.Common<UIDlgResurrection>(prefabs, "Dialog(Resurrection)");
+		dialog.RetryLabel = UIRootBuilder.Label(dialog.transform, "RetryLabel");
+		dialog.VideoLabel = UIRootBuilder.Label(dialog.transform, "VideoLabel");
+		dialog.RetryBtn = Button(dialog.transform, "Retry", dialog.OnClickRetry).gameObject;
+		dialog.VideoBtn = Button(dialog.transform, "Video", dialog.OnClickVideo).gameObject;
+		return dialog;
+	}
+
+	// The result of a game (a UIManager prefab): the scores count up, then its buttons show.
+	public static UIDlgGameResult GameResultDialog(Transform prefabs)
+	{
+		UIDlgGameResult dialog = UIRootBuilder.Dialog<UIDlgGameResult>(prefabs, "Dialog(GameResult)");
+		Transform t = dialog.transform;
+		dialog.targetScore = UIRootBuilder.Label(t, "TargetScore");
+		dialog.gameStage = UIRootBuilder.Label(t, "Stage");
+		dialog.gameScore = UIRootBuilder.Label(t, "Score");
+		dialog.highScore = UIRootBuilder.Label(t, "HighScore");
+		dialog.objectResult = UIRootBuilder.Child(t, "Result");
+		Button(dialog.objectResult.transform, "Close", dialog.OnClickClose);
+		Button(dialog.objectResult.transform, "Exit", dialog.OnClickExit);
+		Button(dialog.objectResult.transform, "Retry", dialog.OnClickRetry);
+		dialog.objectShare = UIRootBuilder.Child(t, "Share");
+		dialog.shareQQ = Button(dialog.objectShare.transform, "QQ", null);
+		dialog.shareQQZone = Button(dialog.objectShare.transform, "QQZone", null);
+		dialog.shareWeiXin = Button(dialog.objectShare.transform, "WeChat", null);
+		dialog.shareWeiXinMoments = Button(dialog.objectShare.transform, "WeChatMoments", null);
+		return dialog;
+	}
+
+	static UIButton Button(Transform parent, string name, EventDelegate.Callback onClick)
+	{
+		UIButton button = UIRootBuilder.Child(parent, name).AddComponent<UIButton>();
+		button.gameObject.AddComponent<BoxCollider>();
+		if (onClick != null)
+			EventDelegate.Add(button.onClick, onClick);
+		return button;
+	}
+
 	// The offer to go on at the first end of a stage: giving up hides it and ends the stage.
 	static GameObject ContinueDialog(GameObject prefabs, string name)
 	{
@@ -88,9 +126,7 @@ public static class GamePlayScene
 		go.AddComponent<Camera>();
 		go.AddComponent<UICamera>();
 		HideDiaolg hide = go.AddComponent<HideDiaolg>();
-		UIButton giveUp = Child(go, "GiveUp").AddComponent<UIButton>();
-		giveUp.gameObject.AddComponent<BoxCollider>();
-		EventDelegate.Add(giveUp.onClick, hide.HideDialog);
+		UIButton giveUp = Button(go.transform, "GiveUp", hide.HideDialog);
 		EventDelegate.Add(giveUp.onClick, hide.ReturnToGame);
 		return go;
 	}

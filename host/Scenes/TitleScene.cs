@@ -6,6 +6,11 @@ using PopStarArcade;
 // The Title scene: the managers the first scene holds, kept across scene loads, and the login.
 public static class TitleScene
 {
+	static Navigation.Scene Back(string scene, string to)
+	{
+		return new Navigation.Scene { levelName = scene, actionType = Navigation.ActionType.LoadLevel, levelToLoad = to };
+	}
+
 	public static void Build()
 	{
 		var store = ServicesBuilder.BuildStack();
@@ -23,5 +28,13 @@ public static class TitleScene
 		new GameObject("PerfManager").AddComponent<PerfManager>();
 		new GameObject("ErrorManager").AddComponent<ErrorManager>();
 		ServicesBuilder.BuildManagers(store);
+
+		// Game managers; a game goes back to the lobby.
+		new GameObject("GameManager").AddComponent<GameManager>();
+		new GameObject("PSADataManager").AddComponent<PSADataManager>();
+		new GameObject("MissionManager").AddComponent<MissionManager>();
+		Navigation navigation = new GameObject("Navigation").AddComponent<Navigation>();
+		navigation.forwardScenes = new Navigation.Scene[0];
+		navigation.backwardScenes = new[] { Back("GamePlay", "Main"), Back("SingleGame", "Main") };
 	}
 }

@@ -30,6 +30,8 @@ public static class UIRootBuilder
 		EventDelegate.Add(Child(stageResult.transform, "Next").AddComponent<UIButton>().onClick, stageResult.OnClickNext);
 		manager.dialogPrefabs[(int)DialogType.StageResult].dialog = stageResult;
 		manager.dialogPrefabs[(int)DialogType.PurchaseCoin].dialog = PurchaseCoin(prefabs);
+		manager.dialogPrefabs[(int)DialogType.Resurrection].dialog = GamePlayScene.ResurrectionDialog(prefabs);
+		manager.dialogPrefabs[(int)DialogType.GameResult].dialog = GamePlayScene.GameResultDialog(prefabs);
 
 		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
 		manager.waitingDialog.closeOnEscape = false;

@@ -24,6 +24,8 @@ namespace NorneFen
 		
 		[HideInInspector()][DataObservable()]
 		public string iconName;
+
+		public string shopSmallIconName;
 		
 		[DataObservable]
 		public string description;

@@ -1,4 +1,5 @@
 using NorneFen;
+using NorneFen.FX;
 using NorneFen.UI;
 
 namespace PopStarArcade
@@ -24,12 +25,16 @@ namespace PopStarArcade
 		/// </summary>
 		public int coins;
 
-		public string shopSmallIconName;
-
 		/// <summary>
 		/// Used on a cell, chosen with the cursor.
 		/// </summary>
 		public bool needCell;
 		public UIGridItem cursor;
+
+		/// <summary>
+		/// Played when the item is chosen; loopFX goes on until it is used or cancelled.
+		/// </summary>
+		public GameFX2 useFX = new GameFX2();
+		public GameFX2 loopFX = new GameFX2();
 	}
 }

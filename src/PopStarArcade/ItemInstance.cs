@@ -22,6 +22,14 @@ namespace PopStarArcade
 			get { return "Item/" + template.itemName; }
 		}
 
+		/// <summary>
+		/// Uses the item, on the cell for an item used on a cell.
+		/// </summary>
+		public void UseItem(PSACellInfo cellInfo)
+		{
+			OnUseItem();
+		}
+
 		public void UpdateUsable()
 		{
 			UpdateData("isUsable");

@@ -74,7 +74,7 @@ namespace UnityEngine
 		public EmissionModule emission { get { return new EmissionModule { system = this }; } }
 		public void Play() { isPlaying = true; }
 		public void Play(bool withChildren) { foreach (ParticleSystem ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.isPlaying = true; }
-		public void Clear(bool withChildren) { }
+		public void Clear(bool withChildren = true) { }
 		public bool IsAlive(bool withChildren) { return isPlaying; }
 		public int GetParticles(Particle[] particles) { return 0; }
 	}

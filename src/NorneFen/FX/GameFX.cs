@@ -14,6 +14,7 @@ namespace NorneFen.FX
 		public float volume = 1f;
 		public float duration = 1f;
 		public Transform parent;
+		public UIPanel fxPanel;
 
 		private FXManager mHost;
 		private UnityEngine.Coroutine mProcess;

@@ -11,6 +11,7 @@ namespace NorneFen.FX
 	{
 		public ParticleSystem particleSystem2;
 		public Transform psParent2;
+		public UIPanel psPanel2;
 		public float pendingDelay = 1f;
 	}
 }

@@ -16,7 +16,7 @@ namespace NorneFen.FX
 		private Dictionary<SoundType, float> mScales = new Dictionary<SoundType, float>();
 		private Dictionary<SoundType, float> mLoopVolumes = new Dictionary<SoundType, float>();
 		private Dictionary<SoundType, float> mFades = new Dictionary<SoundType, float>();
-		private Dictionary<SoundType, Coroutine> mChanges = new Dictionary<SoundType, Coroutine>();
+		private Dictionary<SoundType, UnityEngine.Coroutine> mChanges = new Dictionary<SoundType, UnityEngine.Coroutine>();
 		private Dictionary<AudioClip, float> mMinIntervals = new Dictionary<AudioClip, float>();
 		private Dictionary<AudioClip, float> mLastPlayTimes = new Dictionary<AudioClip, float>();
 
@@ -64,7 +64,7 @@ namespace NorneFen.FX
 		/// </summary>
 		public void ChangeSound(AudioClip clip, SoundType type, float fadeTime, float volume, float pitch = 1)
 		{
-			Coroutine change;
+			UnityEngine.Coroutine change;
 			if (mChanges.TryGetValue(type, out change) && change != null)
 				StopCoroutine(change);
 			mChanges[type] = StartCoroutine(ProcessChangeSound(clip, type, fadeTime, volume, pitch));

@@ -19,7 +19,7 @@ namespace NorneFen.Logic
 		private S mStatus;
 		private bool mActive;
 		private int mEnterCount;
-		private Coroutine mProcess;
+		private UnityEngine.Coroutine mProcess;
 		private Dictionary<S, KeyValuePair<Action, Func<bool>>> mSubLogics = new Dictionary<S, KeyValuePair<Action, Func<bool>>>();
 		private static Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
 
@@ -118,7 +118,7 @@ namespace NorneFen.Logic
 				return;
 			}
 
-			Coroutine coroutine = StartCoroutine(ProcessStatus(status, enterCount, hasSubLogic ? subLogic.Key : null, subLogic.Value, process));
+			UnityEngine.Coroutine coroutine = StartCoroutine(ProcessStatus(status, enterCount, hasSubLogic ? subLogic.Key : null, subLogic.Value, process));
 			if (enterCount == mEnterCount)
 				mProcess = coroutine;
 		}

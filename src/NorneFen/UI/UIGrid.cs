@@ -8,7 +8,7 @@ namespace NorneFen.UI
 	/// UIGridItemData of dataArray. The clones are siblings of the template; cell (0,0) sits at the
 	/// template's local position, columns run right and rows run down by itemSize.
 	/// </summary>
-	public class UIGrid : MonoBehaviour
+	public class UIGrid : DataContainer
 	{
 		public int rows = 1;
 		public int columns = 1;
