@@ -9,12 +9,14 @@ using Xunit;
 
 public class GamePlayTests : EngineTest
 {
-	// Title, then GamePlay, until the stage waits for a tap.
+	// Title, the lobby's start button, then the stage until it waits for a tap.
 	static PSALogic StartStage(int isSingleClick = 0)
 	{
 		PlayerPrefs.SetInt("IsSingleClick", isSingleClick);
 		LoadScene("Title");
-		LoadScene("GamePlay");
+		LoadScene("Main");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Start"));
+		WaitFor(() => PSALogic.instance);
 		WaitFor(() => PSALogic.instance.status == GameLogicStatus.Playing && !PSALogic.instance.gameGrid.isBusy);
 		return PSALogic.instance;
 	}
@@ -146,5 +148,14 @@ public class GamePlayTests : EngineTest
 		WaitFor(() => GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
 		EngineHost.Click(GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
 		WaitFor(() => SceneManager.GetActiveScene().name == "Main");
+	}
+
+	[Fact]
+	public void SetDebugOffTurnsTheCellsDebugOff()
+	{
+		PSALogic logic = StartStage();
+		logic.SetDebug(true);
+		logic.SetDebug(false);
+		Assert.DoesNotContain(Enumerable.Range(0, 100), i => logic.GetCellInfo(i / 10, i % 10).debug);
 	}
 }

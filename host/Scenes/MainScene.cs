@@ -18,6 +18,7 @@ public static class MainScene
 		Transform prefabs = new GameObject("Dialogs").transform;
 		prefabs.gameObject.SetActive(false);
 
+		Button(lobby, "Start", () => Navigation.instance.GoForward());
 		UIDialogBase notices = Notices(prefabs);
 		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
 	}

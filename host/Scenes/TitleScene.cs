@@ -6,7 +6,7 @@ using PopStarArcade;
 // The Title scene: the managers the first scene holds, kept across scene loads, and the login.
 public static class TitleScene
 {
-	static Navigation.Scene Back(string scene, string to)
+	static Navigation.Scene Go(string scene, string to)
 	{
 		return new Navigation.Scene { levelName = scene, actionType = Navigation.ActionType.LoadLevel, levelToLoad = to };
 	}
@@ -29,12 +29,12 @@ public static class TitleScene
 		new GameObject("ErrorManager").AddComponent<ErrorManager>();
 		ServicesBuilder.BuildManagers(store);
 
-		// Game managers; a game goes back to the lobby.
+		// Game managers; the lobby starts a game, which goes back to the lobby.
 		new GameObject("GameManager").AddComponent<GameManager>();
 		new GameObject("PSADataManager").AddComponent<PSADataManager>();
 		new GameObject("MissionManager").AddComponent<MissionManager>();
 		Navigation navigation = new GameObject("Navigation").AddComponent<Navigation>();
-		navigation.forwardScenes = new Navigation.Scene[0];
-		navigation.backwardScenes = new[] { Back("GamePlay", "Main"), Back("SingleGame", "Main") };
+		navigation.forwardScenes = new[] { Go("Title", "Main"), Go("Main", "GamePlay") };
+		navigation.backwardScenes = new[] { Go("GamePlay", "Main"), Go("SingleGame", "Main") };
 	}
 }
