@@ -60,14 +60,17 @@ public class iTween : MonoBehaviour
 
 	public static void Stop(GameObject target)
 	{
-		foreach (iTween t in target.GetComponents<iTween>()) t.Dispose();
+		foreach (iTween t in target.GetComponents<iTween>())
+		{
+			if (t != null) t.Dispose();
+		}
 	}
 
 	public static void Stop(GameObject target, string type)
 	{
 		foreach (iTween t in target.GetComponents<iTween>())
 		{
-			if (t.type.StartsWith(type.ToLower())) t.Dispose();
+			if (t != null && t.type.StartsWith(type.ToLower())) t.Dispose();
 		}
 	}
 
