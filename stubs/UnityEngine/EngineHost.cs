@@ -138,9 +138,13 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException, target as Object); return null; }
 		}
 
+		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> messageCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+
 		internal static object Send(object target, string message)
 		{
-			MethodInfo m = FindMethods(target.GetType(), message).FirstOrDefault(x => x.GetParameters().Length == 0);
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(target.GetType(), message);
+			MethodInfo m;
+			if (!messageCache.TryGetValue(key, out m)) messageCache[key] = m = FindMethods(key.Key, message).FirstOrDefault(x => x.GetParameters().Length == 0);
 			return m == null ? null : Invoke(target, m, null);
 		}
 
