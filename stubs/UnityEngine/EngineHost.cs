@@ -227,7 +227,7 @@ namespace UnityEngine
 			Component comp = obj as Component;
 			if (comp is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
 			if (comp is MonoBehaviour) { Disable((MonoBehaviour)comp); Destroyed((MonoBehaviour)comp); behaviours.Remove((MonoBehaviour)comp); }
-			if (comp != null) comp.m_GameObject.m_Components.Remove(comp);
+			if ((object)comp != null) comp.m_GameObject.m_Components.Remove(comp);
 			obj.m_Destroyed = true;
 		}
 
