@@ -47,6 +47,7 @@ public static class Program
 			}
 			if (seconds > 0f) EngineHost.Wait(seconds);
 			printedErrors = PrintErrors(printedErrors);
+			if (EngineHost.quitRequested) { Console.WriteLine("quit by the game"); break; }
 		}
 		return 0;
 	}

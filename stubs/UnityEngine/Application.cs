@@ -36,7 +36,7 @@ namespace UnityEngine
 			File.WriteAllBytes(path, new Texture2D(Camera.screenWidth, Camera.screenHeight).EncodeToPNG());
 		}
 
-		public static void Quit() { foreach (MonoBehaviour mb in EngineHost.behaviours.ToArray()) if (!mb.m_Destroyed) EngineHost.Send(mb, "OnApplicationQuit"); }
+		public static void Quit() { EngineHost.quitRequested = true; foreach (MonoBehaviour mb in EngineHost.behaviours.ToArray()) if (!mb.m_Destroyed) EngineHost.Send(mb, "OnApplicationQuit"); }
 
 		internal static void Raise(string condition, string stackTrace, LogType type)
 		{

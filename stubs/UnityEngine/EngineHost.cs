@@ -13,6 +13,7 @@ namespace UnityEngine
 	{
 		internal const int FPS = 30;
 		public static readonly List<string> loggedErrors = new List<string>();
+		public static bool quitRequested;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -34,6 +35,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject root in roots) DestroyNow(root);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+			quitRequested = false;
 			sceneBuilders.Clear(); sceneQueue.Clear(); later.Clear(); keysPending.Clear(); keysDown.Clear();
 			frames = frameCount = levelLoadFrame = 0;
 			activeScene = default(Scene);
