@@ -13,6 +13,7 @@ namespace UnityEngine
 	{
 		internal const int FPS = 30;
 		public static readonly List<string> loggedErrors = new List<string>();
+		public static bool quitRequested;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -34,6 +35,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject root in roots) DestroyNow(root);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+			quitRequested = false;
 			sceneBuilders.Clear(); sceneQueue.Clear(); later.Clear(); keysPending.Clear(); keysDown.Clear();
 			frames = frameCount = levelLoadFrame = 0;
 			activeScene = default(Scene);
@@ -138,9 +140,13 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException, target as Object); return null; }
 		}
 
+		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> messageCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+
 		internal static object Send(object target, string message)
 		{
-			MethodInfo m = FindMethods(target.GetType(), message).FirstOrDefault(x => x.GetParameters().Length == 0);
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(target.GetType(), message);
+			MethodInfo m;
+			if (!messageCache.TryGetValue(key, out m)) messageCache[key] = m = FindMethods(key.Key, message).FirstOrDefault(x => x.GetParameters().Length == 0);
 			return m == null ? null : Invoke(target, m, null);
 		}
 
@@ -223,7 +229,7 @@ namespace UnityEngine
 			Component comp = obj as Component;
 			if (comp is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
 			if (comp is MonoBehaviour) { Disable((MonoBehaviour)comp); Destroyed((MonoBehaviour)comp); behaviours.Remove((MonoBehaviour)comp); }
-			if (comp != null) comp.m_GameObject.m_Components.Remove(comp);
+			if ((object)comp != null) comp.m_GameObject.m_Components.Remove(comp);
 			obj.m_Destroyed = true;
 		}
 

@@ -95,7 +95,7 @@ namespace UnityEngine
 		public Vector3 max { get { return center + size / 2f; } }
 		public void Encapsulate(Vector3 p)
 		{
-			Vector3 lo = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z)), hi = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
+			Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p);
 			center = (lo + hi) / 2f;
 			size = hi - lo;
 		}
