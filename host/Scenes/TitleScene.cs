@@ -8,7 +8,8 @@ public static class TitleScene
 {
 	public static void Build()
 	{
-		new GameObject("Title");
+		var store = ServicesBuilder.BuildStack();
+		new GameObject("Title").AddComponent<LogScreenOnEnable>().screenID = "Title";
 		UIRootBuilder.Build();
 
 		// Framework managers: each on its own object, kept across scene loads (a later Title finds them and drops its copies).
@@ -21,5 +22,6 @@ public static class TitleScene
 		new GameObject("EventManager").AddComponent<EventManager>();
 		new GameObject("PerfManager").AddComponent<PerfManager>();
 		new GameObject("ErrorManager").AddComponent<ErrorManager>();
+		ServicesBuilder.BuildManagers(store);
 	}
 }
