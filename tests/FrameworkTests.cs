@@ -144,7 +144,7 @@ public class FrameworkTests : EngineTest
 	public void AnimatedUpdatePushesValuesOverTime()
 	{
 		LoadScene("Title");
-		var item = new ItemInstance(null);
+		var item = new NorneFen.ItemInstance(null);
 		var recorder = new Recorder();
 		item.RegisterObserver("itemCount", recorder);
 		item.UpdateData("itemCount", 0, 100, 0.5f, 1f);
