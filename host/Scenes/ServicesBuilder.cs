@@ -58,6 +58,8 @@ public static class ServicesBuilder
 	static GameItem Item(GameObject items, int id, string name, ItemType type, GameItemFunction function)
 	{
 		GameItem item = items.AddComponent<GameItem>();
+		// The template's serialized guid, the same on every start (a mail names its item by it).
+		typeof(NorneFen.ItemTemplate).GetField("mGuid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(item, "item" + id);
 		item.itemId = id;
 		item.itemName = name;
 		item.itemType = type;

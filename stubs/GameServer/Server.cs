@@ -19,7 +19,7 @@ namespace GameServer
 	public sealed class Server
 	{
 		const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
-		const int Friends = 1, CustomerService = 1, Deleted = 2;
+		const int Friends = 1, CustomerService = 1, Received = 1, Deleted = 2;
 
 		class Value { public string value; public int access; }
 		class Mail { public string guid, sender, receiver, contentType, contentValue; public int status; public DateTime sentTime; }
@@ -149,10 +149,12 @@ namespace GameServer
 					mails.Add(mail);
 					answer["Guid"] = mail.guid;
 					break;
-				case 33: // mail status: received or deleted
+				case 33: // mail status: received (once) or deleted
 					Mail found = mails.Find(m => m.guid == Str(unit, "Guid") && m.receiver == user && m.status != Deleted);
 					if (found == null)
 						answer["Result"] = "NO_MAIL";
+					else if (found.status == Received && Int(unit, "Status") == Received)
+						answer["Result"] = "ALREADY_RECEIVED";
 					else
 						found.status = Int(unit, "Status");
 					break;

@@ -407,8 +407,7 @@ namespace NorneFen.Network
             }
             if (flag && (unit != null))
             {
-                packet.packetUnits.Remove(unit);
-                packet.packetUnitDict.Remove(unit.request.packetId);
+                this.RemovePacketUnit(unit);
             }
             return flag;
         }
