@@ -5,6 +5,7 @@ using NorneFen;
 using NorneFen.Logic;
 using PopStarArcade;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class FrameworkTests : EngineTest
@@ -154,5 +155,50 @@ public class FrameworkTests : EngineTest
 		Assert.InRange(recorder.log.Count, 5, 40);
 		EngineHost.Wait(1f);
 		Assert.Equal("itemCount=100", recorder.log[recorder.log.Count - 1]);
+	}
+
+	[Fact]
+	public void ScoreAndBestScoreNotifyTheirObservers()
+	{
+		LoadScene("Title");
+		var data = GameManager.instance.userData;
+		var recorder = new Recorder();
+		DataManager.instance.RegisterObserver(data, "score", recorder);
+		DataManager.instance.RegisterObserver(data, "bestScore", recorder);
+		GameManager.instance.AddScore(30);
+		GameManager.instance.AddScore(-10);
+		Assert.Equal(new[] { "score=0", "bestScore=0", "bestScore=30", "score=30", "score=20" }, recorder.log);
+		Assert.Equal(30, data.bestScore);
+	}
+
+	[Fact]
+	public void SavedValueIsReadBackAfterARestart()
+	{
+		LoadScene("Title");
+		DataStorageManager.instance.SaveString("best", "120");
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		LoadScene("Title");
+		var value = DataStorageManager.instance.LoadString("best");
+		Assert.True(value.isValid);
+		Assert.Equal(120, value.number);
+	}
+
+	[Fact]
+	public void GoBackHistoryReturnsToThePreviousScene()
+	{
+		LoadScene("Title");
+		Navigation.instance.GoForward();
+		EngineHost.Frame();
+		Navigation.instance.GoForward();
+		EngineHost.Wait(1f);
+		Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);
+		Assert.True(Navigation.instance.GoBackHistory());
+		EngineHost.Wait(1f);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.True(Navigation.instance.GoBackHistory());
+		EngineHost.Wait(1f);
+		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+		Assert.Empty(EngineHost.loggedErrors);
 	}
 }

@@ -20,7 +20,10 @@ public static class TitleScene
 		// Framework managers: each on its own object, kept across scene loads (a later Title finds them and drops its copies).
 		new GameObject("DataManager").AddComponent<DataManager>();
 		new GameObject("AppManager").AddComponent<AppManager>().appName = "PopStarArcade";
-		new GameObject("DataStorageManager").AddComponent<DataStorageManager>();
+		GameObject storage = new GameObject("DataStorageManager");
+		storage.AddComponent<DataStorageManager>();
+		storage.AddComponent<DataStoragePlayerPrefs>();
+		new GameObject("SNSManager").AddComponent<NorneFen.SNS.SNSManager>();
 		new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
 		new GameObject("SoundManager").AddComponent<SoundManager>();
 		new GameObject("ObjectCacheManager").AddComponent<ObjectCacheManager>();
