@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using NorneFen.GGame;
+using NorneFen.UI;
 using NorneFen.Util;
 using PopStarArcade;
 using UnityEngine;
@@ -9,16 +10,44 @@ using Xunit;
 
 public class GamePlayTests : EngineTest
 {
-	// Title, the lobby's start button, then the stage until it waits for a tap.
-	static PSALogic StartStage(int isSingleClick = 0)
+	// Title, the lobby's start button, then the stage until it waits for a tap (Simple: no weather or letter cells).
+	static PSALogic StartStage(int isSingleClick = 0, GameMode mode = GameMode.Simple)
+	{
+		Launch(isSingleClick, mode);
+		return Playing();
+	}
+
+	static void Launch(int isSingleClick = 0, GameMode mode = GameMode.Simple)
 	{
 		PlayerPrefs.SetInt("IsSingleClick", isSingleClick);
 		LoadScene("Title");
+		GameManager.instance.gameMode = mode;
 		LoadScene("Main");
 		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Start"));
 		WaitFor(() => PSALogic.instance);
+	}
+
+	static PSALogic Playing()
+	{
 		WaitFor(() => PSALogic.instance.status == GameLogicStatus.Playing && !PSALogic.instance.gameGrid.isBusy);
 		return PSALogic.instance;
+	}
+
+	// Quits the game while it runs and starts the program again.
+	static void Restart()
+	{
+		Application.Quit();
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		Launch();
+	}
+
+	// Clicks the dialog button with that label once it is there.
+	static void Choose(string label)
+	{
+		Func<UIDialogButton> button = () => UnityEngine.Object.FindObjectsOfType<UIDialogButton>().FirstOrDefault(b => b.label.text == label);
+		WaitFor(() => button());
+		EngineHost.Click(button().gameObject);
 	}
 
 	static void WaitFor(Func<bool> done)
@@ -34,8 +63,16 @@ public class GamePlayTests : EngineTest
 	{
 		for (int r = 0; r < 10; r++)
 			for (int c = 0; c < 10; c++)
+			{
+				logic.GetCellInfo(r, c).cellType = GameCellType.Star;
 				logic.GetCellInfo(r, c).starType = colour(r, c) - '0';
+			}
 		logic.checkGameEnd = true;
+	}
+
+	static string Rows(PSALogic logic)
+	{
+		return string.Join(",", Enumerable.Range(0, 10).Select(r => Row(logic, r)));
 	}
 
 	static string Row(PSALogic logic, int row)
@@ -62,9 +99,10 @@ public class GamePlayTests : EngineTest
 	[Fact]
 	public void NewGameShowsATenByTenBoardOfFiveColoursAndTheTarget()
 	{
-		PSALogic logic = StartStage();
+		PSALogic logic = StartStage(0, GameMode.Normal);
 		var cells = Enumerable.Range(0, 100).Select(i => logic.GetCellInfo(i / 10, i % 10)).ToList();
 		Assert.All(cells, cell => Assert.InRange(cell.starType, 1, 5));
+		Assert.Single(cells, cell => cell.cellType == GameCellType.Weather);
 		Assert.Equal(5, cells.Select(cell => cell.cell.cellSprite.spriteName).Distinct().Count());
 		Assert.Equal("1,000", Label("Target"));
 		Assert.Equal("1", Label("Stage"));
@@ -108,6 +146,7 @@ public class GamePlayTests : EngineTest
 		Settle(logic);
 		Assert.Equal(20, logic.gameFactors.score);
 		Assert.True(logic.GetCellInfo(0, 5).isEmpty);
+		Assert.Empty(EngineHost.loggedErrors);
 	}
 
 	[Fact]
@@ -157,5 +196,104 @@ public class GamePlayTests : EngineTest
 		logic.SetDebug(true);
 		logic.SetDebug(false);
 		Assert.DoesNotContain(Enumerable.Range(0, 100), i => logic.GetCellInfo(i / 10, i % 10).debug);
+	}
+
+	[Fact]
+	public void PoppingLetterCellsOpensTheirLettersAndSevenLettersGiveTwoCoins()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, (r, c) => r == 9 && c < 8 ? '3' : '1');
+		for (int i = 0; i < 7; i++)
+			logic.GetCellInfo(9, i).SetLetter(i);
+		Settle(logic);
+		Tap(logic, 9, 7);
+		Settle(logic);
+		WaitFor(() => logic.spriteLettersOpened.All(letter => letter.gameObject.activeSelf));
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/LetterMessage/OK"));
+		WaitFor(() => ItemManager.instance.coinItem.itemCount == 2);
+		Assert.DoesNotContain(logic.spriteLettersOpened, letter => letter.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void PoppingAWeatherCellStartsItsWeatherWhichEndsAndAddsItsScore()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, (r, c) => r == 9 && c < 2 ? '3' : '1');
+		logic.GetCellInfo(9, 0).weather = WeatherEffect.Snow;
+		logic.GetCellInfo(9, 0).cellType = GameCellType.Weather;
+		Settle(logic);
+		Tap(logic, 9, 1);
+		WaitFor(() => GameFXManager.instance.weather == WeatherEffect.Snow);
+		WaitFor(() => GameFXManager.instance.weather == WeatherEffect.None && logic.waitGameEnd == 0);
+		Assert.InRange(GameFXManager.instance.weatherScore, 10, 20);
+		Assert.Equal(20 + GameFXManager.instance.weatherScore, logic.gameFactors.score);
+	}
+
+	[Fact]
+	public void AStageMissionShowsAndCompletingItAddsItsReward()
+	{
+		PSALogic logic = StartStage();
+		Assert.True(logic.missionItem.gameObject.activeSelf);
+		Assert.Equal("Icon_Block_Red", logic.missionItem.spriteCell.spriteName);
+		Assert.Equal("5", logic.missionItem.labelMission.text);
+		Assert.Equal("500", logic.missionItem.labelScore.text);
+		SetBoard(logic, (r, c) => r == 9 && c < 5 ? '4' : '1');
+		Settle(logic);
+		Tap(logic, 9, 0);
+		WaitFor(() => logic.gameFactors.score == 125 + 500);
+		Assert.True(MissionManager.instance.stageMissionCleared);
+	}
+
+	[Fact]
+	public void UndoAfterAPopRestoresTheBoardAndTheScore()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, (r, c) => c == 0 ? '3' : c == 5 && r >= 8 ? '4' : Checker(r, c));
+		Settle(logic);
+		string board = Rows(logic);
+		Tap(logic, 4, 0);
+		Settle(logic);
+		Assert.True(logic.UndoGameActions());
+		Settle(logic);
+		Assert.Equal(board, Rows(logic));
+		Assert.Equal(0, logic.gameFactors.score);
+		Assert.Equal(logic.gameGrid.GetOriginPosition(0, 0), logic.GetCellInfo(0, 0).cell.transform.localPosition);
+	}
+
+	[Fact]
+	public void QuittingMidStageOffersResumeWhichRestoresTheBoardScoreAndStage()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, (r, c) => c == 0 ? '3' : c == 5 && r >= 8 ? '4' : Checker(r, c));
+		Settle(logic);
+		Tap(logic, 4, 0);
+		Settle(logic);
+		StageLogic.instance.stage = 3;
+		string board = Rows(logic);
+		Restart();
+		Choose("Resume");
+		logic = Playing();
+		Assert.Equal(board, Rows(logic));
+		Assert.Equal(500, logic.gameFactors.score);
+		Assert.Equal("3", Label("Stage"));
+		Assert.True(logic.canUndo);
+	}
+
+	[Fact]
+	public void TheSaveSlotIsOfferedByLoadOnTheNextStart()
+	{
+		PSALogic logic = StartStage();
+		SetBoard(logic, (r, c) => c == 0 ? '3' : Checker(r, c));
+		Settle(logic);
+		Tap(logic, 4, 0);
+		Settle(logic);
+		ItemManager.instance.saveItem.itemCount = 1;
+		StageLogic.instance.OpenSaveDialog();
+		Choose("OK");
+		Restart();
+		Choose("Load");
+		logic = Playing();
+		Assert.Equal("2", Label("Stage"));
+		Assert.Equal(500, logic.gameFactors.score);
 	}
 }

@@ -5,7 +5,8 @@ using NorneFen.UI;
 using PopStarArcade;
 
 // The GamePlay and SingleGame scenes (one builder, their GameTypeSelector differs): StageLogic running
-// PSALogic on the star grid under "Cells", the score, target and stage labels and the effects.
+// PSALogic on the star grid under "Cells", the score, target and stage labels, the stage mission, the
+// opened letters and their message, the weather widgets and the effects.
 // Everything is built inactive and wired first, then switched on, as a loaded scene would be.
 public static class GamePlayScene
 {
@@ -51,6 +52,9 @@ public static class GamePlayScene
 		logic.popScoreFX.target = score.transform;
 		logic.popScoreFX.gameObject.SetActive(false);
 		logic.missionItem = Child(top, "Mission").AddComponent<UIMissionItem>();
+		logic.missionItem.spriteCell = Child(logic.missionItem.gameObject, "Cell").AddComponent<UISprite>();
+		logic.missionItem.labelMission = Child(logic.missionItem.gameObject, "Mission").AddComponent<UILabel>();
+		logic.missionItem.labelScore = Child(logic.missionItem.gameObject, "Score").AddComponent<UILabel>();
 		logic.spriteLettersOpened = new UISprite[logic.letters.Length];
 		for (int i = 0; i < logic.letters.Length; i++)
 			logic.spriteLettersOpened[i] = Child(top, "Letter " + logic.letters[i]).AddComponent<UISprite>();
@@ -72,7 +76,7 @@ public static class GamePlayScene
 		logic.stageSuccessDialog = ContinueDialog(prefabs, "Dialog(StageClear)");
 
 		GameObject fx = Root("GameFXManager");
-		fx.AddComponent<GameFXManager>();
+		Effects(fx.AddComponent<GameFXManager>(), logic, top, score.transform);
 
 		foreach (GameObject root in new[] { selector, uiRoot, logicObject, fx })
 			root.SetActive(true);
@@ -131,6 +135,45 @@ public static class GamePlayScene
 		return go;
 	}
 
+	// The weather's icon, score, gauge and rising points, the mission's and the weather's flying scores,
+	// the achievement alert, the coin the letters give and the message of seven open letters.
+	static void Effects(GameFXManager effects, PSALogic logic, GameObject top, Transform score)
+	{
+		GameObject weather = Child(top, "Weather");
+		effects.weatherScoreObject = weather;
+		effects.spriteWeather = weather.AddComponent<UISprite>();
+		effects.labelWeather = Child(weather, "Score").AddComponent<UILabel>();
+		effects.weatherGauge = Child(weather, "Gauge").AddComponent<UIGauge>();
+		effects.weatherGauge.label = Child(effects.weatherGauge.gameObject, "Time").AddComponent<UILabel>();
+		UIWeatherScore point = Child(weather, "Point").AddComponent<UIWeatherScore>();
+		point.labelScore = point.gameObject.AddComponent<UILabel>();
+		point.target = effects.labelWeather.transform;
+		point.gameObject.SetActive(false);
+		effects.weatherFXs = new[] { new WeatherFX { weather = WeatherEffect.Rain, scorePerSecond = 10f, scoreFX = point },
+			new WeatherFX { weather = WeatherEffect.Snow, scorePerSecond = 10f, scoreFX = point } };
+		effects.weatherScoreFX = ScoreFX(top, "WeatherScore", score);
+		effects.missionScoreFX = ScoreFX(top, "MissionScore", score);
+
+		effects.achievementAlert = Child(top, "AchievementAlert").AddComponent<UIAchievementAlert>();
+		effects.achievementAlert.labelTitle = effects.achievementAlert.gameObject.AddComponent<UILabel>();
+		effects.achievementAlert.gameObject.SetActive(false);
+		effects.flyTo = Child(top, "Coins").AddComponent<UIFlyTo>();
+		effects.flyTo.sprite = Child(effects.flyTo.gameObject, "Coin").AddComponent<UISprite>();
+		effects.flyTo.sprite.gameObject.SetActive(false);
+		logic.letterMessage = Child(top, "LetterMessage").AddComponent<TweenAlpha>();
+		UIButton ok = Button(logic.letterMessage.transform, "OK", effects.CompleteLetter);
+		EventDelegate.Add(ok.onClick, () => logic.letterMessage.gameObject.SetActive(false));
+	}
+
+	static GameCellScore ScoreFX(GameObject parent, string name, Transform target)
+	{
+		GameCellScore fx = Child(parent, name).AddComponent<GameCellScore>();
+		fx.labelScore = fx.gameObject.AddComponent<UILabel>();
+		fx.target = target;
+		fx.gameObject.SetActive(false);
+		return fx;
+	}
+
 	static PSACell CellTemplate(GameObject cells)
 	{
 		GameObject go = Child(cells, "PSACell");
@@ -143,6 +186,10 @@ public static class GamePlayScene
 		cell.labelText = Child(go, "Label").AddComponent<UILabel>();
 		cell.objectSelected = Child(go, "Selected");
 		cell.audioLanding = new AudioClip();
+		cell.spriteWeather = Child(go, "Weather").AddComponent<UISprite>();
+		cell.letterTemplate = Child(go, "Letter").AddComponent<PSACellLetter>();
+		cell.letterTemplate.label = cell.letterTemplate.gameObject.AddComponent<UILabel>();
+		cell.letterTemplate.gameObject.SetActive(false);
 		go.SetActive(false);
 		return cell;
 	}

@@ -339,8 +339,8 @@ namespace PopStarArcade
 						elapsed += Time.deltaTime;
 						weatherWidget.alpha = 1F - elapsed / 1F;
 					}
+					weatherWidget.alpha = 1F;
 				}
-				weatherWidget.alpha = 1F;
 				weatherScoreObject.SetActive(false);
 			}
 

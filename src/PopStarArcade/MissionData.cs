@@ -3,8 +3,8 @@ using System;
 namespace PopStarArcade
 {
 	/// <summary>
-	/// A mission or achievement. Its table and checks belong to the missions issue; here only the
-	/// members the mission view reads.
+	/// A mission (a row of the mission table): a stage mission from its stage on, or an achievement
+	/// unlocked level by level. title takes the level's target as {0}.
 	/// </summary>
 	[Serializable]
 	public class MissionData
@@ -15,13 +15,27 @@ namespace PopStarArcade
 			public int targetValue;
 		}
 
+		public MissionScope missionScope;
+		public int stage;
 		public MissionType missionType;
 		public int cellSubType;
 		public int score;
 		public MissionLevel[] missionLevels = new MissionLevel[0];
+		public string title;
+		/// <summary>
+		/// The achievement levels unlocked.
+		/// </summary>
+		[NonSerialized] public int level;
 
+		/// <summary>
+		/// A mission of any colour (0) takes one of the stage's colours.
+		/// </summary>
 		public void Validate()
 		{
+			int maxStarTypes = PSALogic.instance.maxStarTypes;
+
+			if (cellSubType < 1 || cellSubType > maxStarTypes)
+				cellSubType = UnityEngine.Random.Range(1, maxStarTypes + 1);
 		}
 	}
 }

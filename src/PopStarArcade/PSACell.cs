@@ -7,7 +7,8 @@ using NorneFen.GGame;
 namespace PopStarArcade
 {
 	/// <summary>
-	/// View of a star: its colour sprite, its text, the selection mark. A press goes to PSALogic.OnPressCell.
+	/// View of a star: its colour sprite, its text, the selection mark, the weather icon of a weather cell
+	/// and the letter of a letter cell (a copy of letterTemplate). A press goes to PSALogic.OnPressCell.
 	/// </summary>
 	public class PSACell : GameCell
 	{
@@ -16,6 +17,9 @@ namespace PopStarArcade
 		public GameObject objectSelected;
 		public AudioClip audioLanding;
 		public PSACellLetter letter;
+		public PSACellLetter letterTemplate;
+		public UISprite spriteWeather;
+		public string[] weatherSpriteNames = { "Icon_Rain", "Icon_Snow" };
 		public string[] starSpriteNames = { "block_blue", "block_green", "block_purple", "block_red", "block_yellow" };
 
 		[NonSerialized] public float moveSpeed;
@@ -55,6 +59,30 @@ namespace PopStarArcade
 				labelText.text = info.isEmpty ? string.Empty : info.text;
 			if (objectSelected)
 				objectSelected.SetActive(info.isSelected && !info.isEmpty);
+			UpdateWeather();
+			if (info.cellType != GameCellType.Letter || info.isEmpty) {
+				if (letter)
+					Destroy(letter.gameObject);
+				letter = null;
+			} else if (letter || letterTemplate) {
+				if (!letter) {
+					letter = Instantiate(letterTemplate, letterTemplate.transform.parent, false);
+					letter.gameObject.SetActive(true);
+				}
+				letter.Show(info.letter);
+			}
+		}
+
+		public void UpdateWeather()
+		{
+			var info = cellInfo;
+			bool show = info.cellType == GameCellType.Weather && !info.isEmpty && info.weather != WeatherEffect.None;
+
+			if (spriteWeather) {
+				spriteWeather.gameObject.SetActive(show);
+				if (show)
+					spriteWeather.spriteName = weatherSpriteNames[(int)info.weather - 1];
+			}
 		}
 
 		public void OnChangeStatus()

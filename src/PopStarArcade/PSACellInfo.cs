@@ -118,6 +118,15 @@ namespace PopStarArcade
 		}
 
 		/// <summary>
+		/// Makes this a letter cell showing letters[index] of PSALogic ("STAYPUF").
+		/// </summary>
+		public void SetLetter(int index)
+		{
+			letter = PSALogic.instance.letters[index];
+			cellType = GameCellType.Letter;
+		}
+
+		/// <summary>
 		/// After a board check: a debug cell shows the size of its group.
 		/// </summary>
 		public void CompleteCheck(HashSet<GameCellInfo> cellInfos, float checkTime)

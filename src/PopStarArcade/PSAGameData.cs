@@ -13,10 +13,12 @@ namespace PopStarArcade
 	{
 		public string keyMaxScore = "MaxScore";
 		public string keyMaxStage = "MaxStage";
+		public string keyLetterOpened = "LetterOpened";
 		/// <summary>
-		/// Opened letters; opening them belongs to the letters issue, so none is opened yet.
+		/// The letters opened so far, by their place in PSALogic.letters; kept in PlayerPrefs (e.g. "1001000").
 		/// </summary>
 		public List<bool> mLetterOpened = new List<bool>();
+		private bool mLettersLoaded;
 		[NonSerialized] public PSAGameLog gameLog;
 
 		private PSAGameStats mStats;
@@ -50,17 +52,47 @@ namespace PopStarArcade
 
 		public bool IsLetterOpened(int index)
 		{
+			LoadLetters();
 			return index < mLetterOpened.Count && mLetterOpened[index];
 		}
 
+		/// <summary>
+		/// Opens letter and returns its place in letters; -1 when it is none of them or already open.
+		/// </summary>
 		public int OpenLetter(string letters, char letter)
 		{
-			return -1;
+			LoadLetters();
+			int index = letters.IndexOf(letter);
+
+			while (mLetterOpened.Count < letters.Length)
+				mLetterOpened.Add(false);
+			if (index < 0 || mLetterOpened[index])
+				return -1;
+			mLetterOpened[index] = true;
+			SaveLetters();
+			return index;
 		}
 
 		public void ClearLetter()
 		{
+			LoadLetters();
 			mLetterOpened.Clear();
+			SaveLetters();
+		}
+
+		private void LoadLetters()
+		{
+			if (mLettersLoaded)
+				return;
+			mLettersLoaded = true;
+			mLetterOpened.Clear();
+			foreach (char opened in PlayerPrefs.GetString(keyLetterOpened))
+				mLetterOpened.Add(opened == '1');
+		}
+
+		private void SaveLetters()
+		{
+			PlayerPrefs.SetString(keyLetterOpened, string.Concat(mLetterOpened.ConvertAll(opened => opened ? "1" : "0")));
 		}
 
 		/// <summary>

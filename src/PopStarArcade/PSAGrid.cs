@@ -109,17 +109,63 @@ namespace PopStarArcade
 		{
 		}
 
+		/// <summary>
+		/// Turns count random stars into weather cells of one random weather, which it returns.
+		/// </summary>
 		public WeatherEffect SetWeatherCell(int count)
 		{
-			return WeatherEffect.None;
+			var weather = count > 0 ? (WeatherEffect)Random.Range(1, (int)WeatherEffect.Max) : WeatherEffect.None;
+
+			foreach (var cellInfo in PickStars(count)) {
+				cellInfo.weather = weather;
+				cellInfo.cellType = GameCellType.Weather;
+			}
+			return weather;
 		}
 
+		/// <summary>
+		/// Turns each star into a letter cell with the chance rate.
+		/// </summary>
 		public void SetLetterCell(float rate)
 		{
+			foreach (var cellInfo in PickStars(rows * columns)) {
+				if (Random.Range(0f, 1f) < rate)
+					cellInfo.SetLetter(Random.Range(0, PSALogic.instance.letters.Length));
+			}
 		}
 
+		/// <summary>
+		/// Turns count random stars into letter cells, their letters flying in from from, and records
+		/// them with the pop actionSeq made them (its undo turns them back).
+		/// </summary>
 		public void MakeLetterCell(int count, Transform from, int actionSeq)
 		{
+			foreach (var cellInfo in PickStars(count)) {
+				cellInfo.SetLetter(Random.Range(0, PSALogic.instance.letters.Length));
+				if (cellInfo.cell && cellInfo.cell.letter)
+					cellInfo.cell.letter.PlayMake(from);
+				PSALogic.instance.AddGameActionLetter(cellInfo, actionSeq);
+			}
+		}
+
+		/// <summary>
+		/// Up to count plain stars on the board (not popping), in random order.
+		/// </summary>
+		private List<PSACellInfo> PickStars(int count)
+		{
+			var stars = new List<PSACellInfo>();
+			var picked = new List<PSACellInfo>();
+
+			foreach (PSACellInfo cellInfo in dataArray) {
+				if (cellInfo.isStar && !cellInfo.isPopping && cellInfo.cellType == GameCellType.Star)
+					stars.Add(cellInfo);
+			}
+			while (picked.Count < count && stars.Count > 0) {
+				int index = Random.Range(0, stars.Count);
+				picked.Add(stars[index]);
+				stars.RemoveAt(index);
+			}
+			return picked;
 		}
 
 		/// <summary>

@@ -1867,6 +1867,7 @@ namespace PopStarArcade
 				}
 
 				StartCoroutine(ProcessPopCells(cellInfo));
+				PlayerPrefs.SetString("StarCountDoubleCount", lastPopCount.ToString());
 
 				// Reads a stored string and parses it as an integer. Thresholds mirror the
 				// weather-chance ladder in CheckGameEnd.

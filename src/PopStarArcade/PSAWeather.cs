@@ -1,7 +1,8 @@
 namespace PopStarArcade
 {
 	/// <summary>
-	/// The weather tool. Its use belongs to the weather issue; here only the flag the stage flow reads.
+	/// The single-weather tool's flag: set while it is active (the tool itself is not in the code);
+	/// the stage flow then adds no bonus weather cell, and UIWeatherLoop replays its effect.
 	/// </summary>
 	public class PSAWeather
 	{
