@@ -13,8 +13,8 @@ namespace PopStarArcade
     public class UIWeatherScore : MonoBehaviour
     {
         /// <summary>
-        /// Count of popups between start and finish; raised on entry and lowered only after the
-        /// score is added.
+        /// Count of popups between start and finish; raised on entry and lowered after the score is
+        /// added, or when the popup is destroyed before.
         /// </summary>
         public static int playingInstances = 0;
 
@@ -30,6 +30,7 @@ namespace PopStarArcade
         public float fadeDuration = 0.2f;
 
         Transform mTransform;
+        bool mPlaying;
 
         void Awake()
         {
@@ -50,6 +51,7 @@ namespace PopStarArcade
         IEnumerator ProcessPlay(Vector3 position, int score)
         {
             playingInstances++;
+            mPlaying = true;
 
             // ProcessPlay runs from Play, which has already activated the object; it is active
             // here either way.
@@ -89,6 +91,14 @@ namespace PopStarArcade
 		    GameFXManager.instance.weatherScore += score;
 
             playingInstances--;
+            mPlaying = false;
+        }
+
+        // A popup destroyed before it finished (e.g. by a scene change) no longer counts as playing.
+        void OnDestroy()
+        {
+            if (mPlaying)
+                playingInstances--;
         }
     }
 }

@@ -12,7 +12,8 @@ namespace PopStarArcade
 	/// A running weather (Rain or Snow). For duration seconds (the time left; setting it to 0 ends it)
 	/// it falls on one more star every PSALogic.weatherAffectTime (affectedWeather, so their pops look
 	/// of it) and each second scores scorePerSecond with a UIWeatherScore rising from one of them. At its
-	/// end the ambient weather comes back and GameFXManager adds the weather score.
+	/// end the ambient weather comes back and GameFXManager adds the weather score. A weather of another
+	/// kind started meanwhile takes over: this one then ends silently.
 	/// </summary>
 	[Serializable]
 	public class WeatherFX : GameFX
@@ -34,6 +35,7 @@ namespace PopStarArcade
 				SoundManager.instance.PlaySound(audioClip, SoundType.FX, volume, 1f);
 			if (!mAlive) {
 				mAlive = true;
+				GameFXManager.instance.weatherScore = 0;
 				host.StartCoroutine(ProcessWeather());
 			}
 		}
@@ -43,7 +45,7 @@ namespace PopStarArcade
 			var logic = PSALogic.instance;
 			float affectTime = 0f, scoreTime = 0f;
 
-			while (duration > 0f && GameFXManager.instance.currentWeatherFX == this) {
+			while (duration > 0f && !replaced) {
 				yield return null;
 				duration -= Time.deltaTime;
 				affectTime += Time.deltaTime;
@@ -60,10 +62,15 @@ namespace PopStarArcade
 				cellInfo.affectedWeather = WeatherEffect.None;
 			logic.weatherCells.Clear();
 			mAlive = false;
-			if (GameFXManager.instance.currentWeatherFX == this) {
+			if (!replaced) {
 				GameFXManager.instance.PlayDefaultWeather();
 				GameFXManager.instance.PlayWeatherScore();
 			}
+		}
+
+		private bool replaced
+		{
+			get { return GameFXManager.instance.currentWeatherFX != this && GameFXManager.instance.currentWeatherFX != null; }
 		}
 
 		private void Affect(PSALogic logic)
