@@ -13,6 +13,7 @@ public class GamePlayTests : EngineTest
 	static PSALogic StartStage(int isSingleClick = 0)
 	{
 		PlayerPrefs.SetInt("IsSingleClick", isSingleClick);
+		PlayerPrefs.SetString("TutorialSkip", "Yes");
 		LoadScene("Title");
 		LoadScene("Main");
 		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Start"));

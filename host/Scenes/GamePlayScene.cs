@@ -17,6 +17,8 @@ public static class GamePlayScene
 	{
 		GameObject selector = Root("GameTypeSelector");
 		selector.AddComponent<GameTypeSelector>().gameType = gameType;
+		GameObject tutorialObject = Root("Tutorial");
+		Tutorial tutorial = tutorialObject.AddComponent<Tutorial>();
 
 		GameObject uiRoot = Root("UI Root(2D)");
 		uiRoot.AddComponent<UIRoot>();
@@ -70,11 +72,14 @@ public static class GamePlayScene
 		GameObject prefabs = Root("Prefabs");
 		logic.returnItem = ContinueDialog(prefabs, "Dialog(Continue)");
 		logic.stageSuccessDialog = ContinueDialog(prefabs, "Dialog(StageClear)");
+		logic.levelInfoDialog = LevelInfo(panel, factors, stageLogic);
+		tutorial.gameLogic = logic;
+		tutorial.TutorialPanel = TutorialPanel(prefabs);
 
 		GameObject fx = Root("GameFXManager");
 		fx.AddComponent<GameFXManager>();
 
-		foreach (GameObject root in new[] { selector, uiRoot, logicObject, fx })
+		foreach (GameObject root in new[] { selector, tutorialObject, uiRoot, logicObject, fx })
 			root.SetActive(true);
 	}
 
@@ -128,6 +133,69 @@ public static class GamePlayScene
 		HideDiaolg hide = go.AddComponent<HideDiaolg>();
 		UIButton giveUp = Button(go.transform, "GiveUp", hide.HideDialog);
 		EventDelegate.Add(giveUp.onClick, hide.ReturnToGame);
+		return go;
+	}
+
+	// The stage's intro card: PSALogic clones it beside itself, shows it through the intro, then closes it.
+	static UIDlgLevelInfo LevelInfo(GameObject panel, PSAFactors factors, StageLogic stageLogic)
+	{
+		GameObject go = Child(panel, "Dialog(LevelInfo)");
+		go.SetActive(false);
+		Label(go, "Stage", stageLogic, "stage");
+		Label(go, "Target", factors, "targetScore");
+		return go.AddComponent<UIDlgLevelInfo>();
+	}
+
+	// The first-play tutorial (Tutorial spawns it under "UI Root(2D)" at stage 1): the dim back, the anchor cells
+	// are raised into, the cursor and a mark per step, the tip, the buttons it puts over the game's and its step panels.
+	static GameObject TutorialPanel(GameObject prefabs)
+	{
+		GameObject go = Child(prefabs, "TutorialPanel");
+		DialogTutorialPanel panel = go.AddComponent<DialogTutorialPanel>();
+		panel.Tutorial_WindowBack = Tap(go, "WindowBack");
+		panel.Anchor = Child(go, "Anchor");
+		panel.Anchor.AddComponent<UIPanel>();
+		panel.mCursor = Child(go, "Cursor");
+		for (int i = 0; i < 15; i++)
+			panel.m_vTutorialMission.Add(Child(go, "Mission" + i));
+		panel.Tutorial_TipText = Child(go, "TipText");
+		panel.Tutorial_TipText.AddComponent<TipText>().label = panel.Tutorial_TipText.AddComponent<UILabel>();
+		panel.Btn_Jump = Tap(go, "Jump");
+		panel.Btn_Option = Tap(go, "Sprite(Button)_Pos4");
+		panel.Btn_Option.AddComponent<UISprite>();
+		panel.Btn_Painter = Tap(go, "Painter");
+		panel.Btn_Weather = Tap(go, "Weather");
+		Tutorial_Option option = Tap(go, "Tutorial_Option").AddComponent<Tutorial_Option>();
+		option.BtnSingle = Tap(option.gameObject, "Sprite(Single)_Pos5");
+		option.BtnClose = Tap(option.gameObject, "Button (Close)_Pos6");
+		option.Sprite_Single = Child(option.gameObject, "Single");
+		option.Sprite_Double = Child(option.gameObject, "Double");
+		panel.Tutorial_Option = option.gameObject;
+		Tutorial_Exit exit = Tap(go, "Tutorial_Exit").AddComponent<Tutorial_Exit>();
+		exit.BtnOK = Tap(exit.gameObject, "OK");
+		exit.BtnCancel = Tap(exit.gameObject, "Cancel");
+		panel.Tutorial_Exit = exit.gameObject;
+		Tutorial_Reward1 reward1 = Tap(go, "Tutorial_Reward1").AddComponent<Tutorial_Reward1>();
+		reward1.BtnReward = Tap(reward1.gameObject, "Reward");
+		panel.Tutorial_Reward1 = reward1.gameObject;
+		Tutorial_Reward2 reward2 = Tap(go, "Tutorial_Reward2").AddComponent<Tutorial_Reward2>();
+		reward2.BtnReward = Tap(reward2.gameObject, "Reward");
+		panel.Tutorial_Reward2 = reward2.gameObject;
+		Tutorial_Painter painter = Tap(go, "Tutorial_Painter").AddComponent<Tutorial_Painter>();
+		GameObject[] colours = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+			colours[i] = Tap(painter.gameObject, "Colour" + (i + 1));
+		painter.btn1 = colours[0]; painter.btn2 = colours[1]; painter.btn3 = colours[2]; painter.btn4 = colours[3]; painter.btn5 = colours[4];
+		panel.Tutorial_Painter = painter.gameObject;
+		foreach (GameObject hidden in new[] { panel.Btn_Painter, panel.Btn_Weather, panel.Tutorial_Option, panel.Tutorial_Exit, panel.Tutorial_Reward1, panel.Tutorial_Reward2, panel.Tutorial_Painter })
+			hidden.SetActive(false);
+		return go;
+	}
+
+	static GameObject Tap(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
 		return go;
 	}
 

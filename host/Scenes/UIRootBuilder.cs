@@ -32,6 +32,9 @@ public static class UIRootBuilder
 		manager.dialogPrefabs[(int)DialogType.PurchaseCoin].dialog = PurchaseCoin(prefabs);
 		manager.dialogPrefabs[(int)DialogType.Resurrection].dialog = GamePlayScene.ResurrectionDialog(prefabs);
 		manager.dialogPrefabs[(int)DialogType.GameResult].dialog = GamePlayScene.GameResultDialog(prefabs);
+		manager.dialogPrefabs[(int)DialogType.Option].dialog = Option(prefabs);
+		manager.dialogPrefabs[(int)DialogType.NewMail].dialog = NewMail(prefabs);
+		manager.dialogPrefabs[(int)DialogType.Boast].dialog = Boast(prefabs);
 
 		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
 		manager.waitingDialog.closeOnEscape = false;
@@ -106,6 +109,81 @@ public static class UIRootBuilder
 		foreach (EventDelegate.Callback click in new EventDelegate.Callback[] { dialog.OnClickPurchase_HammerBundle, dialog.OnClickPurchase_BrushBundle,
 			dialog.OnClickPurchase_ShuffleBundle, dialog.OnClickPurchase_RetryBundle, dialog.OnClickPurchase_ValueBundle, dialog.CloseDialog })
 			Child(dialog.transform, click.Method.Name.Replace("OnClickPurchase_", "").Replace("Dialog", "")).AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
+		return dialog;
+	}
+
+	static UIButton Click(Transform parent, string name, EventDelegate.Callback onClick)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		UIButton button = go.AddComponent<UIButton>();
+		EventDelegate.Add(button.onClick, onClick);
+		return button;
+	}
+
+	static UIToggle Toggle(Transform parent, string name, int group, EventDelegate.Callback onChange)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		UIToggle toggle = go.AddComponent<UIToggle>();
+		toggle.group = group;
+		EventDelegate.Add(toggle.onChange, onChange);
+		return toggle;
+	}
+
+	// The options: sound and effects toggles with their On/Off labels, click mode and quality (one of each group),
+	// sign-in and customer service (SNS), give up and main menu (in a game), resume.
+	static UIDlgOption Option(Transform prefabs)
+	{
+		UIDlgOption dialog = Common<UIDlgOption>(prefabs, "Dialog(Option)");
+		Transform t = dialog.transform;
+		dialog.toggleBGM = Toggle(t, "BGM", 0, dialog.OnBGM);
+		dialog.labelBGM = Label(dialog.toggleBGM.transform, "Label");
+		dialog.toggleFXSound = Toggle(t, "FXSound", 0, dialog.OnFXSound);
+		dialog.labelFXSound = Label(dialog.toggleFXSound.transform, "Label");
+		dialog.toggleOneClick = Toggle(t, "OneClick", 1, dialog.OnClickOnce);
+		dialog.toggleDoubleClick = Toggle(t, "DoubleClick", 1, dialog.OnClickDouble);
+		dialog.toggleQHigh = Toggle(t, "QualityHigh", 2, dialog.OnQualityHigh);
+		dialog.toggleQMiddle = Toggle(t, "QualityMiddle", 2, dialog.OnQualityMiddle);
+		dialog.toggleQLow = Toggle(t, "QualityLow", 2, dialog.OnQualityLow);
+		dialog.objectSNS = Child(t, "SNS");
+		Click(dialog.objectSNS.transform, "LogIn", dialog.OnClickLogIn);
+		Click(dialog.objectSNS.transform, "LogOut", dialog.OnClickLogOut);
+		Click(dialog.objectSNS.transform, "CS", dialog.OnClickCS);
+		dialog.objectInGame = Child(t, "InGame");
+		Click(dialog.objectInGame.transform, "Giveup", dialog.OnGiveup);
+		Click(dialog.objectInGame.transform, "MainMenu", dialog.OnMainMenu);
+		Click(t, "Resume", dialog.OnResume);
+		return dialog;
+	}
+
+	// A mail to a friend or customer service: recipient, message, heart/coin switch with the coin count, Send.
+	static UIDlgNewMail NewMail(Transform prefabs)
+	{
+		UIDlgNewMail dialog = Common<UIDlgNewMail>(prefabs, "Dialog(NewMail)");
+		Transform t = dialog.transform;
+		dialog.labelRecipient = Label(t, "Recipient");
+		dialog.labelMessage = Label(t, "Message");
+		dialog.objectItem = Child(t, "Item");
+		dialog.toggleItem = Child(dialog.objectItem.transform, "HeartOrCoin").AddComponent<UIToggleSlider>();
+		dialog.toggleItem.gameObject.AddComponent<BoxCollider>();
+		dialog.objectItemCount = Child(dialog.objectItem.transform, "Count");
+		dialog.inputItemCount = dialog.objectItemCount.AddComponent<UIInput>();
+		EventDelegate.Add(dialog.inputItemCount.onChange, dialog.OnChangeItemCount);
+		Click(t, "Send", dialog.OnSend);
+		return dialog;
+	}
+
+	// A friend passed: the new rank, the friend's rank, name and picture; Close.
+	static UIDlgBoast Boast(Transform prefabs)
+	{
+		UIDlgBoast dialog = Dialog<UIDlgBoast>(prefabs, "Dialog(Boast)");
+		Transform t = dialog.transform;
+		dialog.labelSelfRank = Label(t, "SelfRank");
+		dialog.labelOtherRank = Label(t, "OtherRank");
+		dialog.labelOtherName = Label(t, "OtherName");
+		dialog.textureOther = Child(t, "OtherPicture").AddComponent<UITexture>();
+		Click(t, "Close", dialog.CloseDialog);
 		return dialog;
 	}
 }

@@ -179,9 +179,12 @@ public class UIProgressBar : MonoBehaviour
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
 	[System.NonSerialized] public VoidDelegate onClick;
+	[System.NonSerialized] public BoolDelegate onPress;
 
 	void OnClick() { if (onClick != null) onClick(gameObject); }
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 
 	public static UIEventListener Get(GameObject go)
 	{

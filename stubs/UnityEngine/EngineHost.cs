@@ -24,6 +24,7 @@ namespace UnityEngine
 		internal static readonly List<Action> later = new List<Action>();
 		internal static readonly HashSet<KeyCode> keysPending = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 		internal static long frames, frameCount, levelLoadFrame;
+		internal static int touchesPending, touchesDown;
 		internal static Scene activeScene;
 		static int loading;
 
@@ -37,6 +38,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			quitRequested = false;
 			sceneBuilders.Clear(); sceneQueue.Clear(); later.Clear(); keysPending.Clear(); keysDown.Clear();
+			touchesPending = touchesDown = 0;
 			frames = frameCount = levelLoadFrame = 0;
 			activeScene = default(Scene);
 			WWW.inFlight.Clear();
@@ -62,6 +64,8 @@ namespace UnityEngine
 			keysDown.Clear();
 			keysDown.UnionWith(keysPending);
 			keysPending.Clear();
+			touchesDown = touchesPending;
+			touchesPending = 0;
 			while (sceneQueue.Count > 0)
 			{
 				KeyValuePair<string, AsyncOperation> load = sceneQueue[0];

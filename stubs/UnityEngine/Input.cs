@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input (not Unity's code): keys pressed through EngineHost.PressKey are down for one frame;
-// there is no mouse or touch.
+// a touch (EngineHost.Press/Click) is one touch in its Began phase during the next frame; there is no mouse.
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
@@ -17,7 +17,11 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return EngineHost.keysDown.Contains(key); }
 		public static bool GetMouseButton(int button) { return false; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
+		public static int touchCount { get { return EngineHost.touchesDown; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
+			return new Touch { phase = TouchPhase.Began };
+		}
 	}
 }
