@@ -68,6 +68,8 @@ public static class GamePlayScene
 
 		GameObject bottom = Child(panel, "Anchor (Bottom)");
 		Child(bottom, "ItemSlotsMask").AddComponent<BoxCollider>().gameObject.AddComponent<ItemSlotsMask>();
+		stageLogic.WeatherBtn = Child(bottom, "WeatherButton");
+		Inventory(bottom);
 
 		GameObject prefabs = Root("Prefabs");
 		logic.returnItem = ContinueDialog(prefabs, "Dialog(Continue)");
@@ -134,6 +136,21 @@ public static class GamePlayScene
 		UIButton giveUp = Button(go.transform, "GiveUp", hide.HideDialog);
 		EventDelegate.Add(giveUp.onClick, hide.ReturnToGame);
 		return go;
+	}
+
+	// The item bar: a slot per game item (Shuffle, Hammer, Paint), named as the code finds them ("UIInventoryItem (0,2)").
+	static void Inventory(GameObject bottom)
+	{
+		GameObject bar = Child(Child(Child(bottom, "GameUI"), "ItemSlots"), "Item.Inventory");
+		bar.AddComponent<iTweenDebut>();
+		UIItemInventory inventory = bar.AddComponent<UIItemInventory>();
+		inventory.itemSize = new Vector2(120f, 120f);
+		GameObject slot = Child(bar, "UIInventoryItem");
+		slot.AddComponent<BoxCollider>();
+		slot.AddComponent<UIDragCamera2>();
+		Child(slot, "Sprite (Icon)").AddComponent<UISprite>();
+		inventory.itemTemplate = slot.AddComponent<UIStorageItem>();
+		slot.SetActive(false);
 	}
 
 	// The stage's intro card: PSALogic clones it beside itself, shows it through the intro, then closes it.

@@ -1951,7 +1951,7 @@ namespace PopStarArcade
 					}
 				}
 			} else {
-				if (DialogTutorialPanel.bTutorial) {
+				if (DialogTutorialPanel.bTutorial && DialogTutorialPanel.mInstance.mTutorialMission.m_iTutorialStep == 2) {
 					DialogTutorialPanel.mInstance.Step3();
 				}
 

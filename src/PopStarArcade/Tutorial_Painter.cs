@@ -45,12 +45,12 @@ public class Tutorial_Painter : MonoBehaviour {
 	void OnBtnClick()
 	{
 	    // Colour changes always apply, but only step 11 of an active tutorial hides this panel and
-	    // jumps to step 13.
+	    // goes on to step 12.
 	    if(DialogTutorialPanel.bTutorial
 			&& DialogTutorialPanel.mInstance.mTutorialMission.m_iTutorialStep == 11)
 		{
 			this.gameObject.SetActive(false);
-			DialogTutorialPanel.mInstance.Step13();
+			DialogTutorialPanel.mInstance.Step12();
 		}
 	}
 	
