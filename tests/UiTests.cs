@@ -7,6 +7,9 @@ using UnityEngine;
 using NorneFen;
 using NorneFen.UI;
 using NorneFen.Util;
+using NorneFen.FX;
+using NorneFen.GGame;
+using PopStarArcade;
 using Xunit;
 using UIManager = PopStarArcade.UIManager;
 
@@ -159,5 +162,59 @@ public class UiTests : EngineTest
 		UIManager.instance.LoadTexture(url, c, null);
 		Assert.Equal(1, c.mainTexture.width);
 		Assert.Equal(1, hits);
+	}
+
+	// Title, the lobby's start button, then stage 1 until it is played.
+	static void PlayStage()
+	{
+		LoadScene("Title");
+		LoadScene("Main");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Start"));
+		for (int i = 0; i < 900 && !(PSALogic.instance && PSALogic.instance.status == GameLogicStatus.Playing); i++) EngineHost.Frame();
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void EscapeInGamePlayOpensTheOptionsWhoseSoundToggleSwitchesTheMusic()
+	{
+		PlayerPrefs.SetString("TutorialSkip", "Yes");
+		PlayerPrefs.SetInt("GoBack", 1);
+		PlayStage();
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame();
+		UIDlgOption option = Assert.IsType<UIDlgOption>(Generic.topDialog);
+		EngineHost.Frame();
+		Assert.True(PSALogic.instance.gameGrid.paused);
+		Assert.Equal("On", option.labelBGM.text);
+		EngineHost.Click(option.toggleBGM.gameObject);
+		Assert.False(SoundManager.instance.IsSoundOn(SoundType.BGM));
+		Assert.Equal("Off", option.labelBGM.text);
+	}
+
+	[Fact]
+	public void TheFirstPlayTutorialStartsAtStageOneAndGoesOnWithTheTouchItAsksFor()
+	{
+		PlayStage();
+		DialogTutorialPanel panel = DialogTutorialPanel.mInstance;
+		Assert.True(DialogTutorialPanel.bTutorial && PSALogic.bDoubleClick);
+		Assert.Equal("Pop groups of two or more stars of the same colour.", TipText.instance.label.text);
+		EngineHost.Click(panel.Tutorial_WindowBack);
+		EngineHost.Frame();
+		EngineHost.Click(panel.Tutorial_WindowBack);
+		EngineHost.Frame();
+		Assert.Equal(2, panel.mTutorialMission.m_iTutorialStep);
+		GameObject cell = PSALogic.instance.GetCellInfo(3, 4).cell.gameObject;
+		Assert.Same(panel.Anchor.transform, cell.transform.parent);
+		EngineHost.Click(panel.Tutorial_WindowBack);
+		EngineHost.Frame();
+		Assert.Equal(2, panel.mTutorialMission.m_iTutorialStep);
+		EngineHost.Click(cell);
+		Assert.Equal(3, panel.mTutorialMission.m_iTutorialStep);
+		Assert.Equal("Touch the selected group again to pop it.", TipText.instance.label.text);
+
+		EngineHost.Click(panel.Btn_Jump);
+		EngineHost.Frame();
+		EngineHost.Click(GameObject.Find("TutorialPanel(Clone)/Tutorial_Exit/OK"));
+		Assert.False(DialogTutorialPanel.bTutorial);
 	}
 }
