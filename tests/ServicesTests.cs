@@ -1,11 +1,14 @@
+using System;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
-using FlurrySDK;
+using CodeStage.AntiCheat.ObscuredTypes;
 using Facebook.Unity;
+using FlurrySDK;
 using GameAnalyticsSDK;
+using NorneFen.GGame;
 using NorneFen.Util;
 using PopStarArcade;
-using Teldafen;
 using Xunit;
 
 public class ServicesTests : EngineTest
@@ -13,24 +16,25 @@ public class ServicesTests : EngineTest
 	static int coins { get { return ItemManager.instance.coinItem.itemCount; } }
 
 	[Fact]
-	public void CoinBundleSpendsCoinsAndWithTooFewTheShopStaysOpen()
+	public void WithoutRetriesTheShopSellsABundleForCoinsAndTooFewCoinsKeepItOpen()
 	{
-		LoadScene("Title");
-		InventoryManager.instance.SetPlayerCoins(30);
-		UIManager.instance.OpenDialog<UIDlgPurchaseCoin>(DialogType.PurchaseCoin);
+		OpenResurrection();
+		InventoryManager.instance.SetPlayerCoins(40);
+		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Retry"));
+		UIDlgPurchaseCoin shop = Generic.topDialog as UIDlgPurchaseCoin;
+		Assert.NotNull(shop);
 		EngineHost.Frame();
-		EngineHost.Click(GameObject.Find("Dialog(PurchaseCoin)(Clone)/HammerBundle"));
-		Assert.Equal(10, coins);
-		Assert.Equal(3, InventoryManager.instance.GetPlayerHammers());
-		Assert.Null(Generic.topDialog);
-		EngineHost.Frame();
-
-		UIDlgPurchaseCoin shop = UIManager.instance.OpenDialog<UIDlgPurchaseCoin>(DialogType.PurchaseCoin);
-		EngineHost.Frame();
-		EngineHost.Click(GameObject.Find("Dialog(PurchaseCoin)(Clone)/ShuffleBundle"));
-		Assert.Equal(10, coins);
-		Assert.Equal(0, InventoryManager.instance.GetPlayerShuffles());
+		EngineHost.Click(GameObject.Find("Dialog(PurchaseCoin)(Clone)/ValueBundle"));
 		Assert.Same(shop, Generic.topDialog);
+		Assert.Equal(40, coins);
+
+		EngineHost.Click(GameObject.Find("Dialog(PurchaseCoin)(Clone)/RetryBundle"));
+		Assert.Equal(10, coins);
+		Assert.Equal(1, InventoryManager.instance.GetPlayerRetries());
+		Assert.True(Generic.topDialog is UIDlgResurrection);
+		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Retry"));
+		Assert.Equal(0, InventoryManager.instance.GetPlayerRetries());
+		Assert.Null(Generic.topDialog);
 	}
 
 	[Fact]
@@ -59,5 +63,67 @@ public class ServicesTests : EngineTest
 		Assert.Equal(new[] { "Screen_Title" }, FB.sentEvents);
 		Assert.Equal(new[] { "Screen.Title" }, Flurry.sentEvents);
 		Assert.Equal(new[] { "Title" }, GameAnalytics.sentEvents);
+	}
+
+	static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++) EngineHost.Frame();
+		Assert.True(done());
+	}
+
+	// Title, GamePlay, a board without moves, then the continue offer given up: the resurrection dialog.
+	static void OpenResurrection()
+	{
+		LoadScene("Title");
+		LoadScene("GamePlay");
+		PSALogic logic = PSALogic.instance;
+		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
+		for (int r = 0; r < 10; r++)
+			for (int c = 0; c < 10; c++)
+				logic.GetCellInfo(r, c).starType = (r + c) % 2 + 1;
+		logic.checkGameEnd = true;
+		WaitFor(() => GameObject.Find("Dialog(Continue)(Clone)"));
+		EngineHost.Click(GameObject.Find("Dialog(Continue)(Clone)/GiveUp"));
+		WaitFor(() => Generic.topDialog is UIDlgResurrection);
+		EngineHost.Frame();
+	}
+
+	static string videoLabel { get { return GameObject.Find("Dialog(Resurrection)(Clone)/VideoLabel").GetComponent<UILabel>().text; } }
+
+	static void ClickVideo()
+	{
+		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Video"));
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void RewardedVideoContinuesOnlyWhenWatchedToTheEndFiveADay()
+	{
+		OpenResurrection();
+		Assert.Equal("5 Free Remaining", videoLabel);
+		Advertisement.LoadAd(ShowResult.Skipped);
+		ClickVideo();
+		Assert.True(Generic.topDialog is UIDlgResurrection);
+		Assert.Equal(5, ObscuredPrefs.GetInt("VideosLeft", 0));
+
+		Advertisement.LoadAd(ShowResult.Finished);
+		ClickVideo();
+		Assert.Null(Generic.topDialog);
+		Assert.Equal(4, ObscuredPrefs.GetInt("VideosLeft", 0));
+		WaitFor(() => PSALogic.instance.status == GameLogicStatus.Playing);
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+
+	[Fact]
+	public void NoFreeVideoLeftTodayShowsNoAd()
+	{
+		ObscuredPrefs.SetInt("DayOfMonth", DateTime.Today.Day);
+		ObscuredPrefs.SetInt("VideosLeft", 0);
+		OpenResurrection();
+		Assert.Equal("0 Free Remaining", videoLabel);
+		Advertisement.LoadAd(ShowResult.Finished);
+		ClickVideo();
+		Assert.True(Generic.topDialog is UIDlgResurrection);
+		Assert.True(Advertisement.IsReady());
 	}
 }

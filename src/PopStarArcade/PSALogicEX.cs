@@ -352,6 +352,7 @@ public class StageLogic : LogicStatusBase<StageLogicStatus> {
         // next Ready loads normally.
         if (!mRetry) {
             gameLogic.gameSerializer.LoadStage(stage);
+            Setting.instance.Write(gameFactors.score);	// the gate score a retry of this stage restores
         }
         mRetry = false;
         mStartScore = gameFactors.score;
