@@ -1,6 +1,10 @@
 using UnityEngine;
 using NorneFen;
 using NorneFen.FX;
+using NorneFen.Mail;
+using NorneFen.Network;
+using NorneFen.Notice;
+using NorneFen.SNS;
 using PopStarArcade;
 
 // The Title scene: the managers the first scene holds, kept across scene loads, and the login.
@@ -16,6 +20,10 @@ public static class TitleScene
 		var store = ServicesBuilder.BuildStack();
 		new GameObject("Title").AddComponent<LogScreenOnEnable>().screenID = "Title";
 		UIRootBuilder.Build();
+		// Sign-in, awake before the storage that listens to it; a copy's Awake would register its packet
+		// handlers again, so a later Title keeps the first.
+		if (!NetworkManager.instance)
+			BuildLogin();
 
 		// Framework managers: each on its own object, kept across scene loads (a later Title finds them and drops its copies).
 		new GameObject("DataManager").AddComponent<DataManager>();
@@ -23,7 +31,7 @@ public static class TitleScene
 		GameObject storage = new GameObject("DataStorageManager");
 		storage.AddComponent<DataStorageManager>();
 		storage.AddComponent<DataStoragePlayerPrefs>();
-		new GameObject("SNSManager").AddComponent<NorneFen.SNS.SNSManager>();
+		storage.AddComponent<DataStorageNVPServer>();
 		new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
 		new GameObject("SoundManager").AddComponent<SoundManager>();
 		new GameObject("ObjectCacheManager").AddComponent<ObjectCacheManager>();
@@ -39,5 +47,37 @@ public static class TitleScene
 		Navigation navigation = new GameObject("Navigation").AddComponent<Navigation>();
 		navigation.forwardScenes = new[] { Go("Title", "Main"), Go("Main", "GamePlay") };
 		navigation.backwardScenes = new[] { Go("GamePlay", "Main"), Go("SingleGame", "Main") };
+		navigation.rootScene = "Title";
+
+		// The guest button and the login status.
+		GameObject panel = new GameObject("Login");
+		panel.transform.parent = GameObject.Find("UI Root(2D)").transform;
+		LoginStarter starter = panel.AddComponent<LoginStarter>();
+		starter.clientType = "NorneFen_NVP";
+		starter.labelStatus = new GameObject("Status").AddComponent<UILabel>();
+		starter.labelStatus.transform.parent = panel.transform;
+		GameObject guest = new GameObject("Guest");
+		guest.transform.parent = panel.transform;
+		guest.AddComponent<BoxCollider>();
+		EventDelegate.Add(guest.AddComponent<UIButton>().onClick, starter.StandAlone);
+	}
+
+	// The managers of the sign-in on one object, set up before it wakes, as the scene holds them: the game
+	// server over NVP (or the offline clients), the stand-alone SNS, mail and notices.
+	static void BuildLogin()
+	{
+		GameObject go = new GameObject("LoginManager");
+		go.SetActive(false);
+		NetworkManager network = go.AddComponent<NetworkManager>();
+		network.apis = new ClientApi[] { go.AddComponent<ClientNVP>(), go.AddComponent<ClientQQ>(), go.AddComponent<ClientTest>() };
+		SNSManager sns = go.AddComponent<SNSManager>();
+		sns.apis = new SNSApi[] { go.AddComponent<SNSDummy>() };
+		LoginManager login = go.AddComponent<LoginManager>();
+		login.clientType = "NorneFen_NVP";
+		login.loginErrorKey = "Dialog/Error/Login/Content";
+		login.loginTimeoutKey = "Dialog/Error/Login/Timeout";
+		go.AddComponent<MailManager>();
+		go.AddComponent<NoticeManager>();
+		go.SetActive(true);
 	}
 }

@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using NorneFen;
+using NorneFen.Mail;
+using NorneFen.SNS;
+using PopStarArcade;
+using Xunit;
+using ItemManager = PopStarArcade.ItemManager;
+
+// Sign-in, server storage, mail, notices and the friend ranking against the game server stand-in, started in-process.
+public class NetworkTests : EngineTest, IDisposable
+{
+	readonly GameServer.Server server = GameServer.Server.Start(0);
+
+	public NetworkTests()
+	{
+		Environment.SetEnvironmentVariable("PSA_GAME_URL", server.url);
+	}
+
+	void IDisposable.Dispose()
+	{
+		Dispose();
+		server.Stop();
+	}
+
+	// The program started (Logo, then Title) on the player's own data folder: Title resumes the last login, or logs in as a guest
+	// (stand-alone SNS) on the game server. Returns the player's id.
+	string Play(string player)
+	{
+		string dir = Path.Combine(dataDir, player);
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("PSA_DATA_DIR", dir);
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		LoadScene("Logo");
+		EngineHost.Wait(1f);
+		if (!LoginManager.instance.isLoggedIn)
+		{
+			EngineHost.Click(GameObject.Find("UI Root(2D)/Login/Guest"));
+			EngineHost.Wait(1f);
+		}
+		return SNSManager.instance.selfId;
+	}
+
+	[Fact]
+	public void GuestLoginReachesDoneAndSelfDataRoundTripsThroughTheServer()
+	{
+		string id = Play("a");
+		Assert.Equal(LoginStatus.Done, LoginManager.instance.status);
+		Assert.StartsWith("Dummy_", id);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		DataStorageManager.instance.SaveString("MaxScore", "500");
+		EngineHost.Wait(1f);
+
+		Assert.Equal(id, Play("a"));
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Equal("500", DataStorageManager.instance.GetComponent<DataStorageNVPServer>().LoadString("MaxScore"));
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+
+	[Fact]
+	public void LoginFailsWithTheTimeoutErrorWhenTheServerDoesNotAnswer()
+	{
+		server.Stop();
+		LoadScene("Title");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Login/Guest"));
+		EngineHost.Wait(1f);
+		Assert.Equal(LoginStatus.DownloadingServer, LoginManager.instance.status);
+		EngineHost.Wait(10f);
+		Assert.Equal(LoginStatus.Failed, LoginManager.instance.status);
+		Assert.Equal("Could not log in.\nThe server did not answer in time.", GameObject.Find("Dialog(Common)(Clone)/Text").GetComponent<UILabel>().text);
+		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void MailToAFriendArrivesAndItsHeartIsReceivedOnce()
+	{
+		string friendId = Play("a");
+		Play("b");
+		MailManager.instance.SendMail(MailUserType.User, friendId, new MailContentItem("Hello", ItemManager.instance.heartItem.itemTemplate, 1), true);
+		EngineHost.Wait(1f);
+
+		Play("a");
+		MailManager.instance.RequestMailList();
+		EngineHost.Wait(1f);
+		MailData mail = Assert.Single(MailManager.instance.mailList);
+		Assert.Equal("Hello", ((MailContentItem)mail.content).message);
+		int hearts = ItemManager.instance.heartItem.itemCount;
+		MailManager.instance.ReceiveContent(mail.guid);
+		EngineHost.Wait(1f);
+		MailManager.instance.ReceiveContent(mail.guid);
+		EngineHost.Wait(1f);
+		Assert.Equal(hearts + 1, ItemManager.instance.heartItem.itemCount);
+		Assert.Equal(MailStatus.ContentReceived, mail.status);
+	}
+
+	[Fact]
+	public void ARetriedBatchDoesNotSendItsAnsweredMailAgain()
+	{
+		string friendId = Play("a");
+		Play("b");
+		MailManager.instance.SendMail(MailUserType.User, friendId, new MailContentItem("Once", null, 0), false);
+		MailManager.instance.DeleteMail("no such mail");
+		EngineHost.Wait(11f);
+
+		Play("a");
+		MailManager.instance.RequestMailList();
+		EngineHost.Wait(1f);
+		Assert.Single(MailManager.instance.mailList);
+	}
+
+	[Fact]
+	public void NoticeListLoadsNewestFirstAndOpensANotice()
+	{
+		Play("a");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Notices"));
+		EngineHost.Wait(1f);
+		Assert.Equal(3, GameObject.Find("Dialog(Notices)(Clone)/NoticeList").GetComponent<NorneFen.UI.UINoticeList>().noticeCount);
+		Assert.Equal("Weekly ranking is open", GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (0,0)/Subject").GetComponent<UILabel>().text);
+		Assert.Equal("Welcome to PopStar Arcade", GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (2,0)/Subject").GetComponent<UILabel>().text);
+
+		EngineHost.Click(GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (1,0)"));
+		EngineHost.Wait(1f);
+		Assert.Equal("Send hearts to your friends", GameObject.Find("Dialog(NoticeContent)(Clone)/Title").GetComponent<UILabel>().text);
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+}
