@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using NorneFen;
 using NorneFen.Mail;
+using NorneFen.Network;
+using NorneFen.Util;
 using NorneFen.SNS;
 using PopStarArcade;
 using Xunit;
@@ -74,26 +77,68 @@ public class NetworkTests : EngineTest, IDisposable
 		Assert.Equal("Title", SceneManager.GetActiveScene().name);
 	}
 
+	// The SNS lists the friend, whose values are then fetched from the server as at login.
+	static void AddFriend(string id, string name)
+	{
+		SNSManager.instance.AddFriend(new Dictionary<string, object> { { "id", id }, { "name", name } }, true);
+		((PHFriendData)PHFriendData.instance).RequestFriendData(SNSManager.instance.GetFriendIds(true), string.Empty, null);
+		EngineHost.Wait(1f);
+	}
+
+	static UILabel LabelAt(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>();
+	}
+
 	[Fact]
-	public void MailToAFriendArrivesAndItsHeartIsReceivedOnce()
+	public void AHeartMailedFromTheRankingIsReadAndReceivedInTheFriendsMailbox()
 	{
 		string friendId = Play("a");
 		Play("b");
-		MailManager.instance.SendMail(MailUserType.User, friendId, new MailContentItem("Hello", ItemManager.instance.heartItem.itemTemplate, 1), true);
+		AddFriend(friendId, "Ann");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Ranking"));
+		EngineHost.Frame();
+		EngineHost.Click(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/AppFriend/Mail"));
+		EngineHost.Frame();
+		var newMail = (UIDlgNewMail)Generic.topDialog;
+		Assert.Equal("Ann", newMail.labelRecipient.text);
+		newMail.message = "Hello";
+		EngineHost.Click(GameObject.Find("Dialog(NewMail)(Clone)/Send"));
 		EngineHost.Wait(1f);
+		Assert.True(newMail.closeCalled);
+		Assert.False(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/AppFriend/Mail").GetComponent<UIButton>().isEnabled);
 
 		Play("a");
-		MailManager.instance.RequestMailList();
-		EngineHost.Wait(1f);
-		MailData mail = Assert.Single(MailManager.instance.mailList);
-		Assert.Equal("Hello", ((MailContentItem)mail.content).message);
 		int hearts = ItemManager.instance.heartItem.itemCount;
-		MailManager.instance.ReceiveContent(mail.guid);
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Mailbox"));
 		EngineHost.Wait(1f);
-		MailManager.instance.ReceiveContent(mail.guid);
+		Assert.Equal("Hello", LabelAt("Dialog(Mailbox)(Clone)/MailList/Mail (0,0)/Message").text);
+		EngineHost.Click(GameObject.Find("Dialog(Mailbox)(Clone)/MailList/Mail (0,0)"));
+		EngineHost.Frame();
+		Assert.Equal("Hello", LabelAt("Dialog(ReadMail)(Clone)/Message").text);
+		Assert.Equal("Receive", LabelAt("Dialog(ReadMail)(Clone)/Button1/Label").text);
+		EngineHost.Click(GameObject.Find("Dialog(ReadMail)(Clone)/Button1"));
 		EngineHost.Wait(1f);
 		Assert.Equal(hearts + 1, ItemManager.instance.heartItem.itemCount);
-		Assert.Equal(MailStatus.ContentReceived, mail.status);
+		Assert.Null(GameObject.Find("Dialog(ReadMail)(Clone)"));
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+
+	[Fact]
+	public void TheFriendRankingShowsTheFriendsScores()
+	{
+		string friendId = Play("a");
+		DataStorageManager.instance.SaveString("MaxScore", "500");
+		EngineHost.Wait(1f);
+		Play("b");
+		DataStorageManager.instance.SaveString("MaxScore", "300");
+		AddFriend(friendId, "Ann");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Ranking"));
+		EngineHost.Frame();
+		Assert.Equal("500", LabelAt("Dialog(Ranking)(Clone)/Rank/Friend (0,0)/Score").text);
+		Assert.True(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (0,0)/AppFriend").activeSelf);
+		Assert.Equal("300", LabelAt("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/Score").text);
+		Assert.True(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/Self").activeSelf);
 	}
 
 	[Fact]

@@ -19,8 +19,13 @@ public static class MainScene
 		prefabs.gameObject.SetActive(false);
 
 		Button(lobby, "Start", () => Navigation.instance.GoForward());
+		UIDialogBase mailbox = NetworkDialogs.Mailbox(prefabs);
+		Button(lobby, "Mailbox", () => PopStarArcade.UIManager.instance.OpenDialog(mailbox));
+		UIDialogBase ranking = NetworkDialogs.Ranking(prefabs);
+		Button(lobby, "Ranking", () => PopStarArcade.UIManager.instance.OpenDialog(ranking));
 		UIDialogBase notices = Notices(prefabs);
 		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
+		Button(lobby, "Option", () => PopStarArcade.UIManager.instance.OpenDialog(DialogType.Option));
 	}
 
 	static void Button(Transform parent, string name, EventDelegate.Callback onClick)

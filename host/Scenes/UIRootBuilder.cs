@@ -25,6 +25,10 @@ public static class UIRootBuilder
 		UIDlgActionList actionList = Common<UIDlgActionList>(prefabs, "Dialog(ActionList)");
 		actionList.buttonSpacing = 100f;
 		manager.dialogPrefabs[(int)DialogType.ActionList].dialog = actionList;
+		manager.dialogPrefabs[(int)DialogType.Option].dialog = NetworkDialogs.Option(prefabs);
+		manager.dialogPrefabs[(int)DialogType.NewMail].dialog = NetworkDialogs.NewMail(prefabs);
+		manager.dialogPrefabs[(int)DialogType.ReadMail].dialog = NetworkDialogs.ReadMail(prefabs);
+		manager.dialogPrefabs[(int)DialogType.Boast].dialog = NetworkDialogs.Boast(prefabs);
 		manager.dialogPrefabs[(int)DialogType.NoticeContent].dialog = Common<PopStarArcade.UIDlgNoticeContent>(prefabs, "Dialog(NoticeContent)");
 		UIDlgStageResult stageResult = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
 		EventDelegate.Add(Child(stageResult.transform, "Next").AddComponent<UIButton>().onClick, stageResult.OnClickNext);

@@ -13,6 +13,7 @@ namespace PopStarArcade
 	{
 		public string keyMaxScore = "MaxScore";
 		public string keyMaxStage = "MaxStage";
+		public string keyInvitations = "Invitations";
 		/// <summary>
 		/// Opened letters; opening them belongs to the letters issue, so none is opened yet.
 		/// </summary>
@@ -46,6 +47,18 @@ namespace PopStarArcade
 				var today = DateTime.Today;
 				return "WeekMaxScore/" + today.AddDays(-(((int)today.DayOfWeek + 6) % 7)).ToString("yyyyMMdd");
 			}
+		}
+
+		/// <summary>
+		/// Stores when each friend was last invited, as {friend id: UTC time}, under keyInvitations.
+		/// </summary>
+		public void SaveInvitations()
+		{
+			var times = new Dictionary<string, object>();
+			foreach (NorneFen.SNS.SNSUser friend in NorneFen.SNS.SNSManager.instance.CloneFriendsList(false, false, false))
+				if (friend.GetMailSentTime("Invitation") != DateTime.MinValue)
+					times[friend.id] = friend.GetMailSentTime("Invitation").ToString("u");
+			NorneFen.DataStorageManager.instance.SaveString(keyInvitations, MiniJSON.Json.Serialize(times));
 		}
 
 		public bool IsLetterOpened(int index)

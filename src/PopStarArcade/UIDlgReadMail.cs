@@ -3,6 +3,7 @@ using NorneFen.UI;
 using NorneFen.Constant;
 using NorneFen.Mail;
 using NorneFen.Network;
+using ItemTemplate = NorneFen.ItemTemplate;
 
 
 namespace PopStarArcade

@@ -1,0 +1,135 @@
+using UnityEngine;
+using NorneFen.UI;
+using PopStarArcade;
+
+// The prefabs of the option, mail, ranking and boast dialogs, with the labels, toggles, buttons and lists their code binds.
+public static class NetworkDialogs
+{
+	static GameObject Child(Transform parent, string name) { return UIRootBuilder.Child(parent, name); }
+	static UILabel Label(Transform parent, string name) { return UIRootBuilder.Label(parent, name); }
+
+	public static UIButton Button(Transform parent, string name, EventDelegate.Callback onClick)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		UIButton button = go.AddComponent<UIButton>();
+		EventDelegate.Add(button.onClick, onClick);
+		return button;
+	}
+
+	static UIToggle Toggle(Transform parent, string name, int group, EventDelegate.Callback onChange)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		UIToggle toggle = go.AddComponent<UIToggle>();
+		toggle.group = group;
+		EventDelegate.Add(toggle.onChange, onChange);
+		return toggle;
+	}
+
+	public static UIDlgOption Option(Transform prefabs)
+	{
+		UIDlgOption dialog = UIRootBuilder.Common<UIDlgOption>(prefabs, "Dialog(Option)");
+		Transform t = dialog.transform;
+		dialog.toggleBGM = Toggle(t, "BGM", 0, dialog.OnBGM);
+		dialog.toggleFXSound = Toggle(t, "FXSound", 0, dialog.OnFXSound);
+		dialog.toggleQHigh = Toggle(t, "QualityHigh", 1, dialog.OnQualityHigh);
+		dialog.toggleQMiddle = Toggle(t, "QualityMiddle", 1, dialog.OnQualityMiddle);
+		dialog.toggleQLow = Toggle(t, "QualityLow", 1, dialog.OnQualityLow);
+		dialog.objectSNS = Child(t, "SNS");
+		Button(dialog.objectSNS.transform, "LogIn", dialog.OnClickLogIn);
+		Button(dialog.objectSNS.transform, "LogOut", dialog.OnClickLogOut);
+		Button(t, "CS", dialog.OnClickCS);
+		Button(t, "Resume", dialog.OnResume);
+		return dialog;
+	}
+
+	// The recipient, the message (the label of its input), heart or coins and their count, and Send.
+	public static UIDlgNewMail NewMail(Transform prefabs)
+	{
+		UIDlgNewMail dialog = UIRootBuilder.Common<UIDlgNewMail>(prefabs, "Dialog(NewMail)");
+		Transform t = dialog.transform;
+		dialog.labelRecipient = Label(t, "Recipient");
+		dialog.labelMessage = Label(t, "Message");
+		dialog.objectItem = Child(t, "Item");
+		dialog.toggleItem = Child(dialog.objectItem.transform, "HeartOrCoin").AddComponent<UIToggleSlider>();
+		dialog.toggleItem.gameObject.AddComponent<BoxCollider>();
+		dialog.objectItemCount = Child(dialog.objectItem.transform, "Count");
+		dialog.inputItemCount = dialog.objectItemCount.AddComponent<UIInput>();
+		EventDelegate.Add(dialog.inputItemCount.onChange, dialog.OnChangeItemCount);
+		Button(t, "Send", dialog.OnSend);
+		return dialog;
+	}
+
+	public static UIDlgReadMail ReadMail(Transform prefabs)
+	{
+		UIDlgReadMail dialog = UIRootBuilder.Common<UIDlgReadMail>(prefabs, "Dialog(ReadMail)");
+		Transform t = dialog.transform;
+		dialog.labelSender = Label(t, "Sender");
+		dialog.labelMessage = Label(t, "Message");
+		dialog.objectItem = Child(t, "Item");
+		dialog.spriteItem = Child(dialog.objectItem.transform, "Icon").AddComponent<UISprite>();
+		dialog.labelItemCount = Label(dialog.objectItem.transform, "Count");
+		dialog.receivedItem = Child(t, "Received");
+		return dialog;
+	}
+
+	public static UIDlgBoast Boast(Transform prefabs)
+	{
+		return UIRootBuilder.Dialog<UIDlgBoast>(prefabs, "Dialog(Boast)");
+	}
+
+	// The mails, one row each (message, item, age, days left); a row opens the mail. Filters and a mail to customer service.
+	public static PopStarArcade.UIDlgMailbox Mailbox(Transform prefabs)
+	{
+		PopStarArcade.UIDlgMailbox dialog = UIRootBuilder.Dialog<PopStarArcade.UIDlgMailbox>(prefabs, "Dialog(Mailbox)");
+		GameObject listObject = Child(dialog.transform, "MailList");
+		listObject.SetActive(false);
+		dialog.mailList = listObject.AddComponent<UIMailList>();
+		dialog.mailList.itemSize = new Vector2(600f, 100f);
+		Transform item = Child(listObject.transform, "Mail").transform;
+		item.gameObject.SetActive(false);
+		PopStarArcade.UIMailListItem row = item.gameObject.AddComponent<PopStarArcade.UIMailListItem>();
+		row.objectFriend = Child(item, "Friend");
+		row.objectCS = Child(item, "CS");
+		row.mailIsLooked = Child(item, "Mark").AddComponent<UISprite>();
+		row.labelMessage = new[] { Label(item, "Message") };
+		row.spriteItem = new[] { Child(item, "Item").AddComponent<UISprite>() };
+		row.labelItemCount = new[] { Label(item, "ItemCount") };
+		row.labelReceived = new[] { Label(item, "Received") };
+		row.labelDaysLeft = new[] { Label(item, "DaysLeft") };
+		row.textChildButton = Button(item, "Read", row.ReadContent);
+		row.textLookButton = Button(item, "Take", row.ReadContent);
+		dialog.mailList.itemTemplate = row;
+		listObject.SetActive(true);
+		Button(dialog.transform, "Friends", dialog.OnClickFilterFriends);
+		Button(dialog.transform, "CS", dialog.OnClickFilterCS);
+		Button(dialog.transform, "SendToCS", dialog.OnSendMailToSystem);
+		Button(dialog.transform, "Close", dialog.CloseDialog);
+		return dialog;
+	}
+
+	// The player and the friends by best score: score, stage, markers, the send cooldown, heart, mail and invite.
+	public static UIDlgRanking Ranking(Transform prefabs)
+	{
+		UIDlgRanking dialog = UIRootBuilder.Dialog<UIDlgRanking>(prefabs, "Dialog(Ranking)");
+		GameObject listObject = Child(dialog.transform, "Rank");
+		listObject.SetActive(false);
+		dialog.rank = listObject.AddComponent<Rank>();
+		dialog.rank.itemSize = new Vector2(600f, 100f);
+		Transform item = Child(listObject.transform, "Friend").transform;
+		item.gameObject.SetActive(false);
+		RankItem row = item.gameObject.AddComponent<RankItem>();
+		row.labelScore = Label(item, "Score");
+		row.labelStage = new[] { Label(item, "Stage") };
+		row.objectSelf = Child(item, "Self");
+		row.objectAppFriend = Child(item, "AppFriend");
+		row.objectNoAppFriend = Child(item, "NoAppFriend");
+		row.labelTime = Label(item, "Time");
+		row.buttons = new[] { Button(row.objectAppFriend.transform, "Heart", row.OnSendHeart), Button(row.objectAppFriend.transform, "Mail", row.OnSendMail), Button(row.objectNoAppFriend.transform, "Invite", row.OnInvite) };
+		dialog.rank.itemTemplate = row;
+		listObject.SetActive(true);
+		Button(dialog.transform, "Close", dialog.CloseDialog);
+		return dialog;
+	}
+}
