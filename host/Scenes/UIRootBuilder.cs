@@ -25,6 +25,10 @@ public static class UIRootBuilder
 		UIDlgActionList actionList = Common<UIDlgActionList>(prefabs, "Dialog(ActionList)");
 		actionList.buttonSpacing = 100f;
 		manager.dialogPrefabs[(int)DialogType.ActionList].dialog = actionList;
+		manager.dialogPrefabs[(int)DialogType.Option].dialog = Option(prefabs);
+		manager.dialogPrefabs[(int)DialogType.NewMail].dialog = NetworkDialogs.NewMail(prefabs);
+		manager.dialogPrefabs[(int)DialogType.ReadMail].dialog = NetworkDialogs.ReadMail(prefabs);
+		manager.dialogPrefabs[(int)DialogType.Boast].dialog = Boast(prefabs);
 		manager.dialogPrefabs[(int)DialogType.NoticeContent].dialog = Common<PopStarArcade.UIDlgNoticeContent>(prefabs, "Dialog(NoticeContent)");
 		UIDlgStageResult stageResult = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
 		EventDelegate.Add(Child(stageResult.transform, "Next").AddComponent<UIButton>().onClick, stageResult.OnClickNext);
@@ -32,9 +36,6 @@ public static class UIRootBuilder
 		manager.dialogPrefabs[(int)DialogType.PurchaseCoin].dialog = PurchaseCoin(prefabs);
 		manager.dialogPrefabs[(int)DialogType.Resurrection].dialog = GamePlayScene.ResurrectionDialog(prefabs);
 		manager.dialogPrefabs[(int)DialogType.GameResult].dialog = GamePlayScene.GameResultDialog(prefabs);
-		manager.dialogPrefabs[(int)DialogType.Option].dialog = Option(prefabs);
-		manager.dialogPrefabs[(int)DialogType.NewMail].dialog = NewMail(prefabs);
-		manager.dialogPrefabs[(int)DialogType.Boast].dialog = Boast(prefabs);
 
 		manager.waitingDialog = Dialog<UIDlgWaiting>(prefabs, "Dialog(Waiting)");
 		manager.waitingDialog.closeOnEscape = false;
@@ -112,14 +113,6 @@ public static class UIRootBuilder
 		return dialog;
 	}
 
-	static UIButton Click(Transform parent, string name, EventDelegate.Callback onClick)
-	{
-		GameObject go = Child(parent, name);
-		go.AddComponent<BoxCollider>();
-		UIButton button = go.AddComponent<UIButton>();
-		EventDelegate.Add(button.onClick, onClick);
-		return button;
-	}
 
 	static UIToggle Toggle(Transform parent, string name, int group, EventDelegate.Callback onChange)
 	{
@@ -147,32 +140,16 @@ public static class UIRootBuilder
 		dialog.toggleQMiddle = Toggle(t, "QualityMiddle", 2, dialog.OnQualityMiddle);
 		dialog.toggleQLow = Toggle(t, "QualityLow", 2, dialog.OnQualityLow);
 		dialog.objectSNS = Child(t, "SNS");
-		Click(dialog.objectSNS.transform, "LogIn", dialog.OnClickLogIn);
-		Click(dialog.objectSNS.transform, "LogOut", dialog.OnClickLogOut);
-		Click(dialog.objectSNS.transform, "CS", dialog.OnClickCS);
+		NetworkDialogs.Button(dialog.objectSNS.transform, "LogIn", dialog.OnClickLogIn);
+		NetworkDialogs.Button(dialog.objectSNS.transform, "LogOut", dialog.OnClickLogOut);
+		NetworkDialogs.Button(dialog.objectSNS.transform, "CS", dialog.OnClickCS);
 		dialog.objectInGame = Child(t, "InGame");
-		Click(dialog.objectInGame.transform, "Giveup", dialog.OnGiveup);
-		Click(dialog.objectInGame.transform, "MainMenu", dialog.OnMainMenu);
-		Click(t, "Resume", dialog.OnResume);
+		NetworkDialogs.Button(dialog.objectInGame.transform, "Giveup", dialog.OnGiveup);
+		NetworkDialogs.Button(dialog.objectInGame.transform, "MainMenu", dialog.OnMainMenu);
+		NetworkDialogs.Button(t, "Resume", dialog.OnResume);
 		return dialog;
 	}
 
-	// A mail to a friend or customer service: recipient, message, heart/coin switch with the coin count, Send.
-	static UIDlgNewMail NewMail(Transform prefabs)
-	{
-		UIDlgNewMail dialog = Common<UIDlgNewMail>(prefabs, "Dialog(NewMail)");
-		Transform t = dialog.transform;
-		dialog.labelRecipient = Label(t, "Recipient");
-		dialog.labelMessage = Label(t, "Message");
-		dialog.objectItem = Child(t, "Item");
-		dialog.toggleItem = Child(dialog.objectItem.transform, "HeartOrCoin").AddComponent<UIToggleSlider>();
-		dialog.toggleItem.gameObject.AddComponent<BoxCollider>();
-		dialog.objectItemCount = Child(dialog.objectItem.transform, "Count");
-		dialog.inputItemCount = dialog.objectItemCount.AddComponent<UIInput>();
-		EventDelegate.Add(dialog.inputItemCount.onChange, dialog.OnChangeItemCount);
-		Click(t, "Send", dialog.OnSend);
-		return dialog;
-	}
 
 	// A friend passed: the new rank, the friend's rank, name and picture; Close.
 	static UIDlgBoast Boast(Transform prefabs)
@@ -183,7 +160,7 @@ public static class UIRootBuilder
 		dialog.labelOtherRank = Label(t, "OtherRank");
 		dialog.labelOtherName = Label(t, "OtherName");
 		dialog.textureOther = Child(t, "OtherPicture").AddComponent<UITexture>();
-		Click(t, "Close", dialog.CloseDialog);
+		NetworkDialogs.Button(t, "Close", dialog.CloseDialog);
 		return dialog;
 	}
 }
