@@ -20,6 +20,7 @@ public class GamePlayTests : EngineTest
 	static void Launch(int isSingleClick = 0, GameMode mode = GameMode.Simple)
 	{
 		PlayerPrefs.SetInt("IsSingleClick", isSingleClick);
+		PlayerPrefs.SetString("TutorialSkip", "Yes");
 		LoadScene("Title");
 		GameManager.instance.gameMode = mode;
 		LoadScene("Main");

@@ -25,6 +25,10 @@ public static class UIRootBuilder
 		UIDlgActionList actionList = Common<UIDlgActionList>(prefabs, "Dialog(ActionList)");
 		actionList.buttonSpacing = 100f;
 		manager.dialogPrefabs[(int)DialogType.ActionList].dialog = actionList;
+		manager.dialogPrefabs[(int)DialogType.Option].dialog = Option(prefabs);
+		manager.dialogPrefabs[(int)DialogType.NewMail].dialog = NetworkDialogs.NewMail(prefabs);
+		manager.dialogPrefabs[(int)DialogType.ReadMail].dialog = NetworkDialogs.ReadMail(prefabs);
+		manager.dialogPrefabs[(int)DialogType.Boast].dialog = Boast(prefabs);
 		manager.dialogPrefabs[(int)DialogType.NoticeContent].dialog = Common<PopStarArcade.UIDlgNoticeContent>(prefabs, "Dialog(NoticeContent)");
 		UIDlgStageResult stageResult = Dialog<UIDlgStageResult>(prefabs, "Dialog(StageResult)");
 		EventDelegate.Add(Child(stageResult.transform, "Next").AddComponent<UIButton>().onClick, stageResult.OnClickNext);
@@ -106,6 +110,57 @@ public static class UIRootBuilder
 		foreach (EventDelegate.Callback click in new EventDelegate.Callback[] { dialog.OnClickPurchase_HammerBundle, dialog.OnClickPurchase_BrushBundle,
 			dialog.OnClickPurchase_ShuffleBundle, dialog.OnClickPurchase_RetryBundle, dialog.OnClickPurchase_ValueBundle, dialog.CloseDialog })
 			Child(dialog.transform, click.Method.Name.Replace("OnClickPurchase_", "").Replace("Dialog", "")).AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
+		return dialog;
+	}
+
+
+	static UIToggle Toggle(Transform parent, string name, int group, EventDelegate.Callback onChange)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		UIToggle toggle = go.AddComponent<UIToggle>();
+		toggle.group = group;
+		EventDelegate.Add(toggle.onChange, onChange);
+		return toggle;
+	}
+
+	// The options: sound and effects toggles with their On/Off labels, click mode and quality (one of each group),
+	// sign-in and customer service (SNS), give up and main menu (in a game), resume.
+	static UIDlgOption Option(Transform prefabs)
+	{
+		UIDlgOption dialog = Common<UIDlgOption>(prefabs, "Dialog(Option)");
+		Transform t = dialog.transform;
+		dialog.toggleBGM = Toggle(t, "BGM", 0, dialog.OnBGM);
+		dialog.labelBGM = Label(dialog.toggleBGM.transform, "Label");
+		dialog.toggleFXSound = Toggle(t, "FXSound", 0, dialog.OnFXSound);
+		dialog.labelFXSound = Label(dialog.toggleFXSound.transform, "Label");
+		dialog.toggleOneClick = Toggle(t, "OneClick", 1, dialog.OnClickOnce);
+		dialog.toggleDoubleClick = Toggle(t, "DoubleClick", 1, dialog.OnClickDouble);
+		dialog.toggleQHigh = Toggle(t, "QualityHigh", 2, dialog.OnQualityHigh);
+		dialog.toggleQMiddle = Toggle(t, "QualityMiddle", 2, dialog.OnQualityMiddle);
+		dialog.toggleQLow = Toggle(t, "QualityLow", 2, dialog.OnQualityLow);
+		dialog.objectSNS = Child(t, "SNS");
+		NetworkDialogs.Button(dialog.objectSNS.transform, "LogIn", dialog.OnClickLogIn);
+		NetworkDialogs.Button(dialog.objectSNS.transform, "LogOut", dialog.OnClickLogOut);
+		NetworkDialogs.Button(dialog.objectSNS.transform, "CS", dialog.OnClickCS);
+		dialog.objectInGame = Child(t, "InGame");
+		NetworkDialogs.Button(dialog.objectInGame.transform, "Giveup", dialog.OnGiveup);
+		NetworkDialogs.Button(dialog.objectInGame.transform, "MainMenu", dialog.OnMainMenu);
+		NetworkDialogs.Button(t, "Resume", dialog.OnResume);
+		return dialog;
+	}
+
+
+	// A friend passed: the new rank, the friend's rank, name and picture; Close.
+	static UIDlgBoast Boast(Transform prefabs)
+	{
+		UIDlgBoast dialog = Dialog<UIDlgBoast>(prefabs, "Dialog(Boast)");
+		Transform t = dialog.transform;
+		dialog.labelSelfRank = Label(t, "SelfRank");
+		dialog.labelOtherRank = Label(t, "OtherRank");
+		dialog.labelOtherName = Label(t, "OtherName");
+		dialog.textureOther = Child(t, "OtherPicture").AddComponent<UITexture>();
+		NetworkDialogs.Button(t, "Close", dialog.CloseDialog);
 		return dialog;
 	}
 }
