@@ -213,6 +213,8 @@ public class GamePlayTests : EngineTest
 		EngineHost.Click(GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/LetterMessage/OK"));
 		WaitFor(() => ItemManager.instance.coinItem.itemCount == 2);
 		Assert.DoesNotContain(logic.spriteLettersOpened, letter => letter.gameObject.activeSelf);
+		EngineHost.Wait(1f);
+		Assert.Empty(EngineHost.loggedErrors);
 	}
 
 	[Fact]
