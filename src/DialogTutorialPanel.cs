@@ -27,13 +27,14 @@ public class DialogTutorialPanel : MonoBehaviour
     public GameObject Btn_Weather; //조각상 얼리기 버튼  
     public GameObject Anchor;
     /// <summary>
-    /// Global flag that stays true from StartTutorial until EndTutorial.
+    /// Global flag that stays true from StartTutorial until EndTutorial or until the panel is gone.
     /// </summary>
     static public bool bTutorial = false;
 
     public TutorialMission mTutorialMission = new TutorialMission();
 
     static public DialogTutorialPanel mInstance = null;
+    void OnDestroy() { if (mInstance == this) bTutorial = false; }
     void Start()
     {
         mInstance = this;
