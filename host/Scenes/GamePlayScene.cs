@@ -82,11 +82,34 @@ public static class GamePlayScene
 		tutorial.gameLogic = logic;
 		tutorial.TutorialPanel = TutorialPanel(prefabs);
 
+		Ranking(logicObject, top, prefabs);
+
 		GameObject fx = Root("GameFXManager");
 		Effects(fx.AddComponent<GameFXManager>(), logic, top, score.transform);
 
 		foreach (GameObject root in new[] { selector, tutorialObject, uiRoot, logicObject, fx })
 			root.SetActive(true);
+	}
+
+	// The rank effects (a boast per friend passed at the game's end) and the friends' ranking beside the game, each row
+	// with its markers, the up/down arrows and the explosion it plays when passed (an ObjectCacheManager prefab).
+	static void Ranking(GameObject logicObject, GameObject top, GameObject prefabs)
+	{
+		logicObject.AddComponent<RankEffectLogic>();
+		GameObject list = Child(top, "Rank");
+		RankInGame rank = list.AddComponent<RankInGame>();
+		rank.itemSize = new Vector2(100f, 120f);
+		GameObject item = Child(list, "Friend");
+		item.SetActive(false);
+		RankItemInGame row = item.AddComponent<RankItemInGame>();
+		row.labelScore = Child(item, "Score").AddComponent<UILabel>();
+		row.labelStage = new[] { Child(item, "Stage").AddComponent<UILabel>() };
+		row.objectSelf = Child(item, "Self");
+		row.objectUp = Child(item, "Up");
+		row.objectDown = Child(item, "Down");
+		row.objectExplosion = Child(prefabs, "Explosion");
+		Child(row.objectExplosion, "FX").AddComponent<ParticleSystem>();
+		rank.itemTemplate = row;
 	}
 
 	// The retry offer after a missed target (a UIManager prefab).

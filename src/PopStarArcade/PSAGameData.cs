@@ -5,8 +5,8 @@ using UnityEngine;
 namespace PopStarArcade
 {
 	/// <summary>
-	/// The player's lasting records - the bests of all time (stats, in PlayerPrefs under keyMaxScore and
-	/// keyMaxStage) and of this week - and the log of the game in play.
+	/// The player's lasting records - the bests of all time (stats, under keyMaxScore and keyMaxStage) and
+	/// of this week, kept through DataStorageManager (so on the server too) - and the log of the game in play.
 	/// </summary>
 	[Serializable]
 	public class PSAGameData
@@ -21,22 +21,26 @@ namespace PopStarArcade
 		public List<bool> mLetterOpened = new List<bool>();
 		private bool mLettersLoaded;
 		[NonSerialized] public PSAGameLog gameLog;
-
-		private PSAGameStats mStats;
+		[NonSerialized] private StageLogic mLogStage;
 
 		public PSAGameStats stats
 		{
-			get
-			{
-				if (mStats == null)
-					mStats = new PSAGameStats { maxScore = PlayerPrefs.GetInt(keyMaxScore, 0), maxStage = PlayerPrefs.GetInt(keyMaxStage, 0) };
-				return mStats;
-			}
+			get { return new PSAGameStats { maxScore = Load(keyMaxScore), maxStage = Load(keyMaxStage) }; }
 		}
 
 		public int weekMaxScore
 		{
-			get { return PlayerPrefs.GetInt(weekKey, 0); }
+			get { return Load(weekKey); }
+		}
+
+		private static int Load(string key)
+		{
+			return (int)NorneFen.DataStorageManager.instance.LoadString(key).number;
+		}
+
+		private static void Save(string key, int value)
+		{
+			NorneFen.DataStorageManager.instance.SaveString(key, value.ToString());
 		}
 
 		/// <summary>
@@ -113,21 +117,30 @@ namespace PopStarArcade
 		/// </summary>
 		public void NewGame()
 		{
+			mLogStage = StageLogic.instance;
 			gameLog = new PSAGameLog();
 			gameLog.startRank = RankEffectLogic.GetSelfRank(out gameLog.rankUsers);
 			gameLog.SaveLog();
 		}
 
 		/// <summary>
-		/// A resumed or loaded game goes on with its log.
+		/// A resumed or loaded game goes on with its log (a new one when none was kept).
 		/// </summary>
 		public void StartGame()
 		{
+			mLogStage = StageLogic.instance;
 			gameLog = PSAGameLog.LoadLog();
+			if (gameLog == null)
+				NewGame();
 		}
 
+		/// <summary>
+		/// A game started straight at Ready (no NewGame) gets its log at its first stage.
+		/// </summary>
 		public void NewStage()
 		{
+			if (gameLog == null || mLogStage != StageLogic.instance)
+				NewGame();
 		}
 
 		/// <summary>
@@ -138,7 +151,7 @@ namespace PopStarArcade
 			int stage = StageLogic.instance.stage;
 
 			if (stage > stats.maxStage)
-				PlayerPrefs.SetInt(keyMaxStage, stats.maxStage = stage);
+				Save(keyMaxStage, stage);
 		}
 
 		/// <summary>
@@ -153,9 +166,9 @@ namespace PopStarArcade
 			int score = PSALogic.instance.gameFactors.score;
 
 			if (score > weekMaxScore)
-				PlayerPrefs.SetInt(weekKey, score);
+				Save(weekKey, score);
 			if (score > stats.maxScore)
-				PlayerPrefs.SetInt(keyMaxScore, stats.maxScore = score);
+				Save(keyMaxScore, score);
 			if (gameLog != null) {
 				gameLog.endRank = RankEffectLogic.GetSelfRank(out gameLog.rankUsers);
 				gameLog.SaveLog();
