@@ -171,4 +171,50 @@ public class NetworkTests : EngineTest, IDisposable
 		Assert.Equal("Send hearts to your friends", GameObject.Find("Dialog(NoticeContent)(Clone)/Title").GetComponent<UILabel>().text);
 		Assert.Empty(EngineHost.loggedErrors);
 	}
+
+	static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++) EngineHost.Frame();
+		Assert.True(done());
+	}
+
+	// Friends best at 300 and 100; a game of 500 (a row of ten popped, then no moves) passes both: after the result the boast
+	// names the friend now second, and the week score reached the server.
+	[Fact]
+	public void PassingAFriendInAGameOpensTheBoastAfterTheResult()
+	{
+		string annId = Play("a");
+		DataStorageManager.instance.SaveString("MaxScore", "300");
+		EngineHost.Wait(1f);
+		string bobId = Play("b");
+		DataStorageManager.instance.SaveString("MaxScore", "100");
+		EngineHost.Wait(1f);
+		Play("c");
+		AddFriend(annId, "Ann");
+		AddFriend(bobId, "Bob");
+		PlayerPrefs.SetString("TutorialSkip", "Yes");
+		GameManager.instance.gameMode = GameMode.Simple;
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Start"));
+		WaitFor(() => PSALogic.instance && PSALogic.instance.status == NorneFen.GGame.GameLogicStatus.Playing && !PSALogic.instance.gameGrid.isBusy);
+		Assert.Equal("Ann", GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/Rank/Friend (0,0)").GetComponent<RankItemInGame>().friend.name);
+		PSALogic logic = PSALogic.instance;
+		for (int r = 0; r < 10; r++)
+			for (int c = 0; c < 10; c++)
+				logic.GetCellInfo(r, c).starType = r == 0 ? 3 : 1 + (r + c) % 2;
+		EngineHost.Click(logic.GetCellInfo(0, 0).cell.gameObject);
+		WaitFor(() => GameObject.Find("Dialog(Continue)(Clone)"));
+		EngineHost.Click(GameObject.Find("Dialog(Continue)(Clone)/GiveUp"));
+		WaitFor(() => Generic.topDialog is UIDlgResurrection);
+		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Close"));
+		WaitFor(() => GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
+		EngineHost.Click(GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
+		WaitFor(() => Generic.topDialog is UIDlgBoast);
+		Assert.Equal("Ann", LabelAt("Dialog(Boast)(Clone)/OtherName").text);
+		EngineHost.Click(GameObject.Find("Dialog(Boast)(Clone)/Close"));
+		WaitFor(() => SceneManager.GetActiveScene().name == "Main");
+		Assert.Equal(500, PSADataManager.instance.gameData.stats.maxScore);
+		Play("c");
+		Assert.Equal(500, PSADataManager.instance.gameData.weekMaxScore);
+		Assert.Empty(EngineHost.loggedErrors);
+	}
 }
