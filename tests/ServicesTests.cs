@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
@@ -86,6 +87,35 @@ public class ServicesTests : EngineTest
 		EngineHost.Click(GameObject.Find("Dialog(Continue)(Clone)/GiveUp"));
 		WaitFor(() => Generic.topDialog is UIDlgResurrection);
 		EngineHost.Frame();
+	}
+
+	static GameObject slot(int column) { return GameObject.Find("Item.Inventory/UIInventoryItem (0," + column + ")"); }
+
+	[Fact]
+	public void AHammerFromTheBarPopsTheCursorCellAndWithoutStockTheShopOpens()
+	{
+		LoadScene("Title");
+		LoadScene("GamePlay");
+		PSALogic logic = PSALogic.instance;
+		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
+		EngineHost.Wait(1.5f);
+		EngineHost.Click(slot(1));
+		Assert.True(Generic.topDialog is UIDlgPurchaseCoin);
+		Generic.topDialog.CloseDialog();
+		EngineHost.Frame();
+
+		InventoryManager.instance.SetPlayerHammers(2);
+		EngineHost.Click(slot(1));
+		PSACellCursor cursor = UIItemInventory.GetCursor();
+		Assert.Equal("1", GameObject.Find("UIInventoryItem (0,1)/Label (Count)").GetComponent<UILabel>().text);
+		PSACellInfo target = logic.GetCellInfo(cursor.row, cursor.column);
+		EngineHost.Click(target.cell.gameObject);
+		EngineHost.Frame();
+		WaitFor(() => !logic.isPopping && !logic.gameGrid.isBusy);
+		Assert.Equal(1, InventoryManager.instance.GetPlayerHammers());
+		Assert.Null(UIItemInventory.GetCursor());
+		Assert.Equal(99, logic.gameGrid.dataArray.Cast<PSACellInfo>().Count(c => !c.isEmpty));
+		Assert.Empty(EngineHost.loggedErrors);
 	}
 
 	static string videoLabel { get { return GameObject.Find("Dialog(Resurrection)(Clone)/VideoLabel").GetComponent<UILabel>().text; } }

@@ -69,6 +69,7 @@ public static class GamePlayScene
 		grid.itemSize = new Vector2(64f, 64f);
 		grid.itemTemplate = CellTemplate(cells);
 		((GameLogic)logic).gameGrid = grid;
+		ItemCursor(cells);
 
 		GameObject bottom = Child(panel, "Anchor (Bottom)");
 		Child(bottom, "ItemSlotsMask").AddComponent<BoxCollider>().gameObject.AddComponent<ItemSlotsMask>();
@@ -84,6 +85,8 @@ public static class GamePlayScene
 
 		GameObject fx = Root("GameFXManager");
 		Effects(fx.AddComponent<GameFXManager>(), logic, top, score.transform);
+		fx.GetComponent<GameFXManager>().fxPanelCell = Child(panel, "Panel (Cell FX)").AddComponent<UIPanel>();
+		Painter(uiRoot);
 
 		foreach (GameObject root in new[] { selector, tutorialObject, uiRoot, logicObject, fx })
 			root.SetActive(true);
@@ -192,8 +195,41 @@ public static class GamePlayScene
 		slot.AddComponent<BoxCollider>();
 		slot.AddComponent<UIDragCamera2>();
 		Child(slot, "Sprite (Icon)").AddComponent<UISprite>();
+		Child(slot, "Label (Count)").AddComponent<UILabel>();
 		inventory.itemTemplate = slot.AddComponent<UIStorageItem>();
 		slot.SetActive(false);
+	}
+
+	// The cursor the Hammer and the Paint put on a cell (the items' template, kept by the ItemManager, points at it).
+	static void ItemCursor(GameObject cells)
+	{
+		GameObject go = Child(cells, "PSACellCursor");
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<SpringPosition>();
+		go.AddComponent<UIDragCamera2>();
+		PSACellCursor cursor = go.AddComponent<PSACellCursor>();
+		go.SetActive(false);
+		if (PopStarArcade.ItemManager.instance)
+			foreach (GameItem item in PopStarArcade.ItemManager.instance.GetItemTemplates(ItemType.Game))
+				if (item.needCell)
+					item.cursor = cursor;
+	}
+
+	// The Paint's colour picker, shown over the cursor: four colour buttons (tag "Painter") and a cancel one.
+	static void Painter(GameObject uiRoot)
+	{
+		GameObject go = Child(uiRoot, "Dialog(Painter)");
+		UIDlgPainter painter = go.AddComponent<UIDlgPainter>();
+		painter.Dlg = Child(go, "Dlg");
+		GameObject[] buttons = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			buttons[i] = Tap(painter.Dlg, "Colour" + (i + 1));
+			buttons[i].tag = "Painter";
+			buttons[i].AddComponent<UISprite>().spriteName = i == 4 ? "Cancel" : "block_blue";
+		}
+		painter.btn1 = buttons[0]; painter.btn2 = buttons[1]; painter.btn3 = buttons[2]; painter.btn4 = buttons[3]; painter.btn5 = buttons[4];
+		painter.Dlg.SetActive(false);
 	}
 
 	// The stage's intro card: PSALogic clones it beside itself, shows it through the intro, then closes it.
