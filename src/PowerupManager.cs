@@ -3,7 +3,8 @@ using PopStarArcade;
 
 /// <summary>
 /// The coin shop's bundles: each Buy*Bundle spends the bundle's price in coins for its items, or
-/// returns false and spends nothing when the player has fewer coins than the price.
+/// returns false and spends nothing when the player has fewer coins than the price. In a game the
+/// bought items sparkle on their slots.
 /// </summary>
 public class PowerupManager : NorneFen.ManagerBase<PowerupManager>
 {
@@ -40,6 +41,10 @@ public class PowerupManager : NorneFen.ManagerBase<PowerupManager>
 		inventory.SetPlayerBrushes(bundle.brushes);
 		inventory.SetPlayerRetries(bundle.retries);
 		inventory.UpdateInventoryLabels();
+		GameFXManager fx = GameFXManager.instance;
+		if (fx && bundle.shuffles > 0) fx.GiveShuffle();
+		if (fx && bundle.hammers > 0) fx.GiveHammer();
+		if (fx && bundle.brushes > 0) fx.GiveBrush();
 		return true;
 	}
 }

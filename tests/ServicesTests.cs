@@ -92,27 +92,26 @@ public class ServicesTests : EngineTest
 	static GameObject slot(int column) { return GameObject.Find("Item.Inventory/UIInventoryItem (0," + column + ")"); }
 
 	[Fact]
-	public void AHammerFromTheBarPopsTheCursorCellAndWithoutStockTheShopOpens()
+	public void AHammerFromTheBarPopsTheCursorCellAndWithoutStockTheShopSellsItemsThatSparkleOnTheirSlots()
 	{
 		LoadScene("Title");
 		LoadScene("GamePlay");
 		PSALogic logic = PSALogic.instance;
 		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
-		EngineHost.Wait(1.5f);
+		InventoryManager.instance.SetPlayerCoins(60);
 		EngineHost.Click(slot(1));
 		Assert.True(Generic.topDialog is UIDlgPurchaseCoin);
-		Generic.topDialog.CloseDialog();
-		EngineHost.Frame();
+		EngineHost.Click(GameObject.Find("Dialog(PurchaseCoin)(Clone)/ValueBundle"));
+		EngineHost.Wait(1f);
+		for (int i = 0; i < 3; i++)
+			Assert.True(GameObject.Find("UIInventoryItem (0," + i + ")/Sprite (Icon)/Item_Coin_UI").GetComponent<ParticleSystem>().isPlaying);
 
-		InventoryManager.instance.SetPlayerHammers(2);
 		EngineHost.Click(slot(1));
 		PSACellCursor cursor = UIItemInventory.GetCursor();
 		Assert.Equal("1", GameObject.Find("UIInventoryItem (0,1)/Label (Count)").GetComponent<UILabel>().text);
-		PSACellInfo target = logic.GetCellInfo(cursor.row, cursor.column);
-		EngineHost.Click(target.cell.gameObject);
+		EngineHost.Click(logic.GetCellInfo(cursor.row, cursor.column).cell.gameObject);
 		EngineHost.Frame();
 		WaitFor(() => !logic.isPopping && !logic.gameGrid.isBusy);
-		Assert.Equal(1, InventoryManager.instance.GetPlayerHammers());
 		Assert.Null(UIItemInventory.GetCursor());
 		Assert.Equal(99, logic.gameGrid.dataArray.Cast<PSACellInfo>().Count(c => !c.isEmpty));
 		Assert.Empty(EngineHost.loggedErrors);

@@ -74,7 +74,7 @@ public static class GamePlayScene
 		GameObject bottom = Child(panel, "Anchor (Bottom)");
 		Child(bottom, "ItemSlotsMask").AddComponent<BoxCollider>().gameObject.AddComponent<ItemSlotsMask>();
 		stageLogic.WeatherBtn = Child(bottom, "WeatherButton");
-		Inventory(bottom);
+		ParticleSystem slotSparkle = Inventory(bottom);
 
 		GameObject prefabs = Root("Prefabs");
 		logic.returnItem = ContinueDialog(prefabs, "Dialog(Continue)");
@@ -85,7 +85,9 @@ public static class GamePlayScene
 
 		GameObject fx = Root("GameFXManager");
 		Effects(fx.AddComponent<GameFXManager>(), logic, top, score.transform);
-		fx.GetComponent<GameFXManager>().fxPanelCell = Child(panel, "Panel (Cell FX)").AddComponent<UIPanel>();
+		GameFXManager effects = fx.GetComponent<GameFXManager>();
+		effects.fxPanelCell = Child(panel, "Panel (Cell FX)").AddComponent<UIPanel>();
+		effects.shuffleLabelFX = effects.hammerLabelFX = effects.brushLabelFX = slotSparkle;
 		Painter(uiRoot);
 
 		foreach (GameObject root in new[] { selector, tutorialObject, uiRoot, logicObject, fx })
@@ -184,8 +186,9 @@ public static class GamePlayScene
 		return fx;
 	}
 
-	// The item bar: a slot per game item (Shuffle, Hammer, Paint), named as the code finds them ("UIInventoryItem (0,2)").
-	static void Inventory(GameObject bottom)
+	// The item bar: a slot per game item (Shuffle, Hammer, Paint), named as the code finds them ("UIInventoryItem (0,2)"),
+	// with its count and the sparkle of bought items on its icon (the template's is GameFXManager's).
+	static ParticleSystem Inventory(GameObject bottom)
 	{
 		GameObject bar = Child(Child(Child(bottom, "GameUI"), "ItemSlots"), "Item.Inventory");
 		bar.AddComponent<iTweenDebut>();
@@ -194,10 +197,12 @@ public static class GamePlayScene
 		GameObject slot = Child(bar, "UIInventoryItem");
 		slot.AddComponent<BoxCollider>();
 		slot.AddComponent<UIDragCamera2>();
-		Child(slot, "Sprite (Icon)").AddComponent<UISprite>();
+		GameObject icon = Child(slot, "Sprite (Icon)");
+		icon.AddComponent<UISprite>();
 		Child(slot, "Label (Count)").AddComponent<UILabel>();
 		inventory.itemTemplate = slot.AddComponent<UIStorageItem>();
 		slot.SetActive(false);
+		return Child(icon, "Item_Coin_UI").AddComponent<ParticleSystem>();
 	}
 
 	// The cursor the Hammer and the Paint put on a cell (the items' template, kept by the ItemManager, points at it).

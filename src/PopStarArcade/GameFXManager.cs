@@ -732,7 +732,7 @@ namespace PopStarArcade
             yield return new WaitForSeconds(0.5F);
             if (brushLabelFX)
             {
-                GameObject go = GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Bottom)/GameUI/ItemSlots/Item.Inventory/UIInventoryItem (0,1)/Sprite (Icon)/Item_Coin_UI");
+                GameObject go = GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Bottom)/GameUI/ItemSlots/Item.Inventory/UIInventoryItem (0,2)/Sprite (Icon)/Item_Coin_UI");
                 go.SetActive(true);
                 brushLabelFX = go.GetComponent<ParticleSystem>();
                 brushLabelFX.Play(true);
