@@ -19,6 +19,12 @@ public static class TitleScene
 	{
 		var store = ServicesBuilder.BuildStack();
 		new GameObject("Title").AddComponent<LogScreenOnEnable>().screenID = "Title";
+		// Navigation updates before the UI manager: a back press goes to the top dialog, and a dialog
+		// that press opens stays for its opening frame.
+		Navigation navigation = new GameObject("Navigation").AddComponent<Navigation>();
+		navigation.forwardScenes = new[] { Go("Title", "Main"), Go("Main", "GamePlay") };
+		navigation.backwardScenes = new[] { Go("GamePlay", "Main"), Go("SingleGame", "Main"), new Navigation.Scene { levelName = "Main", actionType = Navigation.ActionType.CommonDialog, commonDialogType = "Quit" } };
+		navigation.rootScene = "Title";
 		UIRootBuilder.Build();
 		// Sign-in, awake before the storage that listens to it; a copy's Awake would register its packet
 		// handlers again, so a later Title keeps the first.
@@ -44,10 +50,6 @@ public static class TitleScene
 		new GameObject("GameManager").AddComponent<GameManager>();
 		new GameObject("PSADataManager").AddComponent<PSADataManager>();
 		new GameObject("MissionManager").AddComponent<MissionManager>();
-		Navigation navigation = new GameObject("Navigation").AddComponent<Navigation>();
-		navigation.forwardScenes = new[] { Go("Title", "Main"), Go("Main", "GamePlay") };
-		navigation.backwardScenes = new[] { Go("GamePlay", "Main"), Go("SingleGame", "Main") };
-		navigation.rootScene = "Title";
 
 		// The guest button and the login status.
 		GameObject panel = new GameObject("Login");
