@@ -164,7 +164,7 @@ public class NetworkTests : EngineTest, IDisposable
 		EngineHost.Wait(1f);
 		Assert.Equal(3, GameObject.Find("Dialog(Notices)(Clone)/NoticeList").GetComponent<NorneFen.UI.UINoticeList>().noticeCount);
 		Assert.Equal("Weekly ranking is open", GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (0,0)/Subject").GetComponent<UILabel>().text);
-		Assert.Equal("Welcome to PopStar Arcade", GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (2,0)/Subject").GetComponent<UILabel>().text);
+		Assert.Equal("Welcome", GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (2,0)/Subject").GetComponent<UILabel>().text);
 
 		EngineHost.Click(GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (1,0)"));
 		EngineHost.Wait(1f);

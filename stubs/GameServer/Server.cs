@@ -51,7 +51,7 @@ namespace GameServer
 			server.listener.Prefixes.Add(server.url);
 			server.listener.Start();
 			DateTime now = DateTime.UtcNow;
-			string[] subjects = { "Welcome to PopStar Arcade", "Send hearts to your friends", "Weekly ranking is open" };
+			string[] subjects = { "Welcome", "Send hearts to your friends", "Weekly ranking is open" };
 			for (int i = 0; i < subjects.Length; i++)
 				server.notices.Add(new Notice { seq = i + 1, id = "notice" + (i + 1), subject = subjects[i], content = subjects[i] + ": see the game for details.", time = now.AddDays(i - subjects.Length) });
 			Task.Run(server.Listen);
