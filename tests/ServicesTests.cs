@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
@@ -86,6 +87,34 @@ public class ServicesTests : EngineTest
 		EngineHost.Click(GameObject.Find("Dialog(Continue)(Clone)/GiveUp"));
 		WaitFor(() => Generic.topDialog is UIDlgResurrection);
 		EngineHost.Frame();
+	}
+
+	static GameObject slot(int column) { return GameObject.Find("Item.Inventory/UIInventoryItem (0," + column + ")"); }
+
+	[Fact]
+	public void AHammerFromTheBarPopsTheCursorCellAndWithoutStockTheShopSellsItemsThatSparkleOnTheirSlots()
+	{
+		LoadScene("Title");
+		LoadScene("GamePlay");
+		PSALogic logic = PSALogic.instance;
+		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
+		InventoryManager.instance.SetPlayerCoins(60);
+		EngineHost.Click(slot(1));
+		Assert.True(Generic.topDialog is UIDlgPurchaseCoin);
+		EngineHost.Click(GameObject.Find("Dialog(PurchaseCoin)(Clone)/ValueBundle"));
+		EngineHost.Wait(1f);
+		for (int i = 0; i < 3; i++)
+			Assert.True(GameObject.Find("UIInventoryItem (0," + i + ")/Sprite (Icon)/Item_Coin_UI").GetComponent<ParticleSystem>().isPlaying);
+
+		EngineHost.Click(slot(1));
+		PSACellCursor cursor = UIItemInventory.GetCursor();
+		Assert.Equal("1", GameObject.Find("UIInventoryItem (0,1)/Label (Count)").GetComponent<UILabel>().text);
+		EngineHost.Click(logic.GetCellInfo(cursor.row, cursor.column).cell.gameObject);
+		EngineHost.Frame();
+		WaitFor(() => !logic.isPopping && !logic.gameGrid.isBusy);
+		Assert.Null(UIItemInventory.GetCursor());
+		Assert.Equal(99, logic.gameGrid.dataArray.Cast<PSACellInfo>().Count(c => !c.isEmpty));
+		Assert.Empty(EngineHost.loggedErrors);
 	}
 
 	static string videoLabel { get { return GameObject.Find("Dialog(Resurrection)(Clone)/VideoLabel").GetComponent<UILabel>().text; } }

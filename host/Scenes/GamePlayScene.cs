@@ -69,11 +69,12 @@ public static class GamePlayScene
 		grid.itemSize = new Vector2(64f, 64f);
 		grid.itemTemplate = CellTemplate(cells);
 		((GameLogic)logic).gameGrid = grid;
+		ItemCursor(cells);
 
 		GameObject bottom = Child(panel, "Anchor (Bottom)");
 		Child(bottom, "ItemSlotsMask").AddComponent<BoxCollider>().gameObject.AddComponent<ItemSlotsMask>();
 		stageLogic.WeatherBtn = Child(bottom, "WeatherButton");
-		Inventory(bottom);
+		ParticleSystem slotSparkle = Inventory(bottom);
 
 		GameObject prefabs = Root("Prefabs");
 		logic.returnItem = ContinueDialog(prefabs, "Dialog(Continue)");
@@ -86,6 +87,10 @@ public static class GamePlayScene
 
 		GameObject fx = Root("GameFXManager");
 		Effects(fx.AddComponent<GameFXManager>(), logic, top, score.transform);
+		GameFXManager effects = fx.GetComponent<GameFXManager>();
+		effects.fxPanelCell = Child(panel, "Panel (Cell FX)").AddComponent<UIPanel>();
+		effects.shuffleLabelFX = effects.hammerLabelFX = effects.brushLabelFX = slotSparkle;
+		Painter(uiRoot);
 
 		foreach (GameObject root in new[] { selector, tutorialObject, uiRoot, logicObject, fx })
 			root.SetActive(true);
@@ -204,8 +209,9 @@ public static class GamePlayScene
 		return fx;
 	}
 
-	// The item bar: a slot per game item (Shuffle, Hammer, Paint), named as the code finds them ("UIInventoryItem (0,2)").
-	static void Inventory(GameObject bottom)
+	// The item bar: a slot per game item (Shuffle, Hammer, Paint), named as the code finds them ("UIInventoryItem (0,2)"),
+	// with its count and the sparkle of bought items on its icon (the template's is GameFXManager's).
+	static ParticleSystem Inventory(GameObject bottom)
 	{
 		GameObject bar = Child(Child(Child(bottom, "GameUI"), "ItemSlots"), "Item.Inventory");
 		bar.AddComponent<iTweenDebut>();
@@ -214,9 +220,44 @@ public static class GamePlayScene
 		GameObject slot = Child(bar, "UIInventoryItem");
 		slot.AddComponent<BoxCollider>();
 		slot.AddComponent<UIDragCamera2>();
-		Child(slot, "Sprite (Icon)").AddComponent<UISprite>();
+		GameObject icon = Child(slot, "Sprite (Icon)");
+		icon.AddComponent<UISprite>();
+		Child(slot, "Label (Count)").AddComponent<UILabel>();
 		inventory.itemTemplate = slot.AddComponent<UIStorageItem>();
 		slot.SetActive(false);
+		return Child(icon, "Item_Coin_UI").AddComponent<ParticleSystem>();
+	}
+
+	// The cursor the Hammer and the Paint put on a cell (the items' template, kept by the ItemManager, points at it).
+	static void ItemCursor(GameObject cells)
+	{
+		GameObject go = Child(cells, "PSACellCursor");
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<SpringPosition>();
+		go.AddComponent<UIDragCamera2>();
+		PSACellCursor cursor = go.AddComponent<PSACellCursor>();
+		go.SetActive(false);
+		if (PopStarArcade.ItemManager.instance)
+			foreach (GameItem item in PopStarArcade.ItemManager.instance.GetItemTemplates(ItemType.Game))
+				if (item.needCell)
+					item.cursor = cursor;
+	}
+
+	// The Paint's colour picker, shown over the cursor: four colour buttons (tag "Painter") and a cancel one.
+	static void Painter(GameObject uiRoot)
+	{
+		GameObject go = Child(uiRoot, "Dialog(Painter)");
+		UIDlgPainter painter = go.AddComponent<UIDlgPainter>();
+		painter.Dlg = Child(go, "Dlg");
+		GameObject[] buttons = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			buttons[i] = Tap(painter.Dlg, "Colour" + (i + 1));
+			buttons[i].tag = "Painter";
+			buttons[i].AddComponent<UISprite>().spriteName = i == 4 ? "Cancel" : "block_blue";
+		}
+		painter.btn1 = buttons[0]; painter.btn2 = buttons[1]; painter.btn3 = buttons[2]; painter.btn4 = buttons[3]; painter.btn5 = buttons[4];
+		painter.Dlg.SetActive(false);
 	}
 
 	// The stage's intro card: PSALogic clones it beside itself, shows it through the intro, then closes it.
