@@ -117,6 +117,30 @@ public class ServicesTests : EngineTest
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
+	[Fact]
+	public void PaintFromTheBarRecoloursTheCursorCellWithTheChosenColourAndSpendsABrush()
+	{
+		LoadScene("Title");
+		LoadScene("GamePlay");
+		PSALogic logic = PSALogic.instance;
+		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
+		InventoryManager.instance.SetPlayerCoins(60);
+		EngineHost.Click(slot(2));
+		EngineHost.Click(GameObject.Find("Dialog(PurchaseCoin)(Clone)/ValueBundle"));
+		EngineHost.Wait(1f);
+		EngineHost.Click(slot(2));
+		PSACellInfo cell = logic.GetCellInfo(UIItemInventory.GetCursor().row, UIItemInventory.GetCursor().column);
+		GameObject colour = GameObject.Find("UI Root(2D)/Dialog(Painter)/Dlg/Colour1");
+		int chosen = Array.IndexOf(new[] { "", "block_blue", "block_green", "block_purple", "block_red", "block_yellow" }, colour.GetComponent<UISprite>().spriteName);
+		Assert.NotEqual(cell.starType, chosen);
+		EngineHost.Click(colour);
+		EngineHost.Wait(1f);
+		Assert.Equal(chosen, cell.starType);
+		Assert.True(UIItemInventory.GetCursor() == null);
+		Assert.Equal("1", GameObject.Find("UIInventoryItem (0,2)/Label (Count)").GetComponent<UILabel>().text);
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+
 	static string videoLabel { get { return GameObject.Find("Dialog(Resurrection)(Clone)/VideoLabel").GetComponent<UILabel>().text; } }
 
 	static void ClickVideo()

@@ -23,7 +23,9 @@ public static class GamePlayScene
 
 		GameObject uiRoot = Root("UI Root(2D)");
 		uiRoot.AddComponent<UIRoot>();
-		Child(uiRoot, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		GameObject camera = Child(uiRoot, "Camera");
+		camera.AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		camera.tag = "MainCamera";
 		GameObject panel = Child(uiRoot, "Panel (Main)");
 		panel.AddComponent<UIPanel>();
 		GameObject background = Child(panel, "Background");

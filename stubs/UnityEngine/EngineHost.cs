@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> keysPending = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 		internal static long frames, frameCount, levelLoadFrame;
 		internal static int touchesPending, touchesDown;
+		internal static GameObject touchPending, touchDown;
 		internal static Scene activeScene;
 		static int loading;
 
@@ -39,6 +40,7 @@ namespace UnityEngine
 			quitRequested = false;
 			sceneBuilders.Clear(); sceneQueue.Clear(); later.Clear(); keysPending.Clear(); keysDown.Clear();
 			touchesPending = touchesDown = 0;
+			touchPending = touchDown = null;
 			frames = frameCount = levelLoadFrame = 0;
 			activeScene = default(Scene);
 			WWW.inFlight.Clear();
@@ -66,6 +68,8 @@ namespace UnityEngine
 			keysPending.Clear();
 			touchesDown = touchesPending;
 			touchesPending = 0;
+			touchDown = touchPending;
+			touchPending = null;
 			while (sceneQueue.Count > 0)
 			{
 				KeyValuePair<string, AsyncOperation> load = sceneQueue[0];

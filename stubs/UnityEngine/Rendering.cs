@@ -115,7 +115,12 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// There is no mouse or touch input in the stand-in, so no ray is ever cast through the screen onto a collider.
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
+		// A ray through the screen hits the collider of the object the host is touching this frame, if it has one.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			Collider hit = EngineHost.touchDown != null ? EngineHost.touchDown.GetComponent<Collider>() : null;
+			hitInfo = hit != null ? new RaycastHit { collider = hit, point = hit.transform.position } : default(RaycastHit);
+			return hit != null;
+		}
 	}
 }
