@@ -67,6 +67,8 @@ public static class Program
 		if (sprite != null) sb.Append("  sprite=").Append(sprite.spriteName);
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) sb.Append("  toggle=").Append(toggle.value);
+		NorneFen.UI.UIGridItem cell = t.GetComponent<NorneFen.UI.UIGridItem>();
+		if (cell != null && cell.itemData != null) sb.Append("  at=").Append(cell.row).Append(',').Append(cell.column);
 		UIInput input = t.GetComponent<UIInput>();
 		if (input != null) sb.Append("  input=\"").Append(input.value).Append('"');
 		Console.WriteLine(sb.ToString());
