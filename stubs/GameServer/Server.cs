@@ -30,7 +30,6 @@ namespace GameServer
 		readonly Dictionary<string, Dictionary<string, Value>> values = new Dictionary<string, Dictionary<string, Value>>();
 		readonly List<Mail> mails = new List<Mail>();
 		readonly List<Notice> notices = new List<Notice>();
-		readonly Dictionary<string, long> counts = new Dictionary<string, long>();
 
 		public string url { get; private set; }
 
@@ -138,11 +137,7 @@ namespace GameServer
 							datas[id.GetString()] = ValuesOf(sns + "/" + id.GetString()).Where(p => p.Value.access >= Friends && (key == string.Empty || p.Key == key)).ToDictionary(p => p.Key, p => p.Value.value);
 					answer["Datas"] = datas;
 					break;
-				case 19: // log count
-					string name = user + "/" + Str(unit, "Category") + "/" + Str(unit, "Name");
-					long count;
-					counts.TryGetValue(name, out count);
-					counts[name] = count + Int(unit, "Count");
+				case 19: // log count: taken, nothing is kept
 					break;
 				case 31: // send mail
 					var mail = new Mail { guid = Guid.NewGuid().ToString("N"), sender = Str(unit, "UserId"), receiver = Int(unit, "ReceiverType") == CustomerService ? "CustomerService" : sns + "/" + Str(unit, "ReceiverId"), contentType = Str(unit, "ContentType"), contentValue = Str(unit, "ContentValue"), sentTime = DateTime.UtcNow };

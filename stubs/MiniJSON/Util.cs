@@ -10,7 +10,7 @@ namespace MiniJSON
 		public static bool ParseInt(Dictionary<string, object> dict, string key, ref int value)
 		{
 			object v;
-			if (!dict.TryGetValue(key, out v) || !(v is long || v is int || v is double || v is float)) return false;
+			if (!dict.TryGetValue(key, out v) || !(v is long || v is double)) return false;
 			value = Convert.ToInt32(v);
 			return true;
 		}

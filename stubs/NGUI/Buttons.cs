@@ -87,11 +87,7 @@ public class UIButton : UIButtonColor
 
 	protected virtual void OnClick()
 	{
-		if (current == null && isEnabled)
-		{
-			current = this;
-			try { EventDelegate.Execute(onClick); } finally { current = null; }
-		}
+		if (isEnabled) EventDelegate.Execute(ref current, this, onClick);
 	}
 }
 
@@ -139,11 +135,7 @@ public class UIToggle : MonoBehaviour
 			}
 		}
 		mIsActive = state;
-		if (current == null)
-		{
-			current = this;
-			try { EventDelegate.Execute(onChange); } finally { current = null; }
-		}
+		EventDelegate.Execute(ref current, this, onChange);
 	}
 }
 
@@ -161,11 +153,7 @@ public class UIInput : MonoBehaviour
 			if (value == null) value = "";
 			if (mValue == value) return;
 			mValue = value;
-			if (current == null)
-			{
-				current = this;
-				try { EventDelegate.Execute(onChange); } finally { current = null; }
-			}
+			EventDelegate.Execute(ref current, this, onChange);
 		}
 	}
 }

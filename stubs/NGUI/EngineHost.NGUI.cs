@@ -17,8 +17,12 @@ namespace UnityEngine
 			RaycastHit hit = UICamera.lastHit;
 			hit.point = go.transform.position;
 			UICamera.lastHit = hit;
-			if (press) { touchesPending = 1; touchPending = go; }
-			if (press) go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			if (press)
+			{
+				touchesPending = 1;
+				touchPending = go;
+				go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			}
 			if ((!press || click) && go.activeInHierarchy) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			if (click && go.activeInHierarchy) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}

@@ -47,6 +47,14 @@ public class EventDelegate
 		}
 	}
 
+	// Runs the list as sender unless one of its kind (current) is already running it, as NGUI's components do.
+	internal static void Execute<T>(ref T current, T sender, List<EventDelegate> list) where T : class
+	{
+		if (current != null) return;
+		current = sender;
+		try { Execute(list); } finally { current = null; }
+	}
+
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
 		if (list == null) { Debug.LogWarning("Attempting to add a callback to a list that's null"); return null; }

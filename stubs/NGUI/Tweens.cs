@@ -33,18 +33,12 @@ public abstract class UITweener : MonoBehaviour
 		if (duration == 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
-			Sample(mFactor);
+			OnUpdate(mFactor);
 			enabled = false;
-			if (current == null)
-			{
-				current = this;
-				try { EventDelegate.Execute(onFinished); } finally { current = null; }
-			}
+			EventDelegate.Execute(ref current, this, onFinished);
 		}
-		else Sample(mFactor);
+		else OnUpdate(mFactor);
 	}
-
-	void Sample(float factor) { OnUpdate(Mathf.Clamp01(factor)); }
 
 	protected abstract void OnUpdate(float factor);
 
@@ -62,7 +56,7 @@ public abstract class UITweener : MonoBehaviour
 	public void ResetToBeginning()
 	{
 		mFactor = amountPerDelta < 0f ? 1f : 0f;
-		Sample(mFactor);
+		OnUpdate(mFactor);
 	}
 
 	protected static T Begin<T>(GameObject go, float duration) where T : UITweener
@@ -82,13 +76,11 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	public float value
+	protected override void OnUpdate(float factor)
 	{
-		get { UIWidget w = GetComponent<UIWidget>(); return w != null ? w.alpha : 1f; }
-		set { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.alpha = value; }
+		UIWidget w = GetComponent<UIWidget>();
+		if (w != null) w.alpha = Mathf.Lerp(from, to, factor);
 	}
-
-	protected override void OnUpdate(float factor) { value = Mathf.Lerp(from, to, factor); }
 }
 
 public class TweenColor : UITweener

@@ -1,12 +1,11 @@
 // Stand-in for NGUI 3.x UITable: lays its active children out in rows of `columns` (0 = one row),
-// top-left first, each child's widget bounds plus padding apart.
+// top-left first, by each child's widget bounds.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
 	public int columns;
-	public Vector2 padding = Vector2.zero;
 	bool mReposition;
 
 	public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
@@ -34,9 +33,9 @@ public class UITable : MonoBehaviour
 			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t);
 			Vector3 s = t.localScale;
 			Vector3 min = Vector3.Scale(b.center - b.size * 0.5f, s), max = Vector3.Scale(b.center + b.size * 0.5f, s);
-			t.localPosition = new Vector3(x + padding.x - min.x, -y - padding.y - max.y, t.localPosition.z);
-			x += max.x - min.x + padding.x * 2f;
-			rowHeight = Mathf.Max(rowHeight, max.y - min.y + padding.y * 2f);
+			t.localPosition = new Vector3(x - min.x, -y - max.y, t.localPosition.z);
+			x += max.x - min.x;
+			rowHeight = Mathf.Max(rowHeight, max.y - min.y);
 			if (columns > 0 && ++col >= columns) { col = 0; x = 0f; y += rowHeight; rowHeight = 0f; }
 		}
 	}

@@ -45,15 +45,14 @@ public class iTween : MonoBehaviour
 
 	public static void PunchScale(GameObject target, Vector3 amount, float time)
 	{
-		iTween t = Launch(target, "punchscale", Hash("amount", amount, "time", time));
+		iTween t = Launch(target, "punchscale", Hash("time", time));
 		t.from = target.transform.localScale;
 		t.to = amount;
 	}
 
 	public static void PunchPosition(GameObject target, Vector3 amount, float time)
 	{
-		iTween t = Launch(target, "punchposition", Hash("amount", amount, "time", time));
-		t.isLocal = true;
+		iTween t = Launch(target, "punchposition", Hash("time", time));
 		t.from = target.transform.localPosition;
 		t.to = amount;
 	}
@@ -83,7 +82,7 @@ public class iTween : MonoBehaviour
 		t.args = args;
 		t.time = args["time"] != null ? System.Convert.ToSingle(args["time"]) : 1f;
 		object e = args["easetype"];
-		t.ease = e is EaseType et ? et : e is string s ? (EaseType)System.Enum.Parse(typeof(EaseType), s) : EaseType.easeOutExpo;
+		t.ease = e is string s ? (EaseType)System.Enum.Parse(typeof(EaseType), s) : EaseType.easeOutExpo;
 		return t;
 	}
 
