@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace NorneFen
 {
@@ -13,22 +14,26 @@ namespace NorneFen
 		protected override void OnInitialize()
 		{
 			base.OnInitialize();
-			if (!ManagerBase<EventManagerBase<T>>.instance)
-				return;
-			foreach (T e in showEvents)
-				ManagerBase<EventManagerBase<T>>.instance.RegisterHandler(e, OnEvent);
-			foreach (T e in hideEvents)
-				ManagerBase<EventManagerBase<T>>.instance.RegisterHandler(e, OnEvent);
+			Register(true);
 		}
 
 		protected virtual void OnDestroy()
 		{
-			if (!ManagerBase<EventManagerBase<T>>.instance)
+			Register(false);
+		}
+
+		private void Register(bool register)
+		{
+			EventManagerBase<T> events = ManagerBase<EventManagerBase<T>>.instance;
+			if (!events)
 				return;
-			foreach (T e in showEvents)
-				ManagerBase<EventManagerBase<T>>.instance.UnregisterHandler(e, OnEvent);
-			foreach (T e in hideEvents)
-				ManagerBase<EventManagerBase<T>>.instance.UnregisterHandler(e, OnEvent);
+			foreach (T e in showEvents.Concat(hideEvents))
+			{
+				if (register)
+					events.RegisterHandler(e, OnEvent);
+				else
+					events.UnregisterHandler(e, OnEvent);
+			}
 		}
 
 		private void OnEvent(T e, object arg)

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace NorneFen
 {
 	/// <summary>
@@ -16,14 +14,7 @@ namespace NorneFen
 
 		protected virtual void Awake()
 		{
-			if (mInstance && mInstance != this)
-			{
-				Destroy(gameObject);
-				return;
-			}
-			mInstance = (T)this;
-			if (transform.parent == null)
-				DontDestroyOnLoad(gameObject);
+			Util.Generic.KeepFirst(ref mInstance, (T)this);
 		}
 	}
 }

@@ -17,14 +17,7 @@ namespace NorneFen
 		protected override void Awake()
 		{
 			base.Awake();
-			if (mInstance && mInstance != this)
-			{
-				Destroy(gameObject);
-				return;
-			}
-			mInstance = (T)this;
-			if (transform.parent == null)
-				DontDestroyOnLoad(gameObject);
+			Util.Generic.KeepFirst(ref mInstance, (T)this);
 		}
 	}
 }

@@ -176,7 +176,7 @@ namespace NorneFen.SNS
 
 		public List<string> GetFriendIds(bool appFriendOnly)
 		{
-			return mFriends.FindAll(user => !appFriendOnly || user.appFriend).ConvertAll(user => user.id);
+			return CloneFriendsList(false, appFriendOnly, false).ConvertAll(user => user.id);
 		}
 
 		/// <summary>

@@ -90,6 +90,20 @@ namespace NorneFen.Util
 		}
 
 		/// <summary>
+		/// Makes self the singleton instance, or destroys it when another lives; a root instance outlives scene loads.
+		/// </summary>
+		public static void KeepFirst<T>(ref T instance, T self) where T : MonoBehaviour
+		{
+			if(instance && instance != self)
+			{
+				Object.Destroy(self.gameObject);
+				return;
+			}
+			instance = self;
+			if(self.transform.parent == null) Object.DontDestroyOnLoad(self.gameObject);
+		}
+
+		/// <summary>
 		/// Clones original beside it: same parent and the same local position, rotation and scale.
 		/// </summary>
 		public static T Instantiate<T>(T original) where T : Component
