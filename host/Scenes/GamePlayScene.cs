@@ -125,8 +125,8 @@ public static class GamePlayScene
 		UIDlgResurrection dialog = UIRootBuilder.Common<UIDlgResurrection>(prefabs, "Dialog(Resurrection)");
 		dialog.RetryLabel = UIRootBuilder.Label(dialog.transform, "RetryLabel");
 		dialog.VideoLabel = UIRootBuilder.Label(dialog.transform, "VideoLabel");
-		dialog.RetryBtn = Button(dialog.transform, "Retry", dialog.OnClickRetry).gameObject;
-		dialog.VideoBtn = Button(dialog.transform, "Video", dialog.OnClickVideo).gameObject;
+		dialog.RetryBtn = UIRootBuilder.Button(dialog.transform, "Retry", dialog.OnClickRetry).gameObject;
+		dialog.VideoBtn = UIRootBuilder.Button(dialog.transform, "Video", dialog.OnClickVideo).gameObject;
 		return dialog;
 	}
 
@@ -140,24 +140,15 @@ public static class GamePlayScene
 		dialog.gameScore = UIRootBuilder.Label(t, "Score");
 		dialog.highScore = UIRootBuilder.Label(t, "HighScore");
 		dialog.objectResult = UIRootBuilder.Child(t, "Result");
-		Button(dialog.objectResult.transform, "Close", dialog.OnClickClose);
-		Button(dialog.objectResult.transform, "Exit", dialog.OnClickExit);
-		Button(dialog.objectResult.transform, "Retry", dialog.OnClickRetry);
+		UIRootBuilder.Button(dialog.objectResult.transform, "Close", dialog.OnClickClose);
+		UIRootBuilder.Button(dialog.objectResult.transform, "Exit", dialog.OnClickExit);
+		UIRootBuilder.Button(dialog.objectResult.transform, "Retry", dialog.OnClickRetry);
 		dialog.objectShare = UIRootBuilder.Child(t, "Share");
-		dialog.shareQQ = Button(dialog.objectShare.transform, "QQ", null);
-		dialog.shareQQZone = Button(dialog.objectShare.transform, "QQZone", null);
-		dialog.shareWeiXin = Button(dialog.objectShare.transform, "WeChat", null);
-		dialog.shareWeiXinMoments = Button(dialog.objectShare.transform, "WeChatMoments", null);
+		dialog.shareQQ = UIRootBuilder.Button(dialog.objectShare.transform, "QQ", null);
+		dialog.shareQQZone = UIRootBuilder.Button(dialog.objectShare.transform, "QQZone", null);
+		dialog.shareWeiXin = UIRootBuilder.Button(dialog.objectShare.transform, "WeChat", null);
+		dialog.shareWeiXinMoments = UIRootBuilder.Button(dialog.objectShare.transform, "WeChatMoments", null);
 		return dialog;
-	}
-
-	static UIButton Button(Transform parent, string name, EventDelegate.Callback onClick)
-	{
-		UIButton button = UIRootBuilder.Child(parent, name).AddComponent<UIButton>();
-		button.gameObject.AddComponent<BoxCollider>();
-		if (onClick != null)
-			EventDelegate.Add(button.onClick, onClick);
-		return button;
 	}
 
 	// The offer to go on at the first end of a stage: giving up hides it and ends the stage.
@@ -167,7 +158,7 @@ public static class GamePlayScene
 		go.AddComponent<Camera>();
 		go.AddComponent<UICamera>();
 		HideDiaolg hide = go.AddComponent<HideDiaolg>();
-		UIButton giveUp = Button(go.transform, "GiveUp", hide.HideDialog);
+		UIButton giveUp = UIRootBuilder.Button(go.transform, "GiveUp", hide.HideDialog);
 		EventDelegate.Add(giveUp.onClick, hide.ReturnToGame);
 		return go;
 	}
@@ -198,7 +189,7 @@ public static class GamePlayScene
 		effects.flyTo.sprite = Child(effects.flyTo.gameObject, "Coin").AddComponent<UISprite>();
 		effects.flyTo.sprite.gameObject.SetActive(false);
 		logic.letterMessage = Child(top, "LetterMessage").AddComponent<TweenAlpha>();
-		UIButton ok = Button(logic.letterMessage.transform, "OK", effects.CompleteLetter);
+		UIButton ok = UIRootBuilder.Button(logic.letterMessage.transform, "OK", effects.CompleteLetter);
 		EventDelegate.Add(ok.onClick, () => logic.letterMessage.gameObject.SetActive(false));
 	}
 

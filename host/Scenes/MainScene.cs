@@ -11,10 +11,7 @@ public static class MainScene
 	public static void Build()
 	{
 		new GameObject("Main");
-		GameObject root = new GameObject("UI Root(2D)");
-		root.AddComponent<UIRoot>();
-		UIRootBuilder.Child(root.transform, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
-		Transform lobby = UIRootBuilder.Child(root.transform, "Lobby").transform;
+		Transform lobby = UIRootBuilder.Child(UIRootBuilder.Root().transform, "Lobby").transform;
 		Transform prefabs = new GameObject("Dialogs").transform;
 		prefabs.gameObject.SetActive(false);
 
@@ -30,10 +27,7 @@ public static class MainScene
 
 	static void Button(Transform parent, string name, EventDelegate.Callback onClick)
 	{
-		GameObject go = UIRootBuilder.Child(parent, name);
-		go.AddComponent<BoxCollider>();
-		UIRootBuilder.Label(go.transform, "Label").text = name;
-		EventDelegate.Add(go.AddComponent<UIButton>().onClick, onClick);
+		UIRootBuilder.Label(UIRootBuilder.Button(parent, name, onClick).transform, "Label").text = name;
 	}
 
 	// The notice list: one row a notice, newest first; a row opens the notice.

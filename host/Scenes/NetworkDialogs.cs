@@ -1,22 +1,11 @@
 using UnityEngine;
 using NorneFen.UI;
 using PopStarArcade;
+using static UIRootBuilder;
 
 // The prefabs of the mail and ranking dialogs, with the labels, toggles, buttons and lists their code binds.
 public static class NetworkDialogs
 {
-	static GameObject Child(Transform parent, string name) { return UIRootBuilder.Child(parent, name); }
-	static UILabel Label(Transform parent, string name) { return UIRootBuilder.Label(parent, name); }
-
-	public static UIButton Button(Transform parent, string name, EventDelegate.Callback onClick)
-	{
-		GameObject go = Child(parent, name);
-		go.AddComponent<BoxCollider>();
-		UIButton button = go.AddComponent<UIButton>();
-		EventDelegate.Add(button.onClick, onClick);
-		return button;
-	}
-
 	// The recipient, the message (the label of its input), heart or coins and their count, and Send.
 	public static UIDlgNewMail NewMail(Transform prefabs)
 	{

@@ -52,16 +52,11 @@ public static class TitleScene
 		new GameObject("MissionManager").AddComponent<MissionManager>();
 
 		// The guest button and the login status.
-		GameObject panel = new GameObject("Login");
-		panel.transform.parent = GameObject.Find("UI Root(2D)").transform;
+		GameObject panel = UIRootBuilder.Child(GameObject.Find("UI Root(2D)").transform, "Login");
 		LoginStarter starter = panel.AddComponent<LoginStarter>();
 		starter.clientType = "NorneFen_NVP";
-		starter.labelStatus = new GameObject("Status").AddComponent<UILabel>();
-		starter.labelStatus.transform.parent = panel.transform;
-		GameObject guest = new GameObject("Guest");
-		guest.transform.parent = panel.transform;
-		guest.AddComponent<BoxCollider>();
-		EventDelegate.Add(guest.AddComponent<UIButton>().onClick, starter.StandAlone);
+		starter.labelStatus = UIRootBuilder.Label(panel.transform, "Status");
+		UIRootBuilder.Button(panel.transform, "Guest", starter.StandAlone);
 	}
 
 	// The managers of the sign-in on one object, set up before it wakes, as the scene holds them: the game

@@ -8,9 +8,7 @@ public static class UIRootBuilder
 {
 	public static void Build()
 	{
-		GameObject root = new GameObject("UI Root(2D)");
-		root.AddComponent<UIRoot>();
-		Child(root.transform, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		Root();
 
 		GameObject managerObject = new GameObject("UIManager");
 		managerObject.SetActive(false);
@@ -46,6 +44,15 @@ public static class UIRootBuilder
 		managerObject.SetActive(true);
 	}
 
+	// The scene's "UI Root(2D)" with its camera taking the input.
+	public static GameObject Root()
+	{
+		GameObject root = new GameObject("UI Root(2D)");
+		root.AddComponent<UIRoot>();
+		Child(root.transform, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		return root;
+	}
+
 	public static GameObject Child(Transform parent, string name)
 	{
 		GameObject go = new GameObject(name);
@@ -74,6 +81,16 @@ public static class UIRootBuilder
 		go.AddComponent<UISprite>();
 		UIDialogButton button = go.AddComponent<UIDialogButton>();
 		button.label = Label(go.transform, "Label");
+		return button;
+	}
+
+	public static UIButton Button(Transform parent, string name, EventDelegate.Callback onClick)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		UIButton button = go.AddComponent<UIButton>();
+		if (onClick != null)
+			EventDelegate.Add(button.onClick, onClick);
 		return button;
 	}
 
@@ -140,13 +157,13 @@ public static class UIRootBuilder
 		dialog.toggleQMiddle = Toggle(t, "QualityMiddle", 2, dialog.OnQualityMiddle);
 		dialog.toggleQLow = Toggle(t, "QualityLow", 2, dialog.OnQualityLow);
 		dialog.objectSNS = Child(t, "SNS");
-		NetworkDialogs.Button(dialog.objectSNS.transform, "LogIn", dialog.OnClickLogIn);
-		NetworkDialogs.Button(dialog.objectSNS.transform, "LogOut", dialog.OnClickLogOut);
-		NetworkDialogs.Button(dialog.objectSNS.transform, "CS", dialog.OnClickCS);
+		Button(dialog.objectSNS.transform, "LogIn", dialog.OnClickLogIn);
+		Button(dialog.objectSNS.transform, "LogOut", dialog.OnClickLogOut);
+		Button(dialog.objectSNS.transform, "CS", dialog.OnClickCS);
 		dialog.objectInGame = Child(t, "InGame");
-		NetworkDialogs.Button(dialog.objectInGame.transform, "Giveup", dialog.OnGiveup);
-		NetworkDialogs.Button(dialog.objectInGame.transform, "MainMenu", dialog.OnMainMenu);
-		NetworkDialogs.Button(t, "Resume", dialog.OnResume);
+		Button(dialog.objectInGame.transform, "Giveup", dialog.OnGiveup);
+		Button(dialog.objectInGame.transform, "MainMenu", dialog.OnMainMenu);
+		Button(t, "Resume", dialog.OnResume);
 		return dialog;
 	}
 
@@ -160,7 +177,7 @@ public static class UIRootBuilder
 		dialog.labelOtherRank = Label(t, "OtherRank");
 		dialog.labelOtherName = Label(t, "OtherName");
 		dialog.textureOther = Child(t, "OtherPicture").AddComponent<UITexture>();
-		NetworkDialogs.Button(t, "Close", dialog.CloseDialog);
+		Button(t, "Close", dialog.CloseDialog);
 		return dialog;
 	}
 }

@@ -15,36 +15,16 @@ namespace PopStarArcade
 	/// </summary>
 	public class GameActionPop : GameAction
 	{
-		/// <summary>
-		/// fallTimes[n]: seconds a cell takes to fall n cells, as the grid moves it.
-		/// </summary>
-		public static float[] fallTimes = new float[0];
-
 		public override GameActionType actionType
 		{
 			get { return GameActionType.Pop; }
 		}
 
 		/// <summary>
-		/// Steps a fall at 60 frames a second with the settings' gravity and speed limit and notes when
-		/// each whole cell is passed.
+		/// Nothing here reads precomputed fall times: the grid moves the cells itself.
 		/// </summary>
 		public static void SimulateCellMovement(PSACellInfo.Settings settings, float cellHeight)
 		{
-			const int maxCells = 32;
-			const float step = 1f / 60f;
-			var times = new float[maxCells + 1];
-			float speed = 0f, distance = 0f, time = 0f;
-
-			for (int cells = 1; cells <= maxCells; cells++) {
-				while (distance < cells * cellHeight) {
-					speed = Mathf.Min(speed + settings.gravity * step, settings.maxFallSpeed);
-					distance += speed * step;
-					time += step;
-				}
-				times[cells] = time;
-			}
-			fallTimes = times;
 		}
 
 		private List<PSACellInfo> mPopCells = new List<PSACellInfo>();
@@ -81,7 +61,7 @@ namespace PopStarArcade
 			logic.ClearSelection();
 
 			foreach (var slot in mSlots) {
-				var cellInfo = grid.GetCellInfo(slot.Value / grid.columns, slot.Value % grid.columns);
+				var cellInfo = GetCell(slot.Value);
 				if (cellInfo != slot.Key)
 					grid.SwapCells(slot.Key, cellInfo);
 			}

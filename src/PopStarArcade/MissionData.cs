@@ -15,7 +15,6 @@ namespace PopStarArcade
 			public int targetValue;
 		}
 
-		public MissionScope missionScope;
 		public int stage;
 		public MissionType missionType;
 		public int cellSubType;

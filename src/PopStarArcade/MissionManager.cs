@@ -197,7 +197,6 @@ namespace PopStarArcade
 		{
 			var mission = new MissionData();
 
-			mission.missionScope = (MissionScope)Enum.Parse(typeof(MissionScope), values[0]);
 			mission.stage = int.Parse(values[1]);
 			mission.missionType = (MissionType)Enum.Parse(typeof(MissionType), values[2]);
 			mission.cellSubType = int.Parse(values[3]);
