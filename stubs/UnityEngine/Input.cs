@@ -14,7 +14,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return EngineHost.keysDown.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && EngineHost.touchesDown > 0; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return EngineHost.touchesDown; } }

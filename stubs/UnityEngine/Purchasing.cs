@@ -107,7 +107,7 @@ namespace UnityEngine.Purchasing
 					if (!paid) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
 					string id = Guid.NewGuid().ToString("N");
 					product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + id + "\",\"Payload\":\"" + product.definition.id + "\"}";
-					issued[product.receipt] = new GooglePlayReceipt(product.definition.id, id, Application.bundleIdentifier, id, DateTime.UtcNow, GooglePurchaseState.Purchased);
+					issued[product.receipt] = new GooglePlayReceipt(product.definition.id, id, id, DateTime.UtcNow, GooglePurchaseState.Purchased);
 					listener.ProcessPurchase(new PurchaseEventArgs(product));
 				});
 			}
@@ -128,13 +128,12 @@ namespace UnityEngine.Purchasing.Security
 
 	public class GooglePlayReceipt : IPurchaseReceipt
 	{
-		public GooglePlayReceipt(string productID, string transactionID, string packageName, string purchaseToken, DateTime purchaseTime, GooglePurchaseState purchaseState)
+		public GooglePlayReceipt(string productID, string transactionID, string purchaseToken, DateTime purchaseTime, GooglePurchaseState purchaseState)
 		{
-			this.productID = productID; this.transactionID = transactionID; this.packageName = packageName; this.purchaseToken = purchaseToken; purchaseDate = purchaseTime; this.purchaseState = purchaseState;
+			this.productID = productID; this.transactionID = transactionID; this.purchaseToken = purchaseToken; purchaseDate = purchaseTime; this.purchaseState = purchaseState;
 		}
 		public string productID { get; private set; }
 		public string transactionID { get; private set; }
-		public string packageName { get; private set; }
 		public string purchaseToken { get; private set; }
 		public DateTime purchaseDate { get; private set; }
 		public GooglePurchaseState purchaseState { get; private set; }

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
 		readonly string m_Name;
 		internal Scene(string name) { m_Name = name; }
 		public string name { get { return m_Name; } }
-		public bool IsValid() { return m_Name != null; }
 	}
 
 	public static class SceneManager
@@ -24,9 +23,6 @@ namespace UnityEngine.SceneManagement
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
 		public static Scene GetActiveScene() { return EngineHost.activeScene; }
-
-		// Only a loaded scene is found; any other name gives an invalid scene, whose name is null.
-		public static Scene GetSceneByName(string name) { return name != null && name == EngineHost.activeScene.name ? EngineHost.activeScene : default(Scene); }
 
 		public static void LoadScene(string sceneName) { Queue(sceneName, null); }
 

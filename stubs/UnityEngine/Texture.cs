@@ -18,12 +18,11 @@ namespace UnityEngine
 	{
 		Color[] pixels;
 		byte[] image;
-		static Texture2D white, black;
+		static Texture2D black;
 
 		public Texture2D(int width, int height) { Resize(width, height); }
 		void Resize(int w, int h) { m_Width = w; m_Height = h; pixels = new Color[w * h]; image = null; }
 
-		public static Texture2D whiteTexture { get { return white ?? (white = Filled(Color.white)); } }
 		public static Texture2D blackTexture { get { return black ?? (black = Filled(Color.black)); } }
 		static Texture2D Filled(Color c) { Texture2D t = new Texture2D(4, 4); for (int i = 0; i < 16; i++) t.pixels[i] = c; return t; }
 
