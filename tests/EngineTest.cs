@@ -24,6 +24,13 @@ public abstract class EngineTest : IDisposable
 		EngineHost.Frame();
 	}
 
+	// Runs frames until done holds (at most 3000).
+	protected static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++) EngineHost.Frame();
+		Assert.True(done());
+	}
+
 	public void Dispose()
 	{
 		EngineHost.Reset();

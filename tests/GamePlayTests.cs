@@ -51,12 +51,6 @@ public class GamePlayTests : EngineTest
 		EngineHost.Click(button().gameObject);
 	}
 
-	static void WaitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 3000 && !done(); i++) EngineHost.Frame();
-		Assert.True(done());
-	}
-
 	static char Checker(int row, int column) { return (row + column) % 2 == 0 ? '1' : '2'; }
 
 	// Colours the board cell by cell (digit 1..5) and lets the logic check it again.

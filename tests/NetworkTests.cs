@@ -172,12 +172,6 @@ public class NetworkTests : EngineTest, IDisposable
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
-	static void WaitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 3000 && !done(); i++) EngineHost.Frame();
-		Assert.True(done());
-	}
-
 	// Friends best at 300 and 100; a game of 500 (a row of ten popped, then no moves) passes both: after the result the boast
 	// names the friend now second, and the week score reached the server.
 	[Fact]

@@ -66,12 +66,6 @@ public class ServicesTests : EngineTest
 		Assert.Equal(new[] { "Title" }, GameAnalytics.sentEvents);
 	}
 
-	static void WaitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 3000 && !done(); i++) EngineHost.Frame();
-		Assert.True(done());
-	}
-
 	// Title, GamePlay, a board without moves, then the continue offer given up: the resurrection dialog.
 	static void OpenResurrection()
 	{
