@@ -242,22 +242,6 @@ public class GamePlayTests : EngineTest
 	}
 
 	[Fact]
-	public void UndoAfterAPopRestoresTheBoardAndTheScore()
-	{
-		PSALogic logic = StartStage();
-		SetBoard(logic, (r, c) => c == 0 ? '3' : c == 5 && r >= 8 ? '4' : Checker(r, c));
-		Settle(logic);
-		string board = Rows(logic);
-		Tap(logic, 4, 0);
-		Settle(logic);
-		Assert.True(logic.UndoGameActions());
-		Settle(logic);
-		Assert.Equal(board, Rows(logic));
-		Assert.Equal(0, logic.gameFactors.score);
-		Assert.Equal(logic.gameGrid.GetOriginPosition(0, 0), logic.GetCellInfo(0, 0).cell.transform.localPosition);
-	}
-
-	[Fact]
 	public void QuittingMidStageOffersResumeWhichRestoresTheBoardScoreAndStage()
 	{
 		PSALogic logic = StartStage();

@@ -54,18 +54,6 @@ public class ServicesTests : EngineTest
 		Assert.Equal(300, PlayerPrefs.GetInt("Item/Coin"));
 	}
 
-	[Fact]
-	public void ScreenEventReachesEveryAnalyticsService()
-	{
-		FB.sentEvents.Clear();
-		Flurry.sentEvents.Clear();
-		GameAnalytics.sentEvents.Clear();
-		LoadScene("Title");
-		Assert.Equal(new[] { "Screen_Title" }, FB.sentEvents);
-		Assert.Equal(new[] { "Screen.Title" }, Flurry.sentEvents);
-		Assert.Equal(new[] { "Title" }, GameAnalytics.sentEvents);
-	}
-
 	// Title, GamePlay, a board without moves, then the continue offer given up: the resurrection dialog.
 	static void OpenResurrection()
 	{

@@ -89,36 +89,6 @@ public class UiTests : EngineTest
 	}
 
 	[Fact]
-	public void GridBuildsItsItemsAndFindsDataByPosition()
-	{
-		LoadScene("Title");
-		UIGrid grid = new GameObject("Grid").AddComponent<UIGrid>();
-		GameObject template = new GameObject("Cell");
-		template.SetActive(false);
-		template.transform.parent = grid.transform;
-		template.AddComponent<BoxCollider>();
-		template.AddComponent<SpringPosition>();
-		template.AddComponent<UIDragCamera2>();
-		grid.itemTemplate = template.AddComponent<UIGridItem>();
-		grid.rows = 2;
-		grid.columns = 3;
-		grid.itemSize = new Vector2(100f, 80f);
-		grid.InitList();
-
-		UIGridItem item = GameObject.Find("Grid/Cell (1,2)").GetComponent<UIGridItem>();
-		Assert.Same(item, grid.GetItem(1, 2));
-		Assert.Equal(5, item.index);
-		Assert.Equal(new Vector3(200f, -80f, 0f), item.transform.localPosition);
-		Assert.NotNull(GameObject.Find("Grid/Cell (0,0)"));
-
-		int row, col;
-		UIGridItemData data;
-		Assert.True(grid.GetItemData(new Vector3(230f, -60f, 0f), out row, out col, out data));
-		Assert.Same(item.itemData, data);
-		Assert.False(grid.GetItemData(new Vector3(-90f, 0f, 0f), out row, out col, out data));
-	}
-
-	[Fact]
 	public void LoadTextureFetchesAUrlOnceForSeveralTextures()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

@@ -12,7 +12,8 @@ namespace Teldafen
 	/// </summary>
 	public class TeldafenServiceStack : MonoBehaviour
 	{
-		public static TeldafenServiceStack instance { get; private set; }
+		private static TeldafenServiceStack mInstance;
+		public static TeldafenServiceStack instance { get { return mInstance; } }
 
 		[EnumMask]
 		public LogType loggingMask = (LogType)(1 << (int)LogType.Error | 1 << (int)LogType.Warning | 1 << (int)LogType.Exception);
@@ -29,13 +30,9 @@ namespace Teldafen
 
 		void Awake()
 		{
-			if (instance && instance != this)
-			{
-				Destroy(gameObject);
+			NorneFen.Util.Generic.KeepFirst(ref mInstance, this);
+			if (mInstance != this)
 				return;
-			}
-			instance = this;
-			DontDestroyOnLoad(gameObject);
 
 			// Built while no service is set up, so each one reaches them once, through the event.
 			sharedAnalytics = new SharedAnalytics(this);
