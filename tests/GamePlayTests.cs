@@ -11,7 +11,7 @@ using Xunit;
 public class GamePlayTests : EngineTest
 {
 	// Title, the lobby's start button, then the stage until it waits for a tap (Simple: no weather or letter cells).
-	static PSALogic StartStage(int isSingleClick = 0, GameMode mode = GameMode.Simple)
+	internal static PSALogic StartStage(int isSingleClick = 0, GameMode mode = GameMode.Simple)
 	{
 		Launch(isSingleClick, mode);
 		return Playing();
@@ -28,7 +28,7 @@ public class GamePlayTests : EngineTest
 		WaitFor(() => PSALogic.instance);
 	}
 
-	static PSALogic Playing()
+	internal static PSALogic Playing()
 	{
 		WaitFor(() => PSALogic.instance.status == GameLogicStatus.Playing && !PSALogic.instance.gameGrid.isBusy);
 		return PSALogic.instance;
@@ -44,17 +44,17 @@ public class GamePlayTests : EngineTest
 	}
 
 	// Clicks the dialog button with that label once it is there.
-	static void Choose(string label)
+	internal static void Choose(string label)
 	{
 		Func<UIDialogButton> button = () => UnityEngine.Object.FindObjectsOfType<UIDialogButton>().FirstOrDefault(b => b.label.text == label);
 		WaitFor(() => button());
 		EngineHost.Click(button().gameObject);
 	}
 
-	static char Checker(int row, int column) { return (row + column) % 2 == 0 ? '1' : '2'; }
+	internal static char Checker(int row, int column) { return (row + column) % 2 == 0 ? '1' : '2'; }
 
 	// Colours the board cell by cell (digit 1..5) and lets the logic check it again.
-	static void SetBoard(PSALogic logic, Func<int, int, char> colour)
+	internal static void SetBoard(PSALogic logic, Func<int, int, char> colour)
 	{
 		for (int r = 0; r < 10; r++)
 			for (int c = 0; c < 10; c++)
@@ -65,7 +65,7 @@ public class GamePlayTests : EngineTest
 		logic.checkGameEnd = true;
 	}
 
-	static string Rows(PSALogic logic)
+	internal static string Rows(PSALogic logic)
 	{
 		return string.Join(",", Enumerable.Range(0, 10).Select(r => Row(logic, r)));
 	}
@@ -75,18 +75,18 @@ public class GamePlayTests : EngineTest
 		return string.Concat(Enumerable.Range(0, 10).Select(c => logic.GetCellInfo(row, c).isEmpty ? "." : logic.GetCellInfo(row, c).starType.ToString()));
 	}
 
-	static void Tap(PSALogic logic, int row, int column)
+	internal static void Tap(PSALogic logic, int row, int column)
 	{
 		EngineHost.Click(logic.GetCellInfo(row, column).cell.gameObject);
 	}
 
-	static void Settle(PSALogic logic)
+	internal static void Settle(PSALogic logic)
 	{
 		EngineHost.Frame();
 		WaitFor(() => !logic.gameGrid.isBusy && !logic.isPopping && GameCellScore.instanceCount == 0);
 	}
 
-	static string Label(string name)
+	internal static string Label(string name)
 	{
 		return GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/" + name).GetComponent<UILabel>().text;
 	}
@@ -277,16 +277,22 @@ public class GamePlayTests : EngineTest
 	}
 
 	[Fact]
-	public void TheSaveSlotIsOfferedByLoadOnTheNextStart()
+	public void TheSaveButtonBuysTheSaveWithCoinsAndTheSlotIsOfferedByLoadOnTheNextStart()
 	{
 		PSALogic logic = StartStage();
 		SetBoard(logic, (r, c) => c == 0 ? '3' : Checker(r, c));
 		Settle(logic);
 		Tap(logic, 4, 0);
 		Settle(logic);
-		ItemManager.instance.saveItem.itemCount = 1;
-		StageLogic.instance.OpenSaveDialog();
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/Save"));
+		ItemManager.instance.coinItem.itemCount = 9;
 		Choose("OK");
+		Assert.IsType<UIDlgUseItem>(Generic.topDialog);
+		Assert.False(PSADataManager.instance.saveData.HasSavedData());
+		ItemManager.instance.coinItem.itemCount = 10;
+		Choose("OK");
+		Assert.Null(Generic.topDialog);
+		Assert.Equal(0, ItemManager.instance.coinItem.itemCount);
 		Restart();
 		Choose("Load");
 		logic = Playing();

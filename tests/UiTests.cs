@@ -175,13 +175,11 @@ public class UiTests : EngineTest
 	}
 
 	[Fact]
-	public void EscapeInGamePlayOpensTheOptionsWhoseSoundToggleSwitchesTheMusic()
+	public void TheOptionButtonInGamePlayOpensTheOptionsWhoseSoundToggleSwitchesTheMusic()
 	{
 		PlayerPrefs.SetString("TutorialSkip", "Yes");
-		PlayerPrefs.SetInt("GoBack", 1);
 		PlayStage();
-		EngineHost.PressKey(KeyCode.Escape);
-		EngineHost.Frame();
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/Option"));
 		UIDlgOption option = Assert.IsType<UIDlgOption>(Generic.topDialog);
 		EngineHost.Frame();
 		Assert.True(PSALogic.instance.gameGrid.paused);

@@ -93,6 +93,8 @@ public static class GamePlayScene
 		effects.fxPanelCell = Child(panel, "Panel (Cell FX)").AddComponent<UIPanel>();
 		effects.shuffleLabelFX = effects.hammerLabelFX = effects.brushLabelFX = slotSparkle;
 		Painter(uiRoot);
+		Controls(top.transform, logic, stageLogic, effects.flyTo.transform);
+		Admin(panel.transform, top.GetComponentInChildren<RankInGame>(true));
 
 		foreach (GameObject root in new[] { selector, tutorialObject, uiRoot, logicObject, fx })
 			root.SetActive(true);
@@ -218,7 +220,32 @@ public static class GamePlayScene
 		Child(slot, "Label (Count)").AddComponent<UILabel>();
 		inventory.itemTemplate = slot.AddComponent<UIStorageItem>();
 		slot.SetActive(false);
-		return Child(icon, "Item_Coin_UI").AddComponent<ParticleSystem>();
+		// The sparkle's glow is dropped at the low quality option.
+		ParticleSystem sparkle = Child(icon, "Item_Coin_UI").AddComponent<ParticleSystem>();
+		sparkle.gameObject.AddComponent<PerfParticleSystem>().options.Add(new PerfParticleSystem.Option { particleSystem = Child(sparkle.gameObject, "Glow").AddComponent<ParticleSystem>(), maxLevel = 1 });
+		return sparkle;
+	}
+
+	// The game's buttons, options, save (spends a Save item) and retry (a Retry item), and the coin count on the coins' counter.
+	static void Controls(Transform top, PSALogic logic, StageLogic stageLogic, Transform coins)
+	{
+		UIRootBuilder.SoundButton(top, "Option", logic.OnOpenOption);
+		UIRootBuilder.SoundButton(top, "Save", () => stageLogic.OpenSaveDialog());
+		UIRootBuilder.SoundButton(top, "Retry", () => stageLogic.OpenRetryDialog(false));
+		UIRootBuilder.CoinCount(coins);
+	}
+
+	// The admin panel: the selected stars to letters, rain and snow cells flipped, stage 10, the rank change and 1,000 coins.
+	static void Admin(Transform panel, RankInGame rank)
+	{
+		AdminTool admin = UIRootBuilder.Child(panel, "Admin").AddComponent<AdminTool>();
+		admin.rank = rank;
+		Transform t = admin.transform;
+		UIRootBuilder.SoundButton(t, "Letter", admin.SelectedToLetter);
+		UIRootBuilder.SoundButton(t, "Weather", admin.ChangeWeather);
+		UIRootBuilder.SoundButton(t, "Stage", () => admin.ChangeStage(10));
+		UIRootBuilder.SoundButton(t, "Rank", admin.ChangeRank);
+		UIRootBuilder.SoundButton(t, "Coin", () => admin.coin = 1000);
 	}
 
 	// The cursor the Hammer and the Paint put on a cell (the items' template, kept by the ItemManager, points at it).

@@ -23,6 +23,11 @@ public static class MainScene
 		UIDialogBase notices = Notices(prefabs);
 		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
 		Button(lobby, "Option", () => PopStarArcade.UIManager.instance.OpenDialog(DialogType.Option));
+		// The player's coins and, beside them, the shop of coin packs.
+		Transform coins = UIRootBuilder.Child(lobby, "Coins").transform;
+		UIRootBuilder.CoinCount(coins);
+		UIDialogBase shop = UIRootBuilder.PurchaseItem(prefabs);
+		UIRootBuilder.SoundButton(coins, "Shop", () => PopStarArcade.UIManager.instance.OpenDialog(shop));
 	}
 
 	static void Button(Transform parent, string name, EventDelegate.Callback onClick)
@@ -34,6 +39,7 @@ public static class MainScene
 	static UIDialogBase Notices(Transform prefabs)
 	{
 		UIDlgCommon dialog = UIRootBuilder.Common<UIDlgCommon>(prefabs, "Dialog(Notices)");
+		UIRootBuilder.Localized(dialog, "Dialog/Notices/Title");
 		GameObject listObject = UIRootBuilder.Child(dialog.transform, "NoticeList");
 		listObject.SetActive(false);
 		UINoticeList list = listObject.AddComponent<UINoticeList>();

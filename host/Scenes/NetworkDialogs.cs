@@ -10,6 +10,7 @@ public static class NetworkDialogs
 	public static UIDlgNewMail NewMail(Transform prefabs)
 	{
 		UIDlgNewMail dialog = UIRootBuilder.Common<UIDlgNewMail>(prefabs, "Dialog(NewMail)");
+		Localized(dialog, "Dialog/NewMail/Title");
 		Transform t = dialog.transform;
 		dialog.labelRecipient = Label(t, "Recipient");
 		dialog.labelMessage = Label(t, "Message");

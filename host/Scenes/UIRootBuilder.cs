@@ -18,7 +18,10 @@ public static class UIRootBuilder
 
 		foreach(DialogType type in Enum.GetValues(typeof(DialogType)))
 			manager.dialogPrefabs.Add(UIDialogData.New(type.ToString(), null));
-		manager.dialogPrefabs[(int)DialogType.Common].dialog = Common<UIDlgCommon>(prefabs, "Dialog(Common)");
+		UIDlgCommon common = Common<UIDlgCommon>(prefabs, "Dialog(Common)");
+		// A button labelled Yes (the give-up's) lets a big pop add a weather cell.
+		common.buttonTemplate.gameObject.AddComponent<ClickScript>().text = common.buttonTemplate.label;
+		manager.dialogPrefabs[(int)DialogType.Common].dialog = common;
 		manager.dialogPrefabs[(int)DialogType.UseItem].dialog = UseItem(prefabs);
 		UIDlgActionList actionList = Common<UIDlgActionList>(prefabs, "Dialog(ActionList)");
 		actionList.buttonSpacing = 100f;
@@ -39,6 +42,9 @@ public static class UIRootBuilder
 		manager.waitingDialog.closeOnEscape = false;
 		manager.loadingSceneDialog = Dialog<UIDialogBase>(prefabs, "Dialog(Loading)");
 		manager.loadingSceneDialog.closeOnEscape = false;
+		GameObject tips = Label(manager.loadingSceneDialog.transform, "Tips").gameObject;
+		tips.AddComponent<TweenAlpha>().from = 0f;
+		tips.AddComponent<UITips>();
 		manager.loadingTexture = new Texture2D(1, 1);
 
 		managerObject.SetActive(true);
@@ -94,6 +100,30 @@ public static class UIRootBuilder
 		return button;
 	}
 
+	// A button of a scene: its label and its click sound.
+	public static UIButton SoundButton(Transform parent, string name, EventDelegate.Callback onClick)
+	{
+		UIButton button = Button(parent, name, onClick);
+		button.gameObject.AddComponent<UIPlaySound>().audioClip = new AudioClip();
+		Label(button.transform, "Label").text = name;
+		return button;
+	}
+
+	// The player's coins: a label the coin item's count is shown on whenever it changes.
+	public static void CoinCount(Transform parent)
+	{
+		UIDisplayData display = Label(parent, "Count").gameObject.AddComponent<UIDisplayData>();
+		display.labelData = display.GetComponent<UILabel>();
+		PopStarArcade.ItemManager.instance.coinItem.itemInstance.RegisterObserver("itemCount", display);
+	}
+
+	// The fixed texts of a dialog: its title and its Close button show their keys' texts.
+	public static void Localized(UIDlgCommon dialog, string titleKey)
+	{
+		dialog.labelTitle.gameObject.AddComponent<UILocalizedLabel>().key = titleKey;
+		dialog.closeButton.GetComponent<UIDialogButton>().label.gameObject.AddComponent<UILocalizedLabel>().key = "Button/Close";
+	}
+
 	// Title, text, the X button and the (inactive) template of the buttons AddLabelButton adds.
 	public static T Common<T>(Transform prefabs, string name) where T : UIDlgCommon
 	{
@@ -130,6 +160,21 @@ public static class UIRootBuilder
 		return dialog;
 	}
 
+	// The coin packs sold in the store: a button per pack (its coins and store price) cloned from the Pack template.
+	public static UIDlgPurchaseItem PurchaseItem(Transform prefabs)
+	{
+		UIDlgPurchaseItem dialog = Common<UIDlgPurchaseItem>(prefabs, "Dialog(PurchaseItem)");
+		GameObject go = Child(dialog.transform, "Pack");
+		go.AddComponent<BoxCollider>();
+		UIDlgPurchaseButton pack = go.AddComponent<UIDlgPurchaseButton>();
+		pack.spriteItem = Child(go.transform, "Icon").AddComponent<UISprite>();
+		pack.labelCount = Label(go.transform, "Coins");
+		pack.labelPrice = new[] { Label(go.transform, "Price") };
+		pack.labelComment = Label(go.transform, "Comment");
+		pack.spriteRed = Child(go.transform, "New");
+		dialog.purchaseButton = pack;
+		return dialog;
+	}
 
 	static UIToggle Toggle(Transform parent, string name, int group, EventDelegate.Callback onChange)
 	{
@@ -146,6 +191,7 @@ public static class UIRootBuilder
 	static UIDlgOption Option(Transform prefabs)
 	{
 		UIDlgOption dialog = Common<UIDlgOption>(prefabs, "Dialog(Option)");
+		Localized(dialog, "Dialog/Option/Title");
 		Transform t = dialog.transform;
 		dialog.toggleBGM = Toggle(t, "BGM", 0, dialog.OnBGM);
 		dialog.labelBGM = Label(dialog.toggleBGM.transform, "Label");

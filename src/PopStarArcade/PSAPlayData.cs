@@ -39,6 +39,9 @@ namespace PopStarArcade
 			var logic = PSALogic.instance;
 			var fx = GameFXManager.instance;
 
+			// A game no longer running (ended or given up) is not kept for a resume.
+			if (!logic.isActive)
+				return;
 			if (StageLogic.instance)
 				stage = StageLogic.instance.stage;
 			score = logic.gameFactors.finalScore;

@@ -20,7 +20,7 @@ namespace NorneFen.Logic
 		private bool mActive;
 		private int mEnterCount;
 		private UnityEngine.Coroutine mProcess;
-		private Dictionary<S, KeyValuePair<Action, Func<bool>>> mSubLogics = new Dictionary<S, KeyValuePair<Action, Func<bool>>>();
+		private Dictionary<S, (Action enter, Action leave, Func<bool> active)> mSubLogics = new Dictionary<S, (Action, Action, Func<bool>)>();
 		private static Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
 
 		public S status
@@ -87,16 +87,19 @@ namespace NorneFen.Logic
 		}
 
 		/// <summary>
-		/// While in status, the sub logic runs (EnterLogic) until it leaves its logic.
+		/// While in status, the sub logic runs (EnterLogic) until it leaves its logic, or this logic leaves the status.
 		/// </summary>
 		protected void RegisterSubLogic<S2>(S status, LogicStatusBase<S2> subLogic) where S2 : struct, Enum
 		{
-			mSubLogics[status] = new KeyValuePair<Action, Func<bool>>(subLogic.EnterLogic, () => subLogic && subLogic.isActive);
+			mSubLogics[status] = (subLogic.EnterLogic, subLogic.LeaveLogic, () => subLogic && subLogic.isActive);
 		}
 
 		public void EnterStatus(S status)
 		{
 			StopProcess();
+			(Action enter, Action leave, Func<bool> active) left;
+			if (mSubLogics.TryGetValue(mStatus, out left) && left.active())
+				left.leave();
 			S prevStatus = mStatus;
 			mStatus = status;
 			int enterCount = ++mEnterCount;
@@ -109,7 +112,7 @@ namespace NorneFen.Logic
 			if (enterCount != mEnterCount)
 				return;
 
-			KeyValuePair<Action, Func<bool>> subLogic;
+			(Action enter, Action leave, Func<bool> active) subLogic;
 			bool hasSubLogic = mSubLogics.TryGetValue(status, out subLogic);
 			IEnumerator process = CallByName("Process" + status) as IEnumerator;
 			if (!hasSubLogic && process == null)
@@ -118,7 +121,7 @@ namespace NorneFen.Logic
 				return;
 			}
 
-			UnityEngine.Coroutine coroutine = StartCoroutine(ProcessStatus(status, enterCount, hasSubLogic ? subLogic.Key : null, subLogic.Value, process));
+			UnityEngine.Coroutine coroutine = StartCoroutine(ProcessStatus(status, enterCount, hasSubLogic ? subLogic.enter : null, subLogic.active, process));
 			if (enterCount == mEnterCount)
 				mProcess = coroutine;
 		}

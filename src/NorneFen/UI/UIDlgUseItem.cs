@@ -3,8 +3,8 @@ using System;
 namespace NorneFen.UI
 {
 	/// <summary>
-	/// Asks to spend one owned item: OK spends it and closes when onUseItem accepts, Cancel raises
-	/// onCancelItem and closes.
+	/// Asks to spend one item: OK spends it (or its price in coins when none is owned) and closes when
+	/// onUseItem accepts, Cancel raises onCancelItem and closes.
 	/// </summary>
 	public class UIDlgUseItem : UIDlgItem
 	{
@@ -44,9 +44,15 @@ namespace NorneFen.UI
 			onCancelItem.Invoke(this);
 		}
 
+		/// <summary>
+		/// An item not owned is bought for its price in coins; with fewer coins nothing is used.
+		/// </summary>
 		private void OnUseItem(UIDialogBase dlg, object arg)
 		{
-			if(onUseItem == null || !onUseItem(this)) return;
+			PopStarArcade.ItemSlot coins = PopStarArcade.ItemManager.instance.coinItem;
+			int price = mItemInstance == null || mItemInstance.itemCount > 0 ? 0 : ((PopStarArcade.GameItem)mItemTemplate).coins;
+			if(coins.itemCount < price || onUseItem == null || !onUseItem(this)) return;
+			coins.itemCount -= price;
 			if(mItemInstance != null) mItemInstance.itemCount -= 1;
 			CloseDialog();
 		}
