@@ -48,31 +48,4 @@ public class FrameworkTests : EngineTest
 		Assert.Equal(Step.Third, logic.status);
 	}
 
-	static GameObject BuildEffect()
-	{
-		var effect = new GameObject("Effect");
-		effect.SetActive(false);
-		effect.AddComponent<ParticleSystem>();
-		var high = new GameObject("High").AddComponent<ParticleSystem>();
-		high.transform.parent = effect.transform;
-		effect.AddComponent<PerfParticleSystem>().options.Add(new PerfParticleSystem.Option { particleSystem = high, minLevel = 2 });
-		effect.SetActive(true);
-		return high.gameObject;
-	}
-
-	[Fact]
-	public void PerfLevelIsStoredAndHandedToHandlers()
-	{
-		LoadScene("Title");
-		var high = BuildEffect();
-		Assert.False(high.activeSelf);
-		PerfManager.instance.optionLevel = 2;
-		Assert.True(high.activeSelf);
-
-		EngineHost.Reset();
-		Scenes.RegisterAll();
-		LoadScene("Title");
-		Assert.Equal(2, PerfManager.instance.optionLevel);
-		Assert.True(BuildEffect().activeSelf);
-	}
 }

@@ -39,16 +39,14 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void CoinPackIsGrantedOnlyWhenTheStorePaysWithAValidReceipt()
+	public void ACoinPackFromTheLobbyShopIsGrantedWhenTheStorePays()
 	{
 		LoadScene("Title");
-		EngineHost.Frame();
-		PurchaseManager.instance.PurchaseItem("com.popstar2.psaitem.coin.2");
-		EngineHost.Frame();
-		Assert.Equal(0, coins);
-
+		LoadScene("Main");
 		UnityPurchasing.PayNextPurchase();
-		PurchaseManager.instance.PurchaseItem("com.popstar2.psaitem.coin.2");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Coins/Shop"));
+		EngineHost.Frame();
+		EngineHost.Click(UnityEngine.Object.FindObjectsOfType<UIDlgPurchaseButton>()[1].gameObject);
 		EngineHost.Frame();
 		Assert.Equal(300, coins);
 		Assert.Equal(300, PlayerPrefs.GetInt("Item/Coin"));

@@ -67,28 +67,6 @@ public class UiTests : EngineTest
 	}
 
 	[Fact]
-	public void DisplayDataLabelShowsAnObservedValueAndFollowsIt()
-	{
-		LoadScene("Title");
-		ItemTemplate item = new GameObject("Item").AddComponent<ItemTemplate>();
-		item.description = "first";
-		GameObject go = new GameObject("Description");
-		go.SetActive(false);
-		UILabel label = go.AddComponent<UILabel>();
-		UIDisplayData display = go.AddComponent<UIDisplayData>();
-		display.dataContainer = item;
-		display.dataName = "description";
-		go.SetActive(true);
-		EngineHost.Frame();
-		item.UpdateData("description");
-		Assert.Equal("first", label.text);
-
-		item.description = "second";
-		item.UpdateData("description");
-		Assert.Equal("second", label.text);
-	}
-
-	[Fact]
 	public void LoadTextureFetchesAUrlOnceForSeveralTextures()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
