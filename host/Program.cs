@@ -39,6 +39,14 @@ public static class Program
 					else EngineHost.Release(target);
 					Console.WriteLine(command + " " + arg);
 					break;
+				case "type":
+					int bar = arg.IndexOf('|');
+					GameObject field = bar < 0 ? null : GameObject.Find(arg.Substring(0, bar));
+					UIInput input = field == null ? null : field.GetComponent<UIInput>();
+					if (input == null) { Console.WriteLine("no input: " + arg); break; }
+					input.value = arg.Substring(bar + 1);
+					Console.WriteLine("typed " + input.value);
+					break;
 				case "show":
 					if (arg.Length == 0) { foreach (GameObject root in EngineHost.roots) if (root.activeInHierarchy) Show(root.transform, root.name, ""); }
 					else { GameObject go = GameObject.Find(arg); if (go == null) Console.WriteLine("not found: " + arg); else Show(go.transform, arg, ""); }

@@ -10,6 +10,13 @@ public class RewardsChanged : MonoBehaviour {
 
 	int totalNum = 7;
 
+	void Start()
+	{
+		// The server hands the day with the player's values at login.
+		rewardNum = (int)NorneFen.DataStorageManager.instance.LoadString("RewardDay").number;
+		StartTest();
+	}
+
 	public void StartTest()
 	{
 		// Days before rewardNum are covered as already claimed.

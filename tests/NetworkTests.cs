@@ -30,7 +30,9 @@ public class NetworkTests : EngineTest, IDisposable
 
 	// The program started (Logo, then Title) on the player's own data folder: Title resumes the last login, or logs in as a guest
 	// (stand-alone SNS) on the game server. Returns the player's id.
-	string Play(string player)
+	string Play(string player) { return Play(dataDir, player); }
+
+	internal static string Play(string dataDir, string player)
 	{
 		string dir = Path.Combine(dataDir, player);
 		Directory.CreateDirectory(dir);
@@ -116,7 +118,7 @@ public class NetworkTests : EngineTest, IDisposable
 		EngineHost.Click(GameObject.Find("Dialog(Mailbox)(Clone)/MailList/Mail (0,0)"));
 		EngineHost.Frame();
 		Assert.Equal("Hello", LabelAt("Dialog(ReadMail)(Clone)/Message").text);
-		Assert.Equal("Receive", LabelAt("Dialog(ReadMail)(Clone)/Button1/Label").text);
+		Assert.Equal("领取", LabelAt("Dialog(ReadMail)(Clone)/Button1/Label").text);
 		EngineHost.Click(GameObject.Find("Dialog(ReadMail)(Clone)/Button1"));
 		EngineHost.Wait(1f);
 		Assert.Equal(hearts + 1, ItemManager.instance.heartItem.itemCount);
@@ -169,6 +171,7 @@ public class NetworkTests : EngineTest, IDisposable
 		EngineHost.Click(GameObject.Find("Dialog(Notices)(Clone)/NoticeList/Notice (1,0)"));
 		EngineHost.Wait(1f);
 		Assert.Equal("Send hearts to your friends", GameObject.Find("Dialog(NoticeContent)(Clone)/Title").GetComponent<UILabel>().text);
+		Assert.Equal("Send hearts to your friends: see the game for details.", GameObject.Find("Dialog(NoticeContent)(Clone)/Text").GetComponent<UILabel>().text);
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 

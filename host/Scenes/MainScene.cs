@@ -2,10 +2,11 @@ using System;
 using UnityEngine;
 using NorneFen;
 using NorneFen.UI;
+using NorneFen.Mail;
 using PopStarArcade;
 
-// The lobby (Main): start game, mailbox, ranking and notices. A button opens its dialog prefab through the
-// UIManager, as the scene's button calls UIManager.OpenDialog with the prefab for its parameter.
+// The lobby (Main): start game, mailbox with its unread badge, ranking, notices and the seven-day reward. A button opens
+// its dialog prefab through the UIManager, as the scene's button calls UIManager.OpenDialog with the prefab for its parameter.
 public static class MainScene
 {
 	public static void Build()
@@ -17,17 +18,69 @@ public static class MainScene
 
 		Button(lobby, "Start", () => Navigation.instance.GoForward());
 		UIDialogBase mailbox = NetworkDialogs.Mailbox(prefabs);
-		Button(lobby, "Mailbox", () => PopStarArcade.UIManager.instance.OpenDialog(mailbox));
+		MailBadge(Button(lobby, "Mailbox", () => PopStarArcade.UIManager.instance.OpenDialog(mailbox)));
 		UIDialogBase ranking = NetworkDialogs.Ranking(prefabs);
 		Button(lobby, "Ranking", () => PopStarArcade.UIManager.instance.OpenDialog(ranking));
 		UIDialogBase notices = Notices(prefabs);
 		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
 		Button(lobby, "Option", () => PopStarArcade.UIManager.instance.OpenDialog(DialogType.Option));
+		Rewards(lobby);
 	}
 
-	static void Button(Transform parent, string name, EventDelegate.Callback onClick)
+	// The unread count on the mailbox button: the mails not received yet (Mails, from the mail manager) less those seen,
+	// in a frame hidden at zero.
+	static void MailBadge(Transform button)
 	{
-		UIRootBuilder.Label(UIRootBuilder.Button(parent, name, onClick).transform, "Label").text = name;
+		UIDisplayData mails = UIRootBuilder.Label(button, "Mails").gameObject.AddComponent<UIDisplayData>();
+		mails.dataContainer = MailManager.instance;
+		mails.dataName = "mailCount";
+		GameObject frame = UIRootBuilder.Child(button, "Frame");
+		MailNumber number = UIRootBuilder.Label(frame.transform, "Number").gameObject.AddComponent<MailNumber>();
+		number.mailNumLabel = mails.GetComponent<UILabel>();
+		number.frameObj = frame.transform;
+	}
+
+	// The seven-day reward: each day's reward (covered when past, ticked today), the reward to choose (grey, in colour once
+	// chosen, which asks for the after-notice, as OK does) and the DialogAFWindow that then opens it.
+	static void Rewards(Transform lobby)
+	{
+		GameObject view = UIRootBuilder.Child(lobby, "Rewards");
+		RewardsChanged days = view.AddComponent<RewardsChanged>();
+		days.itemRewards = new RewardsItem[7];
+		for (int i = 0; i < 7; i++)
+		{
+			RewardsItem day = days.itemRewards[i] = UIRootBuilder.Child(view.transform, "Day" + (i + 1)).AddComponent<RewardsItem>();
+			day.coverBlack = Hidden(day.transform, "Cover");
+			day.OKSprite = Hidden(day.transform, "OK");
+			day.labelNum = UIRootBuilder.Label(day.transform, "Num");
+			day.labelNum.text = (i + 1).ToString();
+			day.heartOrDiamond = UIRootBuilder.Child(day.transform, "Icon").AddComponent<UISprite>();
+			day.heartOrDiamond.spriteName = i % 2 == 0 ? "Heart" : "Diamond";
+		}
+		UIButton choose = UIRootBuilder.Button(view.transform, "Reward", null);
+		SelectRewards reward = choose.gameObject.AddComponent<SelectRewards>();
+		reward.grayReward = UIRootBuilder.Child(choose.transform, "Gray");
+		reward.colorReward = Hidden(choose.transform, "Color");
+		EventDelegate.Add(choose.onClick, reward.TurnColor);
+		EventDelegate.Add(choose.onClick, days.RecivedContent);
+		EventDelegate.Add(choose.onClick, reward.OpenAFDlg);
+		UIButton ok = UIRootBuilder.Button(view.transform, "OK", null);
+		EventDelegate.Add(ok.onClick, ok.gameObject.AddComponent<AfterRewardsDlg>().OpenAFDlg);
+		view.AddComponent<DialogAFWindow>().dialog = view;
+	}
+
+	static GameObject Hidden(Transform parent, string name)
+	{
+		GameObject go = UIRootBuilder.Child(parent, name);
+		go.SetActive(false);
+		return go;
+	}
+
+	static Transform Button(Transform parent, string name, EventDelegate.Callback onClick)
+	{
+		Transform button = UIRootBuilder.Button(parent, name, onClick).transform;
+		UIRootBuilder.Label(button, "Label").text = name;
+		return button;
 	}
 
 	// The notice list: one row a notice, newest first; a row opens the notice.

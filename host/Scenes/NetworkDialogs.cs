@@ -6,13 +6,16 @@ using static UIRootBuilder;
 // The prefabs of the mail and ranking dialogs, with the labels, toggles, buttons and lists their code binds.
 public static class NetworkDialogs
 {
-	// The recipient, the message (the label of its input), heart or coins and their count, and Send.
+	// The recipient, the message (an input editing its label), heart or coins and their count, and Send.
 	public static UIDlgNewMail NewMail(Transform prefabs)
 	{
 		UIDlgNewMail dialog = UIRootBuilder.Common<UIDlgNewMail>(prefabs, "Dialog(NewMail)");
 		Transform t = dialog.transform;
 		dialog.labelRecipient = Label(t, "Recipient");
 		dialog.labelMessage = Label(t, "Message");
+		UIInput message = dialog.labelMessage.gameObject.AddComponent<UIInput>();
+		message.label = dialog.labelMessage;
+		message.gameObject.AddComponent<BoxCollider>();
 		dialog.objectItem = Child(t, "Item");
 		dialog.toggleItem = Child(dialog.objectItem.transform, "HeartOrCoin").AddComponent<UIToggleSlider>();
 		dialog.toggleItem.gameObject.AddComponent<BoxCollider>();
@@ -33,10 +36,13 @@ public static class NetworkDialogs
 		dialog.spriteItem = Child(dialog.objectItem.transform, "Icon").AddComponent<UISprite>();
 		dialog.labelItemCount = Label(dialog.objectItem.transform, "Count");
 		dialog.receivedItem = Child(t, "Received");
+		// The buttons' label clears the mail's seen mark when it reads Delete or Receive.
+		EventDelegate.Add(dialog.buttonTemplate.gameObject.AddComponent<UIButton>().onClick, dialog.buttonTemplate.label.gameObject.AddComponent<DeleteKey>().IsDelete);
 		return dialog;
 	}
 
-	// The mails, one row each (message, item, age, days left); a row opens the mail. Filters and a mail to customer service.
+	// The mails, one row each (message, item, age, days left); a row's Read or Take marks the mail seen and opens it.
+	// Filters and a mail to customer service.
 	public static PopStarArcade.UIDlgMailbox Mailbox(Transform prefabs)
 	{
 		PopStarArcade.UIDlgMailbox dialog = UIRootBuilder.Dialog<PopStarArcade.UIDlgMailbox>(prefabs, "Dialog(Mailbox)");
@@ -55,8 +61,10 @@ public static class NetworkDialogs
 		row.labelItemCount = new[] { Label(item, "ItemCount") };
 		row.labelReceived = new[] { Label(item, "Received") };
 		row.labelDaysLeft = new[] { Label(item, "DaysLeft") };
-		row.textChildButton = Button(item, "Read", row.ReadContent);
-		row.textLookButton = Button(item, "Take", row.ReadContent);
+		row.textChildButton = Button(item, "Read", row.MailIsLooked);
+		row.textLookButton = Button(item, "Take", row.MailIsLooked);
+		EventDelegate.Add(row.textChildButton.onClick, row.ReadContent);
+		EventDelegate.Add(row.textLookButton.onClick, row.ReadContent);
 		dialog.mailList.itemTemplate = row;
 		listObject.SetActive(true);
 		Button(dialog.transform, "Friends", dialog.OnClickFilterFriends);

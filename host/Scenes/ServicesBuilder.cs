@@ -36,7 +36,9 @@ public static class ServicesBuilder
 		Item(items, 2, "Hammer", ItemType.Game, GameItemFunction.Hammer).needCell = true;
 		Item(items, 3, "Paint", ItemType.Game, GameItemFunction.Paint).needCell = true;
 		Item(items, 10, "Coin", ItemType.Coin, GameItemFunction.None).shopSmallIconName = "Item_Icon_Coin_S";
-		Item(items, 11, "Heart", ItemType.Heart, GameItemFunction.None).maxCount = 5;
+		GameItem heart = Item(items, 11, "Heart", ItemType.Heart, GameItemFunction.None);
+		heart.maxCount = 5;
+		heart.shopSmallIconName = "Item_Icon_Heart_S";
 		Item(items, 12, "Retry", ItemType.Retry, GameItemFunction.None).coins = 30;
 		Item(items, 13, "Save", ItemType.Save, GameItemFunction.None).coins = 10;
 		Item(items, 14, "Resurrect", ItemType.Resurrect, GameItemFunction.None).coins = 30;

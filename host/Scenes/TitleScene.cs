@@ -60,7 +60,7 @@ public static class TitleScene
 	}
 
 	// The managers of the sign-in on one object, set up before it wakes, as the scene holds them: the game
-	// server over NVP (or the offline clients), the stand-alone SNS, mail and notices.
+	// server over NVP (or the offline clients), the stand-alone SNS, mail, notices and the after-notice.
 	static void BuildLogin()
 	{
 		GameObject go = new GameObject("LoginManager");
@@ -75,6 +75,12 @@ public static class TitleScene
 		login.loginTimeoutKey = "Dialog/Error/Login/Timeout";
 		go.AddComponent<MailManager>();
 		go.AddComponent<NoticeManager>();
+		// The after-notice, by its id on the server, and the prefab of its dialog.
+		NoticeAFManager after = go.AddComponent<NoticeAFManager>();
+		after.noticeId = "AfterRewards";
+		Transform prefabs = UIRootBuilder.Child(go.transform, "Dialogs").transform;
+		prefabs.gameObject.SetActive(false);
+		after.dialog = UIRootBuilder.Common<UIDlgNoticeAFContentDialog>(prefabs, "Dialog(NoticeAF)");
 		go.SetActive(true);
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace PopStarArcade {
 	/// <summary>
-	/// Notice dialog that keeps the base behaviour but draws no content body.
+	/// Notice dialog: the subject as its title, the content as its text.
 	/// </summary>
 	public class UIDlgNoticeContent: NorneFen.UI.UIDlgNoticeContent {
 		public int defaultFontSize = 32;
@@ -16,10 +16,8 @@ namespace PopStarArcade {
 			base.Awake();
 		}
 
-		/// <summary>
-		/// Left empty so the notice body stays blank.
-		/// </summary>
 		protected override void DisplayContent(string content) {
+			text = content;
 		}
 
 		private void OnClickLink(String linkText) {

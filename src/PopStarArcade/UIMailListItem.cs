@@ -182,6 +182,7 @@ namespace PopStarArcade
 			int num = PlayerPrefs.GetInt ("haveSeen");
 			num++;
 			PlayerPrefs.SetInt ("haveSeen", num);
+			SingleClass.GetInstance().isFreshNum = true;
 		}
 		SingleClass.GetInstance().deleteKey = mailName;
 	}

@@ -1,6 +1,7 @@
 // Stand-in of the game's server (not the game's code). Speaks the packet protocol of ClientNVP: a POST whose form
 // field "Packet" is a JSON array of units {Type, PacketId, SNS, UserId, ...}; the answer is a JSON array with one
-// {PacketId, Type (request type + 1), Result, ...} per unit. Keeps players' values, mails and notices in memory.
+// {PacketId, Type (request type + 1), Result, ...} per unit. Keeps players' values, mails and notices in memory; a mail to
+// customer service is printed, and customer service answers through MailFromCustomerService.
 // A statistics packet (a JSON object) and POST .../report are taken and answered with nothing.
 using System;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace GameServer
 		const int Friends = 1, CustomerService = 1, Received = 1, Deleted = 2;
 
 		class Value { public string value; public int access; }
-		class Mail { public string guid, sender, receiver, contentType, contentValue; public int status; public DateTime sentTime; }
+		class Mail { public string guid, sender, receiver, contentType, contentValue; public int senderType, status; public DateTime sentTime; }
 		class Notice { public int seq; public string id, subject, content; public DateTime time; }
 
 		readonly HttpListener listener = new HttpListener();
@@ -30,6 +31,8 @@ namespace GameServer
 		readonly Dictionary<string, Dictionary<string, Value>> values = new Dictionary<string, Dictionary<string, Value>>();
 		readonly List<Mail> mails = new List<Mail>();
 		readonly List<Notice> notices = new List<Notice>();
+		// The notice shown after the seven-day reward is chosen; by id only, not in the list.
+		readonly Notice afterNotice = new Notice { id = "AfterRewards", content = "Thanks for playing today. Come back tomorrow for the next day's reward!" };
 
 		public string url { get; private set; }
 
@@ -55,6 +58,16 @@ namespace GameServer
 				server.notices.Add(new Notice { seq = i + 1, id = "notice" + (i + 1), subject = subjects[i], content = subjects[i] + ": see the game for details.", time = now.AddDays(i - subjects.Length) });
 			Task.Run(server.Listen);
 			return server;
+		}
+
+		/// <summary>
+		/// Customer service writes to a player (user as printed: "SNS/UserId"): a mail with the message only.
+		/// </summary>
+		public void MailFromCustomerService(string user, string message)
+		{
+			lock (gate)
+				mails.Add(new Mail { guid = Guid.NewGuid().ToString("N"), sender = "CustomerService", senderType = CustomerService, receiver = user, contentType = "Item",
+					contentValue = JsonSerializer.Serialize(new Dictionary<string, string> { { "Message", message } }), sentTime = DateTime.UtcNow });
 		}
 
 		public void Stop()
@@ -123,8 +136,13 @@ namespace GameServer
 			var answer = new Dictionary<string, object> { { "PacketId", Int(unit, "PacketId") }, { "Type", type + 1 }, { "Result", "OK" } };
 			switch (type)
 			{
-				case 11: // self data: every value of the player, or the one Key
-					answer["Datas"] = ValuesOf(user).Where(p => key == string.Empty || p.Key == key).ToDictionary(p => p.Key, p => p.Value.value);
+				case 11: // self data: every value of the player, or the one Key; with RewardDay, the player's day (0-6) of the
+					// seven-day reward, counted from FirstDay, the day the player was first seen
+					Dictionary<string, Value> own = ValuesOf(user);
+					if (!own.ContainsKey("FirstDay"))
+						own["FirstDay"] = new Value { value = DateTime.UtcNow.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) };
+					own["RewardDay"] = new Value { value = ((DateTime.UtcNow.Date - DateTime.ParseExact(own["FirstDay"].value, "yyyy-MM-dd", CultureInfo.InvariantCulture)).Days % 7).ToString() };
+					answer["Datas"] = own.Where(p => key == string.Empty || p.Key == key).ToDictionary(p => p.Key, p => p.Value.value);
 					break;
 				case 13: // upload self data
 					ValuesOf(user)[key] = new Value { value = Str(unit, "Value"), access = Int(unit, "AccessLevel") };
@@ -142,6 +160,8 @@ namespace GameServer
 				case 31: // send mail
 					var mail = new Mail { guid = Guid.NewGuid().ToString("N"), sender = Str(unit, "UserId"), receiver = Int(unit, "ReceiverType") == CustomerService ? "CustomerService" : sns + "/" + Str(unit, "ReceiverId"), contentType = Str(unit, "ContentType"), contentValue = Str(unit, "ContentValue"), sentTime = DateTime.UtcNow };
 					mails.Add(mail);
+					if (mail.receiver == "CustomerService")
+						Console.WriteLine("to customer service from " + user + ": " + mail.contentValue);
 					answer["Guid"] = mail.guid;
 					break;
 				case 33: // mail status: received (once) or deleted
@@ -156,7 +176,7 @@ namespace GameServer
 				case 35: // mail list
 					int days = Int(unit, "ExpirationDay");
 					answer["Mails"] = mails.Where(m => m.receiver == user && m.status != Deleted && (days <= 0 || m.sentTime > DateTime.UtcNow.AddDays(-days))).Select(m => new Dictionary<string, object> {
-						{ "Guid", m.guid }, { "SenderId", m.sender }, { "SentTime", m.sentTime.ToString(TimeFormat, CultureInfo.InvariantCulture) },
+						{ "Guid", m.guid }, { "SenderId", m.sender }, { "SenderType", m.senderType }, { "SentTime", m.sentTime.ToString(TimeFormat, CultureInfo.InvariantCulture) },
 						{ "Status", m.status }, { "ContentType", m.contentType }, { "ContentValue", m.contentValue } }).ToList();
 					break;
 				case 65: // notice list: newest first from NoticeSeq down
@@ -165,7 +185,7 @@ namespace GameServer
 						{ "noticeSeq", n.seq }, { "noticeId", n.id }, { "noticedTime", n.time.ToString(TimeFormat, CultureInfo.InvariantCulture) }, { "subject", n.subject } }).ToList();
 					break;
 				case 67: // notice content
-					Notice notice = notices.Find(n => n.id == Str(unit, "NoticeId"));
+					Notice notice = notices.Find(n => n.id == Str(unit, "NoticeId")) ?? (afterNotice.id == Str(unit, "NoticeId") ? afterNotice : null);
 					if (notice == null)
 						answer["Result"] = "NO_NOTICE";
 					else

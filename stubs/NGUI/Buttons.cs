@@ -1,4 +1,4 @@
-// Stand-in for NGUI 3.x input components (UIButtonColor, UIButton, UIToggle, UIInput, UIProgressBar,
+// Stand-in for NGUI 3.x input components (UIButtonColor, UIButton, UIToggle, UIInput (its value shown in its label), UIProgressBar,
 // UIEventListener): they react to the OnPress/OnClick messages that UICamera (EngineHost.Press/Click) sends.
 using System.Collections.Generic;
 using UnityEngine;
@@ -142,6 +142,7 @@ public class UIToggle : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	static UIInput current;
+	public UILabel label;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] string mValue = "";
 
@@ -153,6 +154,7 @@ public class UIInput : MonoBehaviour
 			if (value == null) value = "";
 			if (mValue == value) return;
 			mValue = value;
+			if (label != null) label.text = mValue;
 			EventDelegate.Execute(ref current, this, onChange);
 		}
 	}

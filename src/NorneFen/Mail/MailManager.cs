@@ -17,12 +17,22 @@ namespace NorneFen.Mail
 		public EventDelegates0 onMailList = new EventDelegates0();
 		public List<MailData> mailList = new List<MailData>();
 
+		/// <summary>
+		/// The mails whose content is not received yet: the count the lobby's mail badge starts from.
+		/// </summary>
+		[DataObservable] public int mailCount { get { return mailList.FindAll(m => m.status != MailStatus.ContentReceived).Count; } }
+
+		/// <summary>
+		/// The list loads with the player's data at each login, so that the lobby knows its count when it opens.
+		/// </summary>
 		protected override void Awake()
 		{
 			base.Awake();
 			new PHSendMail();
 			new PHMailStatus();
 			new PHMailList();
+			onMailList.Add(() => UpdateData("mailCount"));
+			ManagerLogic<LoginManager, LoginStatus>.instance.onChangeStatus.Add((from, to) => { if (to == LoginStatus.DownloadingServer) RequestMailList(); });
 		}
 
 		public void RequestMailList()
@@ -90,6 +100,7 @@ namespace NorneFen.Mail
 				{
 					mail.status = MailStatus.ContentReceived;
 					mail.UpdateData("status");
+					UpdateData("mailCount");
 				}
 				onReceiveContent.Invoke(request, response);
 			});

@@ -96,7 +96,7 @@ namespace NorneFen.Notice
 			get
 			{
 				// The notice counts as new when its time is later than the manager's base time.
-				return ManagerBase<NoticeAfterManager>.instance.newBaseTime < noticeTime;
+				return ManagerBase<NoticeAFManager>.instance.newBaseTime < noticeTime;
 			}
 		}
 	}

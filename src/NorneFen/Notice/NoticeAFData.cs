@@ -1,9 +1,9 @@
 namespace NorneFen.Notice
 {
 	/// <summary>
-	/// The notice shown after a reward.
+	/// The after-notice (NoticeAfterData) as its dialog shows it, shown after a reward.
 	/// </summary>
-	public class NoticeAFData
+	public class NoticeAFData : NoticeAfterData
 	{
 		public string title;
 	}

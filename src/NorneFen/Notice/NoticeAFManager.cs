@@ -1,13 +1,16 @@
+using System;
 using NorneFen.Network;
 using NorneFen.UI;
 
 namespace NorneFen.Notice
 {
 	/// <summary>
-	/// Fetches the after-reward notice (noticeId) from the server and shows it in its dialog.
+	/// Fetches the after-reward notice (noticeId) from the server and shows it in its dialog; after-notices
+	/// after newBaseTime count as new.
 	/// </summary>
 	public class NoticeAFManager : ManagerBase<NoticeAFManager>
 	{
+		public DateTime newBaseTime;
 		public string noticeId;
 		public UIDlgNoticeAFContent dialog;
 
