@@ -48,6 +48,7 @@ namespace UnityEngine
 			SceneManager.ResetEvents();
 			Purchasing.UnityPurchasing.ResetStandIn();
 			Advertisements.Advertisement.ResetStandIn();
+			Social.best.Clear();
 			PlayerPrefs.Load();
 			loggedErrors.Clear();
 		}

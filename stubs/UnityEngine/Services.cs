@@ -1,6 +1,7 @@
-// Stand-ins for UnityEngine.Advertisements and UnityEngine.SocialPlatforms (not Unity's code). Ads: none is ready
-// unless a test's own call (Advertisement.LoadAd) loads one; showing one ends with that ad's result, else it fails.
-// Social: the local user signs in at once, with no friends, achievements or scores.
+// Stand-ins for UnityEngine.Advertisements and UnityEngine.SocialPlatforms (not Unity's code). Ads: an ad is always
+// ready; showing one plays it at once, and it ends Finished the next frame (a test's own call, Advertisement.LoadAd,
+// may give the next one another result). Social: the local user signs in at once, with no friends or achievements;
+// the best score reported to each leaderboard is kept for the run and loaded back.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,7 +15,7 @@ namespace UnityEngine.Advertisements
 		static readonly System.Collections.Generic.Queue<ShowResult> loaded = new System.Collections.Generic.Queue<ShowResult>();
 		static bool showing;
 
-		// Stand-in only (not Unity API): one ad is ready, and showing it ends with this result. Only tests call it.
+		// Stand-in only (not Unity API): the next ad shown ends with this result. Only tests call it.
 		public static void LoadAd(ShowResult result) { loaded.Enqueue(result); }
 
 		internal static void ResetStandIn() { loaded.Clear(); showing = false; }
@@ -22,12 +23,12 @@ namespace UnityEngine.Advertisements
 		public static string gameId { get { return null; } }
 		public static bool isInitialized { get { return false; } }
 		public static bool isShowing { get { return showing; } }
-		public static bool IsReady() { return loaded.Count > 0; }
-		public static bool IsReady(string placementId) { return loaded.Count > 0; }
+		public static bool IsReady() { return true; }
+		public static bool IsReady(string placementId) { return true; }
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			ShowResult result = loaded.Count > 0 ? loaded.Dequeue() : ShowResult.Failed;
+			ShowResult result = loaded.Count > 0 ? loaded.Dequeue() : ShowResult.Finished;
 			showing = result != ShowResult.Failed;
 			EngineHost.later.Add(() => { showing = false; if (options != null && options.resultCallback != null) options.resultCallback(result); });
 		}
@@ -46,7 +47,9 @@ namespace UnityEngine.SocialPlatforms
 	}
 	public interface IAchievement { string id { get; } }
 	public interface IAchievementDescription { }
-	public interface IScore { }
+	public interface IScore { long value { get; } }
+
+	class Score : IScore { public long value { get; set; } }
 
 	class LocalUser : ILocalUser
 	{
@@ -67,12 +70,17 @@ namespace UnityEngine
 	public static class Social
 	{
 		static readonly LocalUser user = new LocalUser();
+		internal static readonly System.Collections.Generic.Dictionary<string, Score> best = new System.Collections.Generic.Dictionary<string, Score>();
 		public static ILocalUser localUser { get { return user; } }
 		public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { callback(new IUserProfile[0]); }
 		public static void LoadAchievements(Action<IAchievement[]> callback) { callback(new IAchievement[0]); }
 		public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { callback(new IAchievementDescription[0]); }
-		public static void LoadScores(string leaderboardID, Action<IScore[]> callback) { callback(new IScore[0]); }
-		public static void ReportScore(long score, string board, Action<bool> callback) { callback(true); }
+		public static void LoadScores(string leaderboardID, Action<IScore[]> callback) { callback(best.ContainsKey(leaderboardID) ? new IScore[] { best[leaderboardID] } : new IScore[0]); }
+		public static void ReportScore(long score, string board, Action<bool> callback)
+		{
+			if (!best.ContainsKey(board) || best[board].value < score) best[board] = new Score { value = score };
+			callback(true);
+		}
 		public static void ShowAchievementsUI() { }
 		public static void ShowLeaderboardUI() { }
 	}
