@@ -65,6 +65,8 @@ public static class Program
 		if (label != null) sb.Append("  label=\"").Append(label.text).Append('"');
 		UISprite sprite = t.GetComponent<UISprite>();
 		if (sprite != null) sb.Append("  sprite=").Append(sprite.spriteName);
+		UITexture texture = t.GetComponent<UITexture>();
+		if (texture != null && texture.mainTexture != null) sb.Append("  texture=").Append(texture.mainTexture.width).Append('x').Append(texture.mainTexture.height);
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) sb.Append("  toggle=").Append(toggle.value);
 		NorneFen.UI.UIGridItem cell = t.GetComponent<NorneFen.UI.UIGridItem>();

@@ -11,6 +11,8 @@ public class UISocialDialog : UIDialogBase
 	[Header("Social")]
 	public GameObject loggedOutState;
 	public GameObject loggedInState;
+	public UILabel labelName;
+	public UITexture texturePicture;
 	
 	protected override void Start()
 	{
@@ -31,6 +33,12 @@ public class UISocialDialog : UIDialogBase
 		});
 	}
 
+	public void Logout()
+	{
+		_facebookService.Logout();
+		RefreshState();
+	}
+
 	private void RefreshState()
 	{
 		// Exactly one of the two state objects is active.
@@ -40,6 +48,8 @@ public class UISocialDialog : UIDialogBase
 		if (_facebookService.isLoggedIn)
 		{
 			var user = _facebookService.localUser;
+			labelName.text = user.name;
+			texturePicture.mainTexture = user.icon;
 		}
 	}
 }

@@ -23,6 +23,8 @@ public static class MainScene
 		UIDialogBase notices = Notices(prefabs);
 		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
 		Button(lobby, "Option", () => PopStarArcade.UIManager.instance.OpenDialog(DialogType.Option));
+		UIDialogBase social = ServicesBuilder.SocialDialog(prefabs);
+		Button(lobby, "Facebook", () => PopStarArcade.UIManager.instance.OpenDialog(social));
 	}
 
 	static void Button(Transform parent, string name, EventDelegate.Callback onClick)

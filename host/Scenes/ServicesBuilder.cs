@@ -8,7 +8,7 @@ using PopStarArcade;
 
 // The Title scene's services, kept across scene loads: the Teldafen service stack with its service assets (first, so
 // that it is there before anything logs analytics), then the ad manager, the game's items, inventory, coin shop and
-// the coin packs sold in the store.
+// the coin packs sold in the store; and the Facebook sign-in dialog the lobby opens.
 public static class ServicesBuilder
 {
 	public static UnityInAppPurchaseService BuildStack()
@@ -23,7 +23,8 @@ public static class ServicesBuilder
 		UnityInAppPurchaseService store = ScriptableObject.CreateInstance<UnityInAppPurchaseService>();
 		store.products = new List<PurchaseItem>();
 		stack.serviceAssets.AddRange(new TeldafenService[] { ScriptableObject.CreateInstance<FacebookService>(),
-			ScriptableObject.CreateInstance<FlurryAnalyticsService>(), gameAnalytics, ScriptableObject.CreateInstance<UnityAdsService>(), store });
+			ScriptableObject.CreateInstance<FlurryAnalyticsService>(), gameAnalytics, ScriptableObject.CreateInstance<UnityAdsService>(), store,
+			ScriptableObject.CreateInstance<UnitySocialService>() });
 		return store;
 	}
 
@@ -53,6 +54,20 @@ public static class ServicesBuilder
 		PurchaseManager purchases = new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
 		purchases.mProductList = new[] { Pack(store, "com.popstar2.psaitem.coin.1", 100), Pack(store, "com.popstar2.psaitem.coin.2", 300),
 			Pack(store, "com.popstar2.psaitem.coin.3", 700) };
+	}
+
+	// Logged out: Login. Logged in: the user's name and picture, Logout. Close.
+	public static UISocialDialog SocialDialog(Transform prefabs)
+	{
+		UISocialDialog dialog = UIRootBuilder.Dialog<UISocialDialog>(prefabs, "Dialog(Social)");
+		dialog.loggedOutState = UIRootBuilder.Child(dialog.transform, "LoggedOut");
+		UIRootBuilder.Button(dialog.loggedOutState.transform, "Login", dialog.Login);
+		dialog.loggedInState = UIRootBuilder.Child(dialog.transform, "LoggedIn");
+		dialog.labelName = UIRootBuilder.Label(dialog.loggedInState.transform, "Name");
+		dialog.texturePicture = UIRootBuilder.Child(dialog.loggedInState.transform, "Picture").AddComponent<UITexture>();
+		UIRootBuilder.Button(dialog.loggedInState.transform, "Logout", dialog.Logout);
+		UIRootBuilder.Button(dialog.transform, "Close", dialog.CloseDialog);
+		return dialog;
 	}
 
 	static GameItem Item(GameObject items, int id, string name, ItemType type, GameItemFunction function)

@@ -1,7 +1,9 @@
-// Stand-in for UnityEngine.WWW and WWWForm (not Unity's code): real HTTP through HttpClient. A request's answer
-// arrives at the start of the next frame (the frame loop waits for it), so runs are the same on every machine.
+// Stand-in for UnityEngine.WWW and WWWForm (not Unity's code): real HTTP through HttpClient; a file:// URL reads the
+// local file, as Unity's WWW does. A request's answer arrives at the start of the next frame (the frame loop waits for
+// it), so runs are the same on every machine.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -47,6 +49,7 @@ namespace UnityEngine
 		{
 			try
 			{
+				if (url.StartsWith("file://")) { result = File.ReadAllBytes(new Uri(url).LocalPath); return; }
 				using (HttpResponseMessage response = content == null ? await http.GetAsync(url).ConfigureAwait(false) : await http.PostAsync(url, content).ConfigureAwait(false))
 				{
 					result = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);

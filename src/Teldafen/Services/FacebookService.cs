@@ -134,11 +134,13 @@ namespace Teldafen.Services
         public bool isLoggedIn { get { return _currentStatus == Status.LoggedIn; } }
 
         /// <summary>
-        /// Status is not reset here, so isLoggedIn stays true after logout.
+        /// A logged-in status drops back to Initialized.
         /// </summary>
         public void Logout()
         {
             FB.LogOut();
+            if (_currentStatus == Status.LoggedIn)
+                _currentStatus = Status.Initialized;
         }
 
         /// <summary>
