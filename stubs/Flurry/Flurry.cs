@@ -1,5 +1,6 @@
 // Stand-in for the (component style) Flurry Analytics plugin for Unity (FlurrySDK), the members src/ calls (not
-// Flurry's code). Events are kept in sentEvents (stand-in only) instead of being sent.
+// Flurry's code). Its object is kept across scene loads; events are kept in sentEvents (stand-in only) instead of
+// being sent.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +9,8 @@ namespace FlurrySDK
 	public class Flurry : MonoBehaviour
 	{
 		public static readonly List<string> sentEvents = new List<string>();
+
+		void Awake() { DontDestroyOnLoad(gameObject); }
 
 		public void LogAppVersion(string version) { }
 		public void StartSession(string iosApiKey, string androidApiKey) { }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Camera, Renderer, ParticleSystem, AudioClip, colliders and physics (not Unity's code):
-// they hold their settings and draw nothing. Cameras project orthographically onto a 720x1280 screen.
+// they hold their settings and draw nothing. Cameras project orthographically onto a 720x1280 screen. A particle
+// system plays for its duration (Unity's default, 5 s of game time) and is alive while it plays.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -67,15 +68,21 @@ namespace UnityEngine
 		}
 
 		internal MinMaxCurve m_Rate = new MinMaxCurve(10f);
+		const float duration = 5f;
+		float m_StopTime = float.NegativeInfinity;
 		public float startSize { get; set; } = 1f;
 		public float startSpeed { get; set; } = 5f;
-		public bool isPlaying { get; private set; }
+		public bool isPlaying { get { return Time.time < m_StopTime; } }
 		public int particleCount { get { return 0; } }
 		public EmissionModule emission { get { return new EmissionModule { system = this }; } }
-		public void Play() { isPlaying = true; }
-		public void Play(bool withChildren) { foreach (ParticleSystem ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.isPlaying = true; }
+		public void Play() { m_StopTime = Time.time + duration; }
+		public void Play(bool withChildren) { foreach (ParticleSystem ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.Play(); }
 		public void Clear(bool withChildren = true) { }
-		public bool IsAlive(bool withChildren) { return isPlaying; }
+		public bool IsAlive(bool withChildren)
+		{
+			foreach (ParticleSystem ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) if (ps.isPlaying) return true;
+			return false;
+		}
 		public int GetParticles(Particle[] particles) { return 0; }
 	}
 
