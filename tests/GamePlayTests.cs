@@ -11,7 +11,7 @@ using Xunit;
 public class GamePlayTests : EngineTest
 {
 	// Title, the lobby's start button, then the stage until it waits for a tap (Simple: no weather or letter cells).
-	static PSALogic StartStage(int isSingleClick = 0, GameMode mode = GameMode.Simple)
+	internal static PSALogic StartStage(int isSingleClick = 0, GameMode mode = GameMode.Simple)
 	{
 		Launch(isSingleClick, mode);
 		return Playing();
