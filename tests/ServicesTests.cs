@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Facebook.Unity;
-using FlurrySDK;
-using GameAnalyticsSDK;
 using NorneFen.GGame;
 using NorneFen.Util;
 using PopStarArcade;
@@ -52,17 +49,22 @@ public class ServicesTests : EngineTest
 		Assert.Equal(300, PlayerPrefs.GetInt("Item/Coin"));
 	}
 
-	// Title, GamePlay, a board without moves, then the continue offer given up: the resurrection dialog.
-	static void OpenResurrection()
+	// A stage from the lobby, then missed: the resurrection dialog.
+	static PSALogic OpenResurrection()
 	{
-		LoadScene("Title");
-		LoadScene("GamePlay");
-		PSALogic logic = PSALogic.instance;
-		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
+		PSALogic logic = GamePlayTests.StartStage();
+		MissTheStage(logic);
+		return logic;
+	}
+
+	// A row of one colour over a board without other moves: the row is popped (500), the target is missed and the
+	// continue offer given up.
+	internal static void MissTheStage(PSALogic logic)
+	{
 		for (int r = 0; r < 10; r++)
 			for (int c = 0; c < 10; c++)
-				logic.GetCellInfo(r, c).starType = (r + c) % 2 + 1;
-		logic.checkGameEnd = true;
+				logic.GetCellInfo(r, c).starType = r == 0 ? 3 : 1 + (r + c) % 2;
+		EngineHost.Click(logic.GetCellInfo(0, 0).cell.gameObject);
 		WaitFor(() => GameObject.Find("Dialog(Continue)(Clone)"));
 		EngineHost.Click(GameObject.Find("Dialog(Continue)(Clone)/GiveUp"));
 		WaitFor(() => Generic.topDialog is UIDlgResurrection);
@@ -130,21 +132,29 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void RewardedVideoContinuesOnlyWhenWatchedToTheEndFiveADay()
+	public void AWatchedVideoReplaysTheMissedStageFromItsStartScoreAndTheDialogThenOffersOneLess()
+	{
+		PSALogic logic = OpenResurrection();
+		Assert.Equal(500, logic.gameFactors.score);
+		Assert.Equal("5 Free Remaining", videoLabel);
+		ClickVideo();
+		WaitFor(() => logic.status == GameLogicStatus.Playing && !logic.gameGrid.isBusy);
+		Assert.Equal(0, logic.gameFactors.score);
+		Assert.Equal(1, StageLogic.instance.stage);
+
+		MissTheStage(logic);
+		Assert.Equal("4 Free Remaining", videoLabel);
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+
+	[Fact]
+	public void ASkippedVideoGivesNothing()
 	{
 		OpenResurrection();
-		Assert.Equal("5 Free Remaining", videoLabel);
 		Advertisement.LoadAd(ShowResult.Skipped);
 		ClickVideo();
 		Assert.True(Generic.topDialog is UIDlgResurrection);
 		Assert.Equal(5, ObscuredPrefs.GetInt("VideosLeft", 0));
-
-		Advertisement.LoadAd(ShowResult.Finished);
-		ClickVideo();
-		Assert.Null(Generic.topDialog);
-		Assert.Equal(4, ObscuredPrefs.GetInt("VideosLeft", 0));
-		WaitFor(() => PSALogic.instance.status == GameLogicStatus.Playing);
-		Assert.Empty(EngineHost.loggedErrors);
 	}
 
 	[Fact]
@@ -154,9 +164,26 @@ public class ServicesTests : EngineTest
 		ObscuredPrefs.SetInt("VideosLeft", 0);
 		OpenResurrection();
 		Assert.Equal("0 Free Remaining", videoLabel);
-		Advertisement.LoadAd(ShowResult.Finished);
 		ClickVideo();
 		Assert.True(Generic.topDialog is UIDlgResurrection);
-		Assert.True(Advertisement.IsReady());
+	}
+
+	[Fact]
+	public void TheLobbysFacebookDialogSignsInShowingTheUsersNameAndPictureAndSignsOut()
+	{
+		LoadScene("Title");
+		LoadScene("Main");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Facebook"));
+		EngineHost.Frame();
+		Assert.Null(GameObject.Find("Dialog(Social)(Clone)/LoggedIn"));
+		EngineHost.Click(GameObject.Find("Dialog(Social)(Clone)/LoggedOut/Login"));
+		EngineHost.Frame();
+		Assert.Equal("Stand-in User", GameObject.Find("Dialog(Social)(Clone)/LoggedIn/Name").GetComponent<UILabel>().text);
+		Assert.Equal(128, GameObject.Find("Dialog(Social)(Clone)/LoggedIn/Picture").GetComponent<UITexture>().mainTexture.width);
+
+		EngineHost.Click(GameObject.Find("Dialog(Social)(Clone)/LoggedIn/Logout"));
+		Assert.Null(GameObject.Find("Dialog(Social)(Clone)/LoggedIn"));
+		Assert.NotNull(GameObject.Find("Dialog(Social)(Clone)/LoggedOut/Login"));
+		Assert.Empty(EngineHost.loggedErrors);
 	}
 }

@@ -30,6 +30,8 @@ public static class MainScene
 		UIDialogBase shop = UIRootBuilder.PurchaseItem(prefabs);
 		UIRootBuilder.SoundButton(coins, "Shop", () => PopStarArcade.UIManager.instance.OpenDialog(shop));
 		Rewards(lobby);
+		UIDialogBase social = ServicesBuilder.SocialDialog(prefabs);
+		Button(lobby, "Facebook", () => PopStarArcade.UIManager.instance.OpenDialog(social));
 	}
 
 	// The unread count on the mailbox button: the mails not received yet (Mails, from the mail manager) less those seen,
