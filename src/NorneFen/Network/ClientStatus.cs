@@ -1,13 +1,13 @@
 namespace NorneFen.Network
 {
-	public enum ClientStatus
-	{
-		None,
-		LoggingIn,
-		LoginFailed,
-		LoadingInfo,
-		LoadInfoFailed,
-		LoggedIn,
-		LoggingOut,
-	}
+    public enum ClientStatus
+    {
+        None,
+        LoggingIn,
+        LoginFailed,
+        LoadingInfo,
+        LoadInfoFailed,
+        LoggedIn,
+        LoggingOut,
+    }
 }

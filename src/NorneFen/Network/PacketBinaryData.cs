@@ -1,11 +1,11 @@
 namespace NorneFen.Network
 {
-	/// <summary>
-	/// A file carried in a packet.
-	/// </summary>
-	public class PacketBinaryData
-	{
-		public string fileName;
-		public byte[] data;
-	}
+    /// <summary>
+    /// A file carried in a packet.
+    /// </summary>
+    public class PacketBinaryData
+    {
+        public string fileName;
+        public byte[] data;
+    }
 }

@@ -1,9 +1,9 @@
 namespace NorneFen.Network
 {
-	/// <summary>
-	/// Base of every payload; its public fields are the packet's JSON keys.
-	/// </summary>
-	public class PacketDataBase
-	{
-	}
+    /// <summary>
+    /// Base of every payload; its public fields are the packet's JSON keys.
+    /// </summary>
+    public class PacketDataBase
+    {
+    }
 }
