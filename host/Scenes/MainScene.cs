@@ -4,7 +4,7 @@ using NorneFen;
 using NorneFen.UI;
 using PopStarArcade;
 
-// The lobby (Main): start game, mailbox, ranking and notices. A button opens its dialog prefab through the
+// The lobby (Main): start game, mailbox, ranking, notices, option and the login type. A button opens its dialog prefab through the
 // UIManager, as the scene's button calls UIManager.OpenDialog with the prefab for its parameter.
 public static class MainScene
 {
@@ -23,6 +23,7 @@ public static class MainScene
 		UIDialogBase notices = Notices(prefabs);
 		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
 		Button(lobby, "Option", () => PopStarArcade.UIManager.instance.OpenDialog(DialogType.Option));
+		UIRootBuilder.Label(lobby, "LoginType").gameObject.AddComponent<UILoginType>();
 	}
 
 	static void Button(Transform parent, string name, EventDelegate.Callback onClick)

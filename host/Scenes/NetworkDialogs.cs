@@ -66,7 +66,7 @@ public static class NetworkDialogs
 		return dialog;
 	}
 
-	// The player and the friends by best score: score, stage, markers, the send cooldown, heart, mail and invite.
+	// The player and the friends by best score: name, score, stage, markers, the send cooldown, heart, mail and invite.
 	public static UIDlgRanking Ranking(Transform prefabs)
 	{
 		UIDlgRanking dialog = UIRootBuilder.Dialog<UIDlgRanking>(prefabs, "Dialog(Ranking)");
@@ -77,6 +77,7 @@ public static class NetworkDialogs
 		Transform item = Child(listObject.transform, "Friend").transform;
 		item.gameObject.SetActive(false);
 		RankItem row = item.gameObject.AddComponent<RankItem>();
+		row.labelName = Label(item, "Name");
 		row.labelScore = Label(item, "Score");
 		row.labelStage = new[] { Label(item, "Stage") };
 		row.objectSelf = Child(item, "Self");

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using NorneFen;
 using NorneFen.FX;
@@ -17,6 +18,14 @@ public static class TitleScene
 
 	public static void Build()
 	{
+		// The managers are kept across scene loads: a later Title (after a logout) finds them and builds only its own
+		// objects, as copies would hook scene loads and the log again and be called there once destroyed.
+		if (NetworkManager.instance)
+		{
+			new GameObject("Title").AddComponent<LogScreenOnEnable>().screenID = "Title";
+			BuildLoginPanel(UIRootBuilder.Root());
+			return;
+		}
 		var store = ServicesBuilder.BuildStack();
 		new GameObject("Title").AddComponent<LogScreenOnEnable>().screenID = "Title";
 		// Navigation updates before the UI manager: a back press goes to the top dialog, and a dialog
@@ -26,12 +35,10 @@ public static class TitleScene
 		navigation.backwardScenes = new[] { Go("GamePlay", "Main"), Go("SingleGame", "Main"), new Navigation.Scene { levelName = "Main", actionType = Navigation.ActionType.CommonDialog, commonDialogType = "Quit" } };
 		navigation.rootScene = "Title";
 		UIRootBuilder.Build();
-		// Sign-in, awake before the storage that listens to it; a copy's Awake would register its packet
-		// handlers again, so a later Title keeps the first.
-		if (!NetworkManager.instance)
-			BuildLogin();
+		// Sign-in, awake before the storage that listens to it.
+		BuildLogin();
 
-		// Framework managers: each on its own object, kept across scene loads (a later Title finds them and drops its copies).
+		// Framework managers: each on its own object, kept across scene loads.
 		new GameObject("DataManager").AddComponent<DataManager>();
 		new GameObject("AppManager").AddComponent<AppManager>().appName = "PopStarArcade";
 		GameObject storage = new GameObject("DataStorageManager");
@@ -51,16 +58,32 @@ public static class TitleScene
 		new GameObject("PSADataManager").AddComponent<PSADataManager>();
 		new GameObject("MissionManager").AddComponent<MissionManager>();
 
-		// The guest button and the login status.
-		GameObject panel = UIRootBuilder.Child(GameObject.Find("UI Root(2D)").transform, "Login");
+		BuildLoginPanel(GameObject.Find("UI Root(2D)"));
+	}
+
+	// The guest and QQ login buttons and the login status. The QQ sign-in takes the player named by PSA_SELF_ID (else
+	// one of the starter's list at random), set before the starter wakes.
+	static void BuildLoginPanel(GameObject root)
+	{
+		GameObject panel = UIRootBuilder.Child(root.transform, "Login");
+		panel.SetActive(false);
 		LoginStarter starter = panel.AddComponent<LoginStarter>();
+		starter.snsType = "SNSQQ";
 		starter.clientType = "NorneFen_NVP";
+		string selfId = Environment.GetEnvironmentVariable("PSA_SELF_ID");
+		if (!string.IsNullOrEmpty(selfId))
+		{
+			starter.editorSelfId = selfId;
+			starter.editorRandomSelfId = false;
+		}
 		starter.labelStatus = UIRootBuilder.Label(panel.transform, "Status");
 		UIRootBuilder.Button(panel.transform, "Guest", starter.StandAlone);
+		UIRootBuilder.Label(UIRootBuilder.Button(panel.transform, "QQLogin", starter.Login).transform, "Label").gameObject.AddComponent<NorneFen.UI.UILocalizedLabel>().key = "Word/QQLogin";
+		panel.SetActive(true);
 	}
 
 	// The managers of the sign-in on one object, set up before it wakes, as the scene holds them: the game
-	// server over NVP (or the offline clients), the stand-alone SNS, mail and notices.
+	// server over NVP (or the offline clients), the stand-alone and the QQ SNS, mail and notices.
 	static void BuildLogin()
 	{
 		GameObject go = new GameObject("LoginManager");
@@ -68,7 +91,7 @@ public static class TitleScene
 		NetworkManager network = go.AddComponent<NetworkManager>();
 		network.apis = new ClientApi[] { go.AddComponent<ClientNVP>(), go.AddComponent<ClientQQ>(), go.AddComponent<ClientTest>() };
 		SNSManager sns = go.AddComponent<SNSManager>();
-		sns.apis = new SNSApi[] { go.AddComponent<SNSDummy>() };
+		sns.apis = new SNSApi[] { go.AddComponent<SNSDummy>(), go.AddComponent<SNSQQ>() };
 		LoginManager login = go.AddComponent<LoginManager>();
 		login.clientType = "NorneFen_NVP";
 		login.loginErrorKey = "Dialog/Error/Login/Content";

@@ -14,7 +14,6 @@ namespace PopStarArcade
 		public string keyMaxScore = "MaxScore";
 		public string keyMaxStage = "MaxStage";
 		public string keyLetterOpened = "LetterOpened";
-		public string keyInvitations = "Invitations";
 		/// <summary>
 		/// The letters opened so far, by their place in PSALogic.letters; kept in PlayerPrefs (e.g. "1001000").
 		/// </summary>
@@ -56,15 +55,16 @@ namespace PopStarArcade
 		}
 
 		/// <summary>
-		/// Stores when each friend was last invited, as {friend id: UTC time}, under keyInvitations.
+		/// Stores when each friend was last invited, as {friend id: {"Invitation": UTC time}}, under the key the
+		/// network manager reads the mail send times back from at login.
 		/// </summary>
 		public void SaveInvitations()
 		{
 			var times = new Dictionary<string, object>();
 			foreach (NorneFen.SNS.SNSUser friend in NorneFen.SNS.SNSManager.instance.CloneFriendsList(false, false, false))
 				if (friend.GetMailSentTime("Invitation") != DateTime.MinValue)
-					times[friend.id] = friend.GetMailSentTime("Invitation").ToString("u");
-			NorneFen.DataStorageManager.instance.SaveString(keyInvitations, MiniJSON.Json.Serialize(times));
+					times[friend.id] = new Dictionary<string, object> { { "Invitation", friend.GetMailSentTime("Invitation").ToString("u") } };
+			NorneFen.DataStorageManager.instance.SaveString(NorneFen.Network.NetworkManager.instance.keyMailInfos, MiniJSON.Json.Serialize(times));
 		}
 
 		public bool IsLetterOpened(int index)

@@ -204,6 +204,7 @@ namespace NorneFen.Network
             if (response.errorCode == ErrorCode.OK)
             {
                 this.mLoadedSelfData = true;
+                this.LoadMailInfos();
                 if (this.mLoadedFriendData)
                 {
                     this.EnterStatus(ClientStatus.LoggedIn);
@@ -212,6 +213,37 @@ namespace NorneFen.Network
             else if (this.status != ClientStatus.LoadInfoFailed)
             {
                 this.EnterStatus(ClientStatus.LoadInfoFailed);
+            }
+        }
+
+        /// <summary>
+        /// Puts back on each friend when a mail of each content type was last sent to them, as the self
+        /// data keeps it under keyMailInfos: {friend id: {content type: UTC time}}.
+        /// </summary>
+        private void LoadMailInfos()
+        {
+            DataStorageValue infos;
+            if (!this.mPHSelfData.selfData.TryGetValue(this.keyMailInfos, out infos))
+            {
+                return;
+            }
+            var friends = MiniJSON.Json.Deserialize(infos.rawData) as Dictionary<string, object>;
+            if (friends == null)
+            {
+                return;
+            }
+            foreach (var friendInfos in friends)
+            {
+                SNSUser friend = SNSManager.instance.GetFriend(friendInfos.Key);
+                var times = friendInfos.Value as Dictionary<string, object>;
+                if (friend == null || times == null)
+                {
+                    continue;
+                }
+                foreach (var time in times)
+                {
+                    friend.SetMailSentTime(time.Key, DateTime.Parse(Convert.ToString(time.Value), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal));
+                }
             }
         }
 
