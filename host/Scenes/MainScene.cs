@@ -5,8 +5,9 @@ using NorneFen.UI;
 using NorneFen.Mail;
 using PopStarArcade;
 
-// The lobby (Main): start game, mailbox with its unread badge, ranking, notices and the seven-day reward. A button opens
-// its dialog prefab through the UIManager, as the scene's button calls UIManager.OpenDialog with the prefab for its parameter.
+// The lobby (Main): start game, mailbox with its unread badge, ranking, notices, option, the login type, coins and their shop,
+// the seven-day reward and Facebook. A button opens its dialog prefab through the UIManager, as the scene's button calls
+// UIManager.OpenDialog with the prefab for its parameter.
 public static class MainScene
 {
 	public static void Build()
@@ -32,6 +33,7 @@ public static class MainScene
 		Rewards(lobby);
 		UIDialogBase social = ServicesBuilder.SocialDialog(prefabs);
 		Button(lobby, "Facebook", () => PopStarArcade.UIManager.instance.OpenDialog(social));
+		UIRootBuilder.Label(lobby, "LoginType").gameObject.AddComponent<UILoginType>();
 	}
 
 	// The unread count on the mailbox button: the mails not received yet (Mails, from the mail manager) less those seen,
