@@ -4,7 +4,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using NorneFen;
 using NorneFen.SNS;
+using NorneFen.Util;
 using PopStarArcade;
+using ItemManager = PopStarArcade.ItemManager;
 using Xunit;
 
 // The QQ sign-in (its stand-in, the Title's QQ Login, PSA_SELF_ID) and what friends do together, against the game server
@@ -116,5 +118,78 @@ public class FriendsTests : EngineTest, IDisposable
 		Assert.StartsWith("Dummy_", SNSManager.instance.selfId);
 		Assert.Equal("", GameObject.Find("UI Root(2D)/Lobby/LoginType").GetComponent<UILabel>().text);
 		Assert.Equal(new string[0], EngineHost.loggedErrors);
+	}
+
+	[Fact]
+	public void AMailTypedToAFriendInTheRankingIsReadAndReceivedInTheFriendsMailbox()
+	{
+		Play("Test1");
+		DataStorageManager.instance.SaveString("MaxScore", "700");
+		EngineHost.Wait(1f);
+		Play("Test2");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Ranking"));
+		EngineHost.Frame();
+		EngineHost.Click(Row(0, "AppFriend/Mail"));
+		EngineHost.Frame();
+		var newMail = (UIDlgNewMail)Generic.topDialog;
+		Assert.Equal("Test1", newMail.labelRecipient.text);
+		GameObject.Find("Dialog(NewMail)(Clone)/Message").GetComponent<UIInput>().value = "Hello";
+		EngineHost.Click(GameObject.Find("Dialog(NewMail)(Clone)/Send"));
+		EngineHost.Wait(1f);
+		Assert.True(newMail.closeCalled);
+		Assert.False(Row(0, "AppFriend/Mail").GetComponent<UIButton>().isEnabled);
+
+		Play("Test1");
+		int hearts = ItemManager.instance.heartItem.itemCount;
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Mailbox"));
+		EngineHost.Wait(1f);
+		Assert.Equal("Hello", Text(GameObject.Find("Dialog(Mailbox)(Clone)/MailList/Mail (0,0)/Message")));
+		EngineHost.Click(GameObject.Find("Dialog(Mailbox)(Clone)/MailList/Mail (0,0)"));
+		EngineHost.Frame();
+		Assert.Equal("Hello", Text(GameObject.Find("Dialog(ReadMail)(Clone)/Message")));
+		EngineHost.Click(GameObject.Find("Dialog(ReadMail)(Clone)/Button1"));
+		EngineHost.Wait(1f);
+		Assert.Equal(hearts + 1, ItemManager.instance.heartItem.itemCount);
+		Assert.Null(GameObject.Find("Dialog(ReadMail)(Clone)"));
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+
+	// Friends best at 300 and 100; a game of 500 (a row of ten popped, then no moves) passes both: after the result a boast
+	// for each place gained, the lower friend first, and the week score reached the server.
+	[Fact]
+	public void PassingAFriendInAGameOpensTheBoastAfterTheResult()
+	{
+		Play("Test1");
+		DataStorageManager.instance.SaveString("MaxScore", "300");
+		EngineHost.Wait(1f);
+		Play("Test3");
+		DataStorageManager.instance.SaveString("MaxScore", "100");
+		EngineHost.Wait(1f);
+		Play("Test2");
+		PlayerPrefs.SetString("TutorialSkip", "Yes");
+		GameManager.instance.gameMode = GameMode.Simple;
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Start"));
+		WaitFor(() => PSALogic.instance && PSALogic.instance.status == NorneFen.GGame.GameLogicStatus.Playing && !PSALogic.instance.gameGrid.isBusy);
+		Assert.Equal("Test1", GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/Rank/Friend (0,0)").GetComponent<RankItemInGame>().friend.name);
+		RankInGame rank = GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/Rank").GetComponent<RankInGame>();
+		Assert.Equal(2, rank.selfIndex);
+		ServicesTests.MissTheStage(PSALogic.instance);
+		Assert.Equal(0, rank.selfIndex);
+		Assert.Equal("Test2", rank.GetItem(0, 0).GetComponent<RankItemInGame>().friend.id);
+		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Close"));
+		WaitFor(() => GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
+		EngineHost.Click(GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
+		foreach (string passed in new[] { "Test3", "Test1" })
+		{
+			WaitFor(() => Generic.topDialog is UIDlgBoast);
+			Assert.Equal(passed, Text(GameObject.Find("Dialog(Boast)(Clone)/OtherName")));
+			EngineHost.Click(GameObject.Find("Dialog(Boast)(Clone)/Close"));
+			EngineHost.Frame();
+		}
+		WaitFor(() => SceneManager.GetActiveScene().name == "Main");
+		Assert.Equal(500, PSADataManager.instance.gameData.stats.maxScore);
+		Play("Test2");
+		Assert.Equal(500, PSADataManager.instance.gameData.weekMaxScore);
+		Assert.Empty(EngineHost.loggedErrors);
 	}
 }

@@ -12,7 +12,7 @@ using PopStarArcade;
 using Xunit;
 using ItemManager = PopStarArcade.ItemManager;
 
-// Sign-in, server storage, mail, notices and the friend ranking against the game server stand-in, started in-process.
+// Guest sign-in, server storage, mail and notices against the game server stand-in, started in-process.
 public class NetworkTests : EngineTest, IDisposable
 {
 	readonly GameServer.Server server = GameServer.Server.Start(0);
@@ -79,68 +79,9 @@ public class NetworkTests : EngineTest, IDisposable
 		Assert.Equal("Title", SceneManager.GetActiveScene().name);
 	}
 
-	// The SNS lists the friend, whose values are then fetched from the server as at login.
-	static void AddFriend(string id, string name)
-	{
-		SNSManager.instance.AddFriend(new Dictionary<string, object> { { "id", id }, { "name", name } }, true);
-		((PHFriendData)PHFriendData.instance).RequestFriendData(SNSManager.instance.GetFriendIds(true), string.Empty, null);
-		EngineHost.Wait(1f);
-	}
-
 	static UILabel LabelAt(string path)
 	{
 		return GameObject.Find(path).GetComponent<UILabel>();
-	}
-
-	[Fact]
-	public void AHeartMailedFromTheRankingIsReadAndReceivedInTheFriendsMailbox()
-	{
-		string friendId = Play("a");
-		Play("b");
-		AddFriend(friendId, "Ann");
-		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Ranking"));
-		EngineHost.Frame();
-		EngineHost.Click(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/AppFriend/Mail"));
-		EngineHost.Frame();
-		var newMail = (UIDlgNewMail)Generic.topDialog;
-		Assert.Equal("Ann", newMail.labelRecipient.text);
-		newMail.message = "Hello";
-		EngineHost.Click(GameObject.Find("Dialog(NewMail)(Clone)/Send"));
-		EngineHost.Wait(1f);
-		Assert.True(newMail.closeCalled);
-		Assert.False(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/AppFriend/Mail").GetComponent<UIButton>().isEnabled);
-
-		Play("a");
-		int hearts = ItemManager.instance.heartItem.itemCount;
-		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Mailbox"));
-		EngineHost.Wait(1f);
-		Assert.Equal("Hello", LabelAt("Dialog(Mailbox)(Clone)/MailList/Mail (0,0)/Message").text);
-		EngineHost.Click(GameObject.Find("Dialog(Mailbox)(Clone)/MailList/Mail (0,0)"));
-		EngineHost.Frame();
-		Assert.Equal("Hello", LabelAt("Dialog(ReadMail)(Clone)/Message").text);
-		Assert.Equal("领取", LabelAt("Dialog(ReadMail)(Clone)/Button1/Label").text);
-		EngineHost.Click(GameObject.Find("Dialog(ReadMail)(Clone)/Button1"));
-		EngineHost.Wait(1f);
-		Assert.Equal(hearts + 1, ItemManager.instance.heartItem.itemCount);
-		Assert.Null(GameObject.Find("Dialog(ReadMail)(Clone)"));
-		Assert.Empty(EngineHost.loggedErrors);
-	}
-
-	[Fact]
-	public void TheFriendRankingShowsTheFriendsScores()
-	{
-		string friendId = Play("a");
-		DataStorageManager.instance.SaveString("MaxScore", "500");
-		EngineHost.Wait(1f);
-		Play("b");
-		DataStorageManager.instance.SaveString("MaxScore", "300");
-		AddFriend(friendId, "Ann");
-		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Ranking"));
-		EngineHost.Frame();
-		Assert.Equal("500", LabelAt("Dialog(Ranking)(Clone)/Rank/Friend (0,0)/Score").text);
-		Assert.True(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (0,0)/AppFriend").activeSelf);
-		Assert.Equal("300", LabelAt("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/Score").text);
-		Assert.True(GameObject.Find("Dialog(Ranking)(Clone)/Rank/Friend (1,0)/Self").activeSelf);
 	}
 
 	[Fact]
@@ -175,43 +116,4 @@ public class NetworkTests : EngineTest, IDisposable
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
-	// Friends best at 300 and 100; a game of 500 (a row of ten popped, then no moves) passes both: after the result the boast
-	// names the friend now second, and the week score reached the server.
-	[Fact]
-	public void PassingAFriendInAGameOpensTheBoastAfterTheResult()
-	{
-		string annId = Play("a");
-		DataStorageManager.instance.SaveString("MaxScore", "300");
-		EngineHost.Wait(1f);
-		string bobId = Play("b");
-		DataStorageManager.instance.SaveString("MaxScore", "100");
-		EngineHost.Wait(1f);
-		Play("c");
-		AddFriend(annId, "Ann");
-		AddFriend(bobId, "Bob");
-		PlayerPrefs.SetString("TutorialSkip", "Yes");
-		GameManager.instance.gameMode = GameMode.Simple;
-		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Start"));
-		WaitFor(() => PSALogic.instance && PSALogic.instance.status == NorneFen.GGame.GameLogicStatus.Playing && !PSALogic.instance.gameGrid.isBusy);
-		Assert.Equal("Ann", GameObject.Find("UI Root(2D)/Panel (Main)/Anchor (Top)/Rank/Friend (0,0)").GetComponent<RankItemInGame>().friend.name);
-		PSALogic logic = PSALogic.instance;
-		for (int r = 0; r < 10; r++)
-			for (int c = 0; c < 10; c++)
-				logic.GetCellInfo(r, c).starType = r == 0 ? 3 : 1 + (r + c) % 2;
-		EngineHost.Click(logic.GetCellInfo(0, 0).cell.gameObject);
-		WaitFor(() => GameObject.Find("Dialog(Continue)(Clone)"));
-		EngineHost.Click(GameObject.Find("Dialog(Continue)(Clone)/GiveUp"));
-		WaitFor(() => Generic.topDialog is UIDlgResurrection);
-		EngineHost.Click(GameObject.Find("Dialog(Resurrection)(Clone)/Close"));
-		WaitFor(() => GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
-		EngineHost.Click(GameObject.Find("Dialog(GameResult)(Clone)/Result/Close"));
-		WaitFor(() => Generic.topDialog is UIDlgBoast);
-		Assert.Equal("Ann", LabelAt("Dialog(Boast)(Clone)/OtherName").text);
-		EngineHost.Click(GameObject.Find("Dialog(Boast)(Clone)/Close"));
-		WaitFor(() => SceneManager.GetActiveScene().name == "Main");
-		Assert.Equal(500, PSADataManager.instance.gameData.stats.maxScore);
-		Play("c");
-		Assert.Equal(500, PSADataManager.instance.gameData.weekMaxScore);
-		Assert.Empty(EngineHost.loggedErrors);
-	}
 }

@@ -3,7 +3,8 @@ using NorneFen.UI;
 namespace PopStarArcade
 {
 	/// <summary>
-	/// The ranking shown during play, which knows the player's row and plays the player passing a friend.
+	/// The ranking shown during play, which knows the player's row and plays the player passing a friend when the score
+	/// reaches that friend's best.
 	/// </summary>
 	public class RankInGame : Rank
 	{
@@ -12,6 +13,32 @@ namespace PopStarArcade
 		public int selfIndex { get { return mSelfIndex; } }
 
 		public RankItemBase selfItem { get { return GetItem(mSelfIndex, 0) as RankItemBase; } }
+
+		protected override void Start()
+		{
+			base.Start();
+			RankEffectLogic.instance.onChangeStatus.Add(OnChangeRankEffect);
+		}
+
+		/// <summary>
+		/// The score reaching the best of the friend above starts the rank effect, which waits for the dialogs to close.
+		/// </summary>
+		void Update()
+		{
+			RankEffectLogic effect = RankEffectLogic.instance;
+			if (mSelfIndex > 0 && effect.status == RankEffectLogicStatus.Wait
+				&& PSALogic.instance.gameFactors.score >= GetFriendValue((GetItem(mSelfIndex - 1, 0) as RankItemBase).friend))
+				effect.EnterStatus(RankEffectLogicStatus.ChangeInGame);
+		}
+
+		/// <summary>
+		/// Once the rank effect has waited, the player's row passes the friend above.
+		/// </summary>
+		void OnChangeRankEffect(RankEffectLogicStatus prevStatus, RankEffectLogicStatus nextStatus)
+		{
+			if (prevStatus == RankEffectLogicStatus.ChangeInGame)
+				PlayChangeRank(mSelfIndex);
+		}
 
 		protected override void OnPreInitList()
 		{
