@@ -164,6 +164,7 @@ public static class UIRootBuilder
 	public static UIDlgPurchaseItem PurchaseItem(Transform prefabs)
 	{
 		UIDlgPurchaseItem dialog = Common<UIDlgPurchaseItem>(prefabs, "Dialog(PurchaseItem)");
+		Localized(dialog, "Dialog/PurchaseItem/Title");
 		GameObject go = Child(dialog.transform, "Pack");
 		go.AddComponent<BoxCollider>();
 		UIDlgPurchaseButton pack = go.AddComponent<UIDlgPurchaseButton>();
