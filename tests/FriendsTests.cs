@@ -11,22 +11,8 @@ using Xunit;
 
 // The QQ sign-in (its stand-in, the Title's QQ Login, PSA_SELF_ID) and what friends do together, against the game server
 // stand-in started in-process.
-public class FriendsTests : EngineTest, IDisposable
+public class FriendsTests : ServerTest
 {
-	readonly GameServer.Server server = GameServer.Server.Start(0);
-
-	public FriendsTests()
-	{
-		Environment.SetEnvironmentVariable("PSA_GAME_URL", server.url);
-	}
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		server.Stop();
-		Environment.SetEnvironmentVariable("PSA_SELF_ID", null);
-	}
-
 	// The program started on the player's own data folder: Title resumes the last login, or signs in with QQ as the player.
 	void Play(string player)
 	{

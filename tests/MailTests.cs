@@ -9,21 +9,8 @@ using Xunit;
 using ItemManager = PopStarArcade.ItemManager;
 
 // The mailbox badge, composing a mail, and the seven-day reward with its after-notice, against the game server stand-in.
-public class MailTests : EngineTest, IDisposable
+public class MailTests : ServerTest
 {
-	readonly GameServer.Server server = GameServer.Server.Start(0);
-
-	public MailTests()
-	{
-		Environment.SetEnvironmentVariable("PSA_GAME_URL", server.url);
-	}
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		server.Stop();
-	}
-
 	static GameObject At(string path)
 	{
 		return GameObject.Find(path);

@@ -13,21 +13,8 @@ using Xunit;
 using ItemManager = PopStarArcade.ItemManager;
 
 // Guest sign-in, server storage, mail and notices against the game server stand-in, started in-process.
-public class NetworkTests : EngineTest, IDisposable
+public class NetworkTests : ServerTest
 {
-	readonly GameServer.Server server = GameServer.Server.Start(0);
-
-	public NetworkTests()
-	{
-		Environment.SetEnvironmentVariable("PSA_GAME_URL", server.url);
-	}
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		server.Stop();
-	}
-
 	// The program started (Logo, then Title) on the player's own data folder: Title resumes the last login, or logs in as a guest
 	// (stand-alone SNS) on the game server. Returns the player's id.
 	string Play(string player) { return Play(dataDir, player); }
