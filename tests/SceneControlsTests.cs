@@ -136,11 +136,12 @@ public class SceneControlsTests : EngineTest
 	}
 
 	[Fact]
-	public void AGameButtonPlaysItsClickSoundOnTheUISource()
+	public void ALobbyButtonPlaysItsClickSoundOnTheUISource()
 	{
-		GamePlayTests.StartStage();
+		LoadScene("Title");
+		LoadScene("Main");
 		int sources = SoundManager.instance.GetComponents<AudioSource>().Length;
-		ClickTop("Option");
+		Click("UI Root(2D)/Lobby/Option");
 		Assert.Equal(sources + 1, SoundManager.instance.GetComponents<AudioSource>().Length);
 	}
 

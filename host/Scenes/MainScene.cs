@@ -87,9 +87,7 @@ public static class MainScene
 
 	static Transform Button(Transform parent, string name, EventDelegate.Callback onClick)
 	{
-		Transform button = UIRootBuilder.Button(parent, name, onClick).transform;
-		UIRootBuilder.Label(button, "Label").text = name;
-		return button;
+		return UIRootBuilder.SoundButton(parent, name, onClick).transform;
 	}
 
 	// The notice list: one row a notice, newest first; a row opens the notice.
