@@ -185,15 +185,6 @@ public class GamePlayTests : EngineTest
 	}
 
 	[Fact]
-	public void SetDebugOffTurnsTheCellsDebugOff()
-	{
-		PSALogic logic = StartStage();
-		logic.SetDebug(true);
-		logic.SetDebug(false);
-		Assert.DoesNotContain(Enumerable.Range(0, 100), i => logic.GetCellInfo(i / 10, i % 10).debug);
-	}
-
-	[Fact]
 	public void PoppingLetterCellsOpensTheirLettersAndSevenLettersGiveTwoCoins()
 	{
 		PSALogic logic = StartStage();

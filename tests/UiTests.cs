@@ -16,10 +16,13 @@ using UIManager = PopStarArcade.UIManager;
 public class UiTests : EngineTest
 {
 	[Fact]
-	public void CommonDialogShowsTextRunsItsButtonAndClosesOnEscape()
+	public void BackInTheLobbyAsksToQuitAndACommonDialogRunsItsButtonAndClosesOnEscape()
 	{
 		LoadScene("Title");
-		UIDlgCommon quit = UIManager.instance.OpenCommonDialog("Quit");
+		LoadScene("Main");
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame();
+		UIDlgCommon quit = Assert.IsType<UIDlgCommon>(Generic.topDialog);
 		EngineHost.Frame();
 		Assert.Equal("Quit", quit.labelTitle.text);
 		Assert.Equal("Do you want to quit the game?", quit.labelText.text);
