@@ -14,22 +14,7 @@ using Xunit;
 public class FriendsTests : ServerTest
 {
 	// The program started on the player's own data folder: Title resumes the last login, or signs in with QQ as the player.
-	void Play(string player)
-	{
-		string dir = Path.Combine(dataDir, player);
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("PSA_DATA_DIR", dir);
-		Environment.SetEnvironmentVariable("PSA_SELF_ID", player);
-		EngineHost.Reset();
-		Scenes.RegisterAll();
-		LoadScene("Logo");
-		EngineHost.Wait(1f);
-		if (!LoginManager.instance.isLoggedIn)
-		{
-			EngineHost.Click(GameObject.Find("UI Root(2D)/Login/QQLogin"));
-			EngineHost.Wait(1f);
-		}
-	}
+	void Play(string player) { Play(player, "QQLogin"); }
 
 	static GameObject Row(int index, string path)
 	{

@@ -26,13 +26,13 @@ public class MailTests : ServerTest
 	[Fact]
 	public void TheMailBadgeCountsUnreadMailsAcrossReadingReceivingDeletingAndARestart()
 	{
-		string a = NetworkTests.Play(dataDir, "a");
-		NetworkTests.Play(dataDir, "b");
+		string a = Play("a");
+		Play("b");
 		MailManager.instance.SendMail(MailUserType.User, a, new MailContentItem("A heart", ItemManager.instance.heartItem.itemTemplate, 1), false);
 		EngineHost.Wait(1f);
 		server.MailFromCustomerService(SNSManager.instance.snsType + "/" + a, "Welcome");
 
-		NetworkTests.Play(dataDir, "a");
+		Play("a");
 		UILabel badge = At("UI Root(2D)/Lobby/Mailbox/Frame/Number").GetComponent<UILabel>();
 		Assert.Equal("2", badge.text);
 		EngineHost.Click(At("UI Root(2D)/Lobby/Mailbox"));
@@ -45,7 +45,7 @@ public class MailTests : ServerTest
 		EngineHost.Wait(1f);
 		Assert.Equal("1", badge.text);
 
-		NetworkTests.Play(dataDir, "a");
+		Play("a");
 		badge = At("UI Root(2D)/Lobby/Mailbox/Frame/Number").GetComponent<UILabel>();
 		Assert.Equal("1", badge.text);
 		EngineHost.Click(At("UI Root(2D)/Lobby/Mailbox"));
@@ -65,7 +65,7 @@ public class MailTests : ServerTest
 	[Fact]
 	public void AMessageTypedToCustomerServiceArrivesWithItsText()
 	{
-		NetworkTests.Play(dataDir, "a");
+		Play("a");
 		EngineHost.Click(At("UI Root(2D)/Lobby/Mailbox"));
 		EngineHost.Click(At("Dialog(Mailbox)(Clone)/SendToCS"));
 		At("Dialog(NewMail)(Clone)/Message").GetComponent<UIInput>().value = "My hearts are gone";
@@ -88,11 +88,11 @@ public class MailTests : ServerTest
 	[Fact]
 	public void ChoosingTodaysRewardTurnsItToColourAndOpensTheAfterNotice()
 	{
-		NetworkTests.Play(dataDir, "a");
+		Play("a");
 		DataStorageManager.instance.SaveString("FirstDay", DateTime.UtcNow.AddDays(-3).ToString("yyyy-MM-dd"));
 		EngineHost.Wait(1f);
 
-		NetworkTests.Play(dataDir, "a");
+		Play("a");
 		for (int day = 1; day <= 7; day++)
 		{
 			Assert.Equal(day <= 3, At("UI Root(2D)/Lobby/Rewards/Day" + day + "/Cover") != null);

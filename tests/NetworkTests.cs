@@ -15,27 +15,6 @@ using ItemManager = PopStarArcade.ItemManager;
 // Guest sign-in, server storage, mail and notices against the game server stand-in, started in-process.
 public class NetworkTests : ServerTest
 {
-	// The program started (Logo, then Title) on the player's own data folder: Title resumes the last login, or logs in as a guest
-	// (stand-alone SNS) on the game server. Returns the player's id.
-	string Play(string player) { return Play(dataDir, player); }
-
-	internal static string Play(string dataDir, string player)
-	{
-		string dir = Path.Combine(dataDir, player);
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("PSA_DATA_DIR", dir);
-		EngineHost.Reset();
-		Scenes.RegisterAll();
-		LoadScene("Logo");
-		EngineHost.Wait(1f);
-		if (!LoginManager.instance.isLoggedIn)
-		{
-			EngineHost.Click(GameObject.Find("UI Root(2D)/Login/Guest"));
-			EngineHost.Wait(1f);
-		}
-		return SNSManager.instance.selfId;
-	}
-
 	[Fact]
 	public void GuestLoginReachesDoneAndSelfDataRoundTripsThroughTheServer()
 	{
