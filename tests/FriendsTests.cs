@@ -125,6 +125,47 @@ public class FriendsTests : ServerTest
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
+	// A friend's coins and heart: each flies from its mail's item to the lobby's count, which steps up when it lands.
+	[Fact]
+	public void ReceivedCoinsAndHeartFlyToTheLobbysCountsWhichKeepThem()
+	{
+		Play("Test1");
+		Play("Test2");
+		ItemManager.instance.coinItem.itemCount = 50;
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Ranking"));
+		EngineHost.Frame();
+		EngineHost.Click(Row(1, "AppFriend/Heart"));
+		EngineHost.Wait(1f);
+		EngineHost.Click(Row(1, "AppFriend/Mail"));
+		EngineHost.Frame();
+		EngineHost.Click(GameObject.Find("Dialog(NewMail)(Clone)/Item/HeartOrCoin"));
+		EngineHost.Click(GameObject.Find("Dialog(NewMail)(Clone)/Send"));
+		EngineHost.Wait(1f);
+
+		Play("Test1");
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Mailbox"));
+		EngineHost.Wait(1f);
+		// Both mails come in the same second, in either order.
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject mail = GameObject.Find("Dialog(Mailbox)(Clone)/MailList/Mail (" + i + ",0)");
+			bool heart = mail.GetComponent<PopStarArcade.UIMailListItem>().spriteItem[0].spriteName == "Button_Heart_Take";
+			GameObject label = GameObject.Find("UI Root(2D)/Lobby/" + (heart ? "Hearts" : "Coins") + "/Count");
+			ItemSlot item = heart ? ItemManager.instance.heartItem : ItemManager.instance.coinItem;
+			Assert.Equal("0", Text(label));
+			EngineHost.Click(mail);
+			EngineHost.Frame();
+			EngineHost.Click(GameObject.Find("Dialog(ReadMail)(Clone)/Button1"));
+			WaitFor(() => item.itemCount > 0);
+			Assert.Equal("0", Text(label));
+			EngineHost.Wait(1f);
+			Assert.Equal(heart ? "1" : "10", Text(label));
+		}
+		Play("Test1");
+		Assert.Equal("1", Text(GameObject.Find("UI Root(2D)/Lobby/Hearts/Count")));
+		Assert.Empty(EngineHost.loggedErrors);
+	}
+
 	// Friends best at 300 and 100; a game of 500 (a row of ten popped, then no moves) passes both: after the result a boast
 	// for each place gained, the lower friend first, and the week score reached the server.
 	[Fact]

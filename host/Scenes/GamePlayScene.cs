@@ -93,7 +93,7 @@ public static class GamePlayScene
 		effects.fxPanelCell = Child(panel, "Panel (Cell FX)").AddComponent<UIPanel>();
 		effects.shuffleLabelFX = effects.hammerLabelFX = effects.brushLabelFX = slotSparkle;
 		Painter(uiRoot);
-		Controls(top.transform, logic, stageLogic, effects.flyTo.transform);
+		Controls(top.transform, logic, stageLogic);
 		Admin(panel.transform, top.GetComponentInChildren<RankInGame>(true));
 
 		foreach (GameObject root in new[] { selector, tutorialObject, uiRoot, logicObject, fx })
@@ -166,7 +166,7 @@ public static class GamePlayScene
 	}
 
 	// The weather's icon, score, gauge and rising points, the mission's and the weather's flying scores,
-	// the achievement alert, the coin the letters give and the message of seven open letters.
+	// the achievement alert, the coin count the letters' coin flies to and the message of seven open letters.
 	static void Effects(GameFXManager effects, PSALogic logic, GameObject top, Transform score)
 	{
 		GameObject weather = Child(top, "Weather");
@@ -187,9 +187,7 @@ public static class GamePlayScene
 		effects.achievementAlert = Child(top, "AchievementAlert").AddComponent<UIAchievementAlert>();
 		effects.achievementAlert.labelTitle = effects.achievementAlert.gameObject.AddComponent<UILabel>();
 		effects.achievementAlert.gameObject.SetActive(false);
-		effects.flyTo = Child(top, "Coins").AddComponent<UIFlyTo>();
-		effects.flyTo.sprite = Child(effects.flyTo.gameObject, "Coin").AddComponent<UISprite>();
-		effects.flyTo.sprite.gameObject.SetActive(false);
+		effects.flyTo = UIRootBuilder.ItemCount(Child(top, "Coins").transform, PopStarArcade.ItemManager.instance.coinItem);
 		logic.letterMessage = Child(top, "LetterMessage").AddComponent<TweenAlpha>();
 		UIButton ok = UIRootBuilder.Button(logic.letterMessage.transform, "OK", effects.CompleteLetter);
 		EventDelegate.Add(ok.onClick, () => logic.letterMessage.gameObject.SetActive(false));
@@ -226,13 +224,12 @@ public static class GamePlayScene
 		return sparkle;
 	}
 
-	// The game's buttons, options, save (spends a Save item) and retry (a Retry item), and the coin count on the coins' counter.
-	static void Controls(Transform top, PSALogic logic, StageLogic stageLogic, Transform coins)
+	// The game's buttons, options, save (spends a Save item) and retry (a Retry item).
+	static void Controls(Transform top, PSALogic logic, StageLogic stageLogic)
 	{
 		UIRootBuilder.SoundButton(top, "Option", logic.OnOpenOption);
 		UIRootBuilder.SoundButton(top, "Save", () => stageLogic.OpenSaveDialog());
 		UIRootBuilder.SoundButton(top, "Retry", () => stageLogic.OpenRetryDialog(false));
-		UIRootBuilder.CoinCount(coins);
 	}
 
 	// The admin panel: the selected stars to letters, rain and snow cells flipped, stage 10, the rank change and 1,000 coins.

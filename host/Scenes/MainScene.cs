@@ -5,7 +5,7 @@ using NorneFen.UI;
 using NorneFen.Mail;
 using PopStarArcade;
 
-// The lobby (Main): start game, mailbox with its unread badge, ranking, notices, option, the login type, coins and their shop,
+// The lobby (Main): start game, mailbox with its unread badge, ranking, notices, option, the login type, coins and their shop, hearts,
 // the seven-day reward and Facebook. A button opens its dialog prefab through the UIManager, as the scene's button calls
 // UIManager.OpenDialog with the prefab for its parameter.
 public static class MainScene
@@ -18,18 +18,19 @@ public static class MainScene
 		prefabs.gameObject.SetActive(false);
 
 		Button(lobby, "Start", () => Navigation.instance.GoForward());
-		UIDialogBase mailbox = NetworkDialogs.Mailbox(prefabs);
+		// The player's coins, with the shop of coin packs beside them, and hearts; the mails' coins and hearts fly to them.
+		Transform coins = UIRootBuilder.Child(lobby, "Coins").transform;
+		UIFlyTo flyCoin = UIRootBuilder.ItemCount(coins, PopStarArcade.ItemManager.instance.coinItem);
+		UIDialogBase shop = UIRootBuilder.PurchaseItem(prefabs);
+		UIRootBuilder.SoundButton(coins, "Shop", () => PopStarArcade.UIManager.instance.OpenDialog(shop));
+		UIFlyTo flyHeart = UIRootBuilder.ItemCount(UIRootBuilder.Child(lobby, "Hearts").transform, PopStarArcade.ItemManager.instance.heartItem);
+		UIDialogBase mailbox = NetworkDialogs.Mailbox(prefabs, flyHeart, flyCoin);
 		MailBadge(Button(lobby, "Mailbox", () => PopStarArcade.UIManager.instance.OpenDialog(mailbox)));
 		UIDialogBase ranking = NetworkDialogs.Ranking(prefabs);
 		Button(lobby, "Ranking", () => PopStarArcade.UIManager.instance.OpenDialog(ranking));
 		UIDialogBase notices = Notices(prefabs);
 		Button(lobby, "Notices", () => PopStarArcade.UIManager.instance.OpenDialog(notices));
 		Button(lobby, "Option", () => PopStarArcade.UIManager.instance.OpenDialog(DialogType.Option));
-		// The player's coins and, beside them, the shop of coin packs.
-		Transform coins = UIRootBuilder.Child(lobby, "Coins").transform;
-		UIRootBuilder.CoinCount(coins);
-		UIDialogBase shop = UIRootBuilder.PurchaseItem(prefabs);
-		UIRootBuilder.SoundButton(coins, "Shop", () => PopStarArcade.UIManager.instance.OpenDialog(shop));
 		Rewards(lobby);
 		UIDialogBase social = ServicesBuilder.SocialDialog(prefabs);
 		Button(lobby, "Facebook", () => PopStarArcade.UIManager.instance.OpenDialog(social));

@@ -42,9 +42,9 @@ public static class NetworkDialogs
 		return dialog;
 	}
 
-	// The mails, one row each (message, item, age, days left); a row's Read or Take marks the mail seen and opens it.
-	// Filters and a mail to customer service.
-	public static PopStarArcade.UIDlgMailbox Mailbox(Transform prefabs)
+	// The mails, one row each (message, item, age, days left); a row's Read or Take marks the mail seen and opens it, and a
+	// received heart or coins fly from its item to the count of hearts or coins. Filters and a mail to customer service.
+	public static PopStarArcade.UIDlgMailbox Mailbox(Transform prefabs, UIFlyTo flyHeart, UIFlyTo flyCoin)
 	{
 		PopStarArcade.UIDlgMailbox dialog = UIRootBuilder.Dialog<PopStarArcade.UIDlgMailbox>(prefabs, "Dialog(Mailbox)");
 		GameObject listObject = Child(dialog.transform, "MailList");
@@ -59,6 +59,9 @@ public static class NetworkDialogs
 		row.mailIsLooked = Child(item, "Mark").AddComponent<UISprite>();
 		row.labelMessage = new[] { Label(item, "Message") };
 		row.spriteItem = new[] { Child(item, "Item").AddComponent<UISprite>() };
+		row.flySource = row.spriteItem[0].transform;
+		row.flyHeart = flyHeart;
+		row.flyCoin = flyCoin;
 		row.labelItemCount = new[] { Label(item, "ItemCount") };
 		row.labelReceived = new[] { Label(item, "Received") };
 		row.labelDaysLeft = new[] { Label(item, "DaysLeft") };

@@ -109,12 +109,18 @@ public static class UIRootBuilder
 		return button;
 	}
 
-	// The player's coins: a label the coin item's count is shown on whenever it changes.
-	public static void CoinCount(Transform parent)
+	// The player's coins or hearts: a label the item's count is shown on whenever it changes, on the UIFlyTo the item's
+	// icon flies to.
+	public static UIFlyTo ItemCount(Transform parent, PopStarArcade.ItemSlot item)
 	{
 		UIDisplayData display = Label(parent, "Count").gameObject.AddComponent<UIDisplayData>();
 		display.labelData = display.GetComponent<UILabel>();
-		PopStarArcade.ItemManager.instance.coinItem.itemInstance.RegisterObserver("itemCount", display);
+		item.itemInstance.RegisterObserver("itemCount", display);
+		UIFlyTo flyTo = parent.gameObject.AddComponent<UIFlyTo>();
+		flyTo.sprite = Child(parent, "Icon").AddComponent<UISprite>();
+		flyTo.sprite.spriteName = ((PopStarArcade.GameItem)item.itemTemplate).shopSmallIconName;
+		flyTo.sprite.gameObject.SetActive(false);
+		return flyTo;
 	}
 
 	// The fixed texts of a dialog: its title and its Close button show their keys' texts.
