@@ -5,9 +5,9 @@ using NorneFen.UI;
 using NorneFen.Mail;
 using PopStarArcade;
 
-// The lobby (Main): start game, mailbox with its unread badge, ranking, notices, option, the login type, coins and their shop, hearts,
-// the seven-day reward and Facebook. A button opens its dialog prefab through the UIManager, as the scene's button calls
-// UIManager.OpenDialog with the prefab for its parameter.
+// The lobby (Main): start game, mailbox with its unread badge, ranking, notices, option, the login type, coins and their
+// shop, hearts, the seven-day reward and Facebook. A button opens its dialog prefab through the UIManager, as the scene's
+// button calls UIManager.OpenDialog with the prefab for its parameter.
 public static class MainScene
 {
 	public static void Build()
