@@ -430,11 +430,12 @@ namespace NorneFen.Network
             public object arg;
 
             /// <summary>
-            /// A maxSendCount of zero or less means the unit never expires by send count.
+            /// A maxSendCount of zero or less, or no handler, means the unit never expires by send
+            /// count.
             /// </summary>
             public bool IsExpired()
             {
-                if ((this.request.handler.maxSendCount > 0) && (this.sentCount >= this.request.handler.maxSendCount))
+                if ((this.request.handler != null) && (this.request.handler.maxSendCount > 0) && (this.sentCount >= this.request.handler.maxSendCount))
                 {
                     Logger.LogError("XXXXXX: TimeOut");
                     return true;

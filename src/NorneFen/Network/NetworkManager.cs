@@ -52,7 +52,7 @@ namespace NorneFen.Network
                 return this.api ? api.clientType : string.Empty;
             }
             // Switching client type logs out of the current client first, then enables only the
-            // matching entry of apis.
+            // matching entry of apis; without one, no client stays selected.
             set {
                 if (this.api && this.api.clientType == value)
                 {
@@ -64,6 +64,7 @@ namespace NorneFen.Network
                     this.LogOut();
                     this.EnterStatus(ClientStatus.None);
                 }
+                this.mSelectedApi = -1;
                 for (int num2 = 0; num2 < this.apis.Length; num2++)
                 {
                     if (this.apis[num2].clientType == value)
@@ -353,8 +354,8 @@ namespace NorneFen.Network
         }
 
         /// <summary>
-        /// Without a client, delegates fire at once with NOAPI; a reused packetId is logged and the
-        /// request is not sent.
+        /// Without a client, or when it throws, delegates fire at once with NOAPI; a reused packetId
+        /// is logged and the request is not sent.
         /// </summary>
         public void SendRequest(_RequestPacketBase packet)
         {
@@ -382,6 +383,8 @@ namespace NorneFen.Network
                 {
                     Logger.LogError("NetworkManager.SendRequest() exception : packet type '" + packet.packetId.ToString() + "' !!!");
                     Logger.LogException(exception2);
+                    this.RemoveRequest(packet.packetId);
+                    packet.InvokeDelegates(ErrorCode.NOAPI, exception2.Message);
                 }
             }
         }

@@ -23,15 +23,11 @@ namespace NorneFen.Network
             }
         }
 
-        /// <summary>
-        /// Same type numbers as PHEvaluation; RegisterPacketHandler keeps whichever of the two
-        /// registers first.
-        /// </summary>
         public override int requestPacketType
         {
             get
             {
-                return 0x35;
+                return 0x33;
             }
         }
 
@@ -39,7 +35,7 @@ namespace NorneFen.Network
         {
             get
             {
-                return 0x36;
+                return 0x34;
             }
         }
 
