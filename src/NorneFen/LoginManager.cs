@@ -72,9 +72,10 @@ namespace NorneFen
 		{
 			base.Update();
 
-			// Only in-flight statuses count toward the timeout; None, Done, ClearedLogin and
-			// Failed are resting states and never time out.
-			if (status == LoginStatus.None || status == LoginStatus.Done || status == LoginStatus.ClearedLogin || status == LoginStatus.Failed)
+			// Only in-flight statuses count toward the timeout; None, LoggedInSNS (waiting for Play
+			// when passToConnect is off), Done, ClearedLogin and Failed are resting states and
+			// never time out.
+			if (status == LoginStatus.None || status == LoginStatus.LoggedInSNS || status == LoginStatus.Done || status == LoginStatus.ClearedLogin || status == LoginStatus.Failed)
 				return;
 			
 			// The timer is reset on entering each step, so loginTimeout bounds one step, not the
@@ -329,6 +330,8 @@ namespace NorneFen
 		
 		protected virtual void OnEnterConnectingServer()
 		{			
+			mElapsedTime = 0;
+
 			ManagerLogic<Network.NetworkManager, Network.ClientStatus>.instance.LogIn();
 		}
 		
