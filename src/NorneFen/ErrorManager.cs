@@ -93,7 +93,7 @@ namespace NorneFen {
 
 			try
 			{
-				if (www.isDone == false)
+				if (www.isDone == false || !string.IsNullOrEmpty (www.error))
 				{
 					Debug.LogError ("ErrorManager.ProcessSendReport() error : " + reportType);
 				}

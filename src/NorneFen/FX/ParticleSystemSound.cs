@@ -105,7 +105,7 @@ namespace NorneFen.FX
                 // The old set is emptied so it can collect the seeds for the frame after next.
                 mRandomSeeds[mSeedIndex].Clear();
                 mSeedIndex = nextIndex;
-                mIsPlaying = true;
+                mIsPlaying = particleSystem.isPlaying;
             }
         }
 

@@ -122,7 +122,7 @@ namespace NorneFen.Mail
 				
 				// ItemCount may arrive as a number or as a numeric string; an unparsable or zero
 				// count drops the item.
-				if (mItemTemplate && !MiniJSON.Util.ParseInt(data, "ItemCount", ref mItemCount))
+				if (mItemTemplate && (!MiniJSON.Util.ParseInt(data, "ItemCount", ref mItemCount) || mItemCount == 0))
 				{
 					str = string.Empty;
 					if (!MiniJSON.Util.ParseString(data, "ItemCount", ref str) || !int.TryParse(str, out mItemCount) || mItemCount == 0)

@@ -40,7 +40,7 @@ namespace NorneFen.Util
 
 			var newPR = mTransform.parent.rotation;
 			// Undoes this frame's parent rotation change so the world rotation stays fixed.
-			mTransform.rotation *= Quaternion.Inverse (newPR) * mParentRotation;
+			mTransform.rotation = mParentRotation * Quaternion.Inverse (newPR) * mTransform.rotation;
 			mParentRotation = newPR;
 		}
 

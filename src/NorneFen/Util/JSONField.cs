@@ -19,7 +19,7 @@ namespace NorneFen.Util
 		{
 			if (url == string.Empty)
 				return true;
-			if (urls == null)
+			if (urls == null || urls.Length == 0)
 				return true;
 			foreach (string s in urls)
 			{
