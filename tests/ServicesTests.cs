@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -7,6 +8,9 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using NorneFen.GGame;
 using NorneFen.Util;
 using PopStarArcade;
+using Teldafen;
+using Teldafen.Services;
+using Teldafen.Services.Data;
 using Xunit;
 
 public class ServicesTests : EngineTest
@@ -185,5 +189,61 @@ public class ServicesTests : EngineTest
 		Assert.Null(GameObject.Find("Dialog(Social)(Clone)/LoggedIn"));
 		Assert.NotNull(GameObject.Find("Dialog(Social)(Clone)/LoggedOut/Login"));
 		Assert.Empty(EngineHost.loggedErrors);
+	}
+
+	// The SDK keeps its token across starts: a share on it, before this start's sign-in, leaves the dialog to sign in.
+	[Fact]
+	public void FacebookSharesNothingWithoutATokenAndAShareOnAKeptTokenLeavesTheDialogToSignIn()
+	{
+		LoadScene("Title");
+		LoadScene("Main");
+		FacebookService facebook = TeldafenServiceStack.instance.GetService<FacebookService>();
+		bool? shared = null;
+		facebook.ShareImage(new Texture2D(2, 2), "Stage 1", ok => shared = ok);
+		Assert.False(shared);
+		facebook.Login((service, user, ok) => { });
+
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		LoadScene("Title");
+		LoadScene("Main");
+		TeldafenServiceStack.instance.GetService<FacebookService>().ShareImage(new Texture2D(2, 2), "Stage 1", ok => shared = ok);
+		EngineHost.Click(GameObject.Find("UI Root(2D)/Lobby/Facebook"));
+		EngineHost.Frame();
+		EngineHost.Click(GameObject.Find("Dialog(Social)(Clone)/LoggedOut/Login"));
+		EngineHost.Frame();
+		Assert.Equal("Stand-in User", GameObject.Find("Dialog(Social)(Clone)/LoggedIn/Name").GetComponent<UILabel>().text);
+		EngineHost.Click(GameObject.Find("Dialog(Social)(Clone)/LoggedIn/Logout"));
+	}
+
+	[Fact]
+	public void GameCenterAnswersAFailedSignInAndAchievementsWithoutProgressAndKeepsScoresOnTheMappedBoards()
+	{
+		LoadScene("Title");
+		UnitySocialService social = TeldafenServiceStack.instance.GetService<UnitySocialService>();
+		List<string> answers = new List<string>();
+		Social.RefuseSignIn();
+		social.Login((service, user, ok) => answers.Add("signed in " + ok));
+		social.GetAchievementByID("FirstStage", achievement => answers.Add("achievement " + (achievement == null)));
+		social.GetAchievementDescriptions(descriptions => answers.Add("descriptions " + descriptions.Length));
+		Assert.Equal(new[] { "signed in False", "achievement True", "descriptions 0" }, answers);
+
+		social.leaderboardMappingDatabase = ScriptableObject.CreateInstance<IdentifierMappingDatabase>();
+		social.leaderboardMappingDatabase.identifierMapping.Add(typeof(UnitySocialService).ToString(), new Dictionary<string, string> { { "Best", "board.best" } });
+		int scores = 0;
+		social.ReportScore(500, "Best", ok => { });
+		social.ReportScore(300, "Weekly", ok => { });
+		social.GetLeaderboard("Best", loaded => scores += loaded.Length);
+		social.GetLeaderboard("Weekly", loaded => scores += loaded.Length);
+		Assert.Equal(2, scores);
+	}
+
+	[Fact]
+	public void ARewardedAdIsReadyOnlyWhenItsOwnPlacementIs()
+	{
+		LoadScene("Title");
+		Advertisement.Unready("rewardedVideo");
+		Assert.False(TeldafenServiceStack.instance.sharedAdvertisements.IsAdReady(true));
+		Assert.True(TeldafenServiceStack.instance.sharedAdvertisements.IsAdReady(false));
 	}
 }

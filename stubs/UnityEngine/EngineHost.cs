@@ -49,6 +49,7 @@ namespace UnityEngine
 			Purchasing.UnityPurchasing.ResetStandIn();
 			Advertisements.Advertisement.ResetStandIn();
 			Social.best.Clear();
+			Social.refuseSignIn = false;
 			PlayerPrefs.Load();
 			loggedErrors.Clear();
 		}

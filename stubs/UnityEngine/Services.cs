@@ -1,7 +1,8 @@
 // Stand-ins for UnityEngine.Advertisements and UnityEngine.SocialPlatforms (not Unity's code). Ads: an ad is always
-// ready; showing one plays it at once, and it ends Finished the next frame (a test's own call, Advertisement.LoadAd,
-// may give the next one another result). Social: the local user signs in at once, with no friends or achievements;
-// the best score reported to each leaderboard is kept for the run and loaded back.
+// ready (a test's own call, Advertisement.Unready, may take a placement's away); showing one plays it at once, and it
+// ends Finished the next frame (a test's own call, Advertisement.LoadAd, may give the next one another result). Social:
+// the local user signs in at once (a test's own call, Social.RefuseSignIn, makes the next sign-in fail), with no
+// friends or achievements; the best score reported to each leaderboard is kept for the run and loaded back.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,18 +14,21 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		static readonly System.Collections.Generic.Queue<ShowResult> loaded = new System.Collections.Generic.Queue<ShowResult>();
+		static readonly System.Collections.Generic.HashSet<string> unready = new System.Collections.Generic.HashSet<string>();
 		static bool showing;
 
 		// Stand-in only (not Unity API): the next ad shown ends with this result. Only tests call it.
 		public static void LoadAd(ShowResult result) { loaded.Enqueue(result); }
+		// Stand-in only (not Unity API): the placement has no ad ready until the engine is reset. Only tests call it.
+		public static void Unready(string placementId) { unready.Add(placementId); }
 
-		internal static void ResetStandIn() { loaded.Clear(); showing = false; }
+		internal static void ResetStandIn() { loaded.Clear(); unready.Clear(); showing = false; }
 
 		public static string gameId { get { return null; } }
 		public static bool isInitialized { get { return false; } }
 		public static bool isShowing { get { return showing; } }
 		public static bool IsReady() { return true; }
-		public static bool IsReady(string placementId) { return true; }
+		public static bool IsReady(string placementId) { return !unready.Contains(placementId); }
 
 		public static void Show(string placementId, ShowOptions options)
 		{
@@ -58,7 +62,7 @@ namespace UnityEngine.SocialPlatforms
 		public Texture2D image { get { return null; } }
 		public IUserProfile[] friends { get { return new IUserProfile[0]; } }
 		public bool authenticated { get; private set; }
-		public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
+		public void Authenticate(Action<bool> callback) { authenticated = !Social.refuseSignIn; Social.refuseSignIn = false; callback(authenticated); }
 		public void LoadFriends(Action<bool> callback) { callback(true); }
 	}
 }
@@ -71,6 +75,9 @@ namespace UnityEngine
 	{
 		static readonly LocalUser user = new LocalUser();
 		internal static readonly System.Collections.Generic.Dictionary<string, Score> best = new System.Collections.Generic.Dictionary<string, Score>();
+		internal static bool refuseSignIn;
+		// Stand-in only (not Unity API): the next sign-in fails, as a cancelled one. Only tests call it.
+		public static void RefuseSignIn() { refuseSignIn = true; }
 		public static ILocalUser localUser { get { return user; } }
 		public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { callback(new IUserProfile[0]); }
 		public static void LoadAchievements(Action<IAchievement[]> callback) { callback(new IAchievement[0]); }

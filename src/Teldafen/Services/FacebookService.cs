@@ -131,25 +131,26 @@ namespace Teldafen.Services
 
         public ISocialUser localUser { get { return _me; } }
 
-        public bool isLoggedIn { get { return _currentStatus == Status.LoggedIn; } }
+        public bool isLoggedIn { get { return _currentStatus == Status.LoggedIn && _me != null; } }
 
         /// <summary>
-        /// A logged-in status drops back to Initialized.
+        /// A logged-in status drops back to Initialized, and the user is forgotten.
         /// </summary>
         public void Logout()
         {
             FB.LogOut();
+            _me = null;
             if (_currentStatus == Status.LoggedIn)
                 _currentStatus = Status.Initialized;
         }
 
         /// <summary>
         /// The callback runs once with the user on success, or with null and false on failure or
-        /// cancel. An already logged-in status answers at once with the cached user.
+        /// cancel. An already logged-in status with a fetched user answers at once with that user.
         /// </summary>
         public void Login(LoginCallback callback)
         {
-            if (_currentStatus == Status.LoggedIn)
+            if (isLoggedIn)
             {
                 callback(this, _me, true);
                 return;
@@ -356,12 +357,18 @@ namespace Teldafen.Services
 
         /// <summary>
         /// A token expiring later than now counts as valid without a network call; otherwise a
-        /// refresh is attempted. A failed refresh drops status back to Initialized. This throws if
-        /// there is no current token.
+        /// refresh is attempted. A failed refresh drops status back to Initialized. Without a current
+        /// token the callback gets false.
         /// </summary>
         void ReauthorizeAccessToken(System.Action<bool> callback)
         {
             var token = AccessToken.CurrentAccessToken;
+
+            if (token == null)
+            {
+                callback(false);
+                return;
+            }
 
             if (DateTime.Compare(token.ExpirationTime.ToUniversalTime(), System.DateTime.UtcNow) > 0)
             {

@@ -6,9 +6,9 @@ using Teldafen.Services;
 namespace Teldafen.Services
 {
     /// <summary>
-    /// Routes ad calls to one current provider picked from the stack's advertisement services. Most
-    /// calls dereference currentProvider without a null check, so they throw while no provider is
-    /// present.
+    /// Routes ad calls to one current provider picked from the stack's advertisement services. Calls
+    /// other than PlayAd, CacheAd and IsAdReady dereference currentProvider without a null check, so
+    /// they throw while no provider is present.
     /// </summary>
     public class SharedAdvertisements
     {
@@ -65,13 +65,13 @@ namespace Teldafen.Services
 
         public void CacheAd(bool rewarded)
         {
-            if (!IsAdReady(rewarded))
+            if (currentProvider != null && !IsAdReady(rewarded))
                 CacheVideo();
         }
 
         public bool IsAdReady(bool rewarded)
         {
-            return currentProvider.IsAdReady(rewarded);
+            return currentProvider != null && currentProvider.IsAdReady(rewarded);
         }
 
         /// <summary>
@@ -208,16 +208,15 @@ namespace Teldafen.Services
         }
 
         /// <summary>
-        /// Throttles cache requests to one per RECACHE_TIME seconds of level time. For example, a
-        /// cache at 12 s blocks further requests until 17 s. timeSinceLevelLoad resets on level
-        /// load, so after a reload the difference is negative until the clock passes the old stamp.
+        /// Throttles cache requests to one per RECACHE_TIME seconds of game time. For example, a
+        /// cache at 12 s blocks further requests until 17 s. The clock does not reset on level load.
         /// </summary>
         private void CacheVideo()
         {
-            float curTime = UnityEngine.Time.timeSinceLevelLoad - timeSinceLastAdCached;
+            float curTime = UnityEngine.Time.time - timeSinceLastAdCached;
             if (currentProvider.WaitingOnCached() || curTime < RECACHE_TIME)
                 return;
-            timeSinceLastAdCached = Time.timeSinceLevelLoad;
+            timeSinceLastAdCached = Time.time;
 
             currentProvider.CacheAd();
         }

@@ -27,7 +27,7 @@ namespace Teldafen.Services
 
     public bool IsAdReady(bool rewarded)
     {      
-      return Advertisement.IsReady();
+      return rewarded ? Advertisement.IsReady("rewardedVideo") : Advertisement.IsReady();
     }
 
     public void PlayAd(bool rewarded)

@@ -50,6 +50,10 @@ namespace Teldafen.Services
 						callback(this, _me, loadFriendsSuccess);
 					});
 				}
+				else
+				{
+					callback(this, null, false);
+				}
 			});
 		}
 		
@@ -129,15 +133,17 @@ namespace Teldafen.Services
 			
 			Social.LoadAchievementDescriptions((descriptions) => 
 			{
-					// With no descriptions the result is only logged and the callback is not
-					// invoked.
+					// With no descriptions the result is logged and the callback gets the empty array.
 					if (descriptions.Length > 0)
 					{
 						Debug.Log ("Got " + descriptions.Length + " achievement descriptions");
 						callback(descriptions);
 					}
 					else
+					{
 						Debug.Log ("Failed to load achievement descriptions");
+						callback(descriptions);
+					}
 			});
 		}
 		
@@ -154,11 +160,11 @@ namespace Teldafen.Services
 				}
 			}
 			
-			// The indexer throws KeyNotFoundException when the id is not in the map.
+			// An id not in the map (no progress yet) gives null.
 			if (_achievementMap != null)
 			{
 				// Much faster!
-			    IAchievement achievement = _achievementMap[id];
+			    IAchievement achievement = _achievementMap.ContainsKey(id) ? _achievementMap[id] : null;
 				callback(achievement);
 			}
 			else
@@ -168,7 +174,7 @@ namespace Teldafen.Services
 				{
 				    // GetAchievements builds _achievementMap before it invokes this callback, so
 				    // the map is set here.
-				    IAchievement achievement = _achievementMap[id];
+				    IAchievement achievement = _achievementMap.ContainsKey(id) ? _achievementMap[id] : null;
 				    callback(achievement);
 				});
 			}
@@ -194,6 +200,10 @@ namespace Teldafen.Services
 			if (leaderboardMappingDatabase != null)
 			{
 				string mappedIdentifier = leaderboardMappingDatabase.GetServiceIdentifier(this, leaderboardID);
+				if (!string.IsNullOrEmpty(mappedIdentifier))
+				{
+					leaderboardID = mappedIdentifier;
+				}
 			}
 			Debug.Log("LB IDDDDDDD: "+leaderboardID);
 			Social.LoadScores(leaderboardID, callback);
@@ -204,8 +214,8 @@ namespace Teldafen.Services
 			if (leaderboardMappingDatabase != null)
 			{
 				string mappedIdentifier = leaderboardMappingDatabase.GetServiceIdentifier(this, leaderboardID);
-				// Only null leaves the id unchanged here. An empty mapped id replaces it.
-				if (mappedIdentifier != null)
+				// An empty mapped id (none set) leaves the id unchanged, as in GetLeaderboard.
+				if (!string.IsNullOrEmpty(mappedIdentifier))
 				{
 					leaderboardID = mappedIdentifier;
 				}
