@@ -123,6 +123,25 @@ public class SceneControlsTests : EngineTest
 	}
 
 	[Fact]
+	public void ACancelledHammerGoesBackAndAnItemClickThatOpensTheShopLeavesBackWorkingInTheLobby()
+	{
+		GamePlayTests.StartStage();
+		InventoryManager.instance.SetPlayerHammers(1);
+		Click("Item.Inventory/UIInventoryItem (0,1)");
+		Assert.Equal(0, InventoryManager.instance.GetPlayerHammers());
+		Click("Item.Inventory/UIInventoryItem (0,1)");
+		Assert.Equal(1, InventoryManager.instance.GetPlayerHammers());
+		Click("Item.Inventory/UIInventoryItem (0,2)");
+		Click("Dialog(PurchaseCoin)(Clone)/Close");
+		ClickTop("Option");
+		Click("Dialog(Option)(Clone)/InGame/MainMenu");
+		WaitFor(() => SceneManager.GetActiveScene().name == "Main");
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame();
+		Assert.IsType<UIDlgCommon>(Generic.topDialog);
+	}
+
+	[Fact]
 	public void TheLowQualityOptionDropsTheSlotSparklesGlow()
 	{
 		GamePlayTests.StartStage();

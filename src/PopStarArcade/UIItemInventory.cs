@@ -195,6 +195,13 @@ public class UIItemInventory : NorneFen.UI.UIItemStorage
 		}
 		Debug.Log("OLD\t CancelUseItem() : " + pendingUseItem.template.itemName);
 
+		// The hammer was taken when it was chosen; a cancelled hammer goes back.
+		if (pendingUseItem.gameItem.itemFunction == GameItemFunction.Hammer)
+		{
+			InventoryManager.instance.SetPlayerHammers(1);
+			InventoryManager.instance.UpdateInventoryLabels();
+		}
+
 		pendingUseItem.gameItem.useFX.Stop();
 		pendingUseItem.gameItem.loopFX.Stop();
 		if (pendingUseItem.gameItem.loopFX.particleSystem2)
@@ -283,10 +290,6 @@ public class UIItemInventory : NorneFen.UI.UIItemStorage
 
 	public override void OnClickItem(UIStorageItem item)
 	{
-		// Buttons are disabled here and enabled again only by ConfirmUseItem or CancelUseItem,
-		// including on the early returns below.
-		PSALogic.bEnableButton = false;
-
 		ItemInstance itemInstance = item.itemInstance as ItemInstance;
 		if (ItemManager.instance.ignoreItemInput)
 			return;
@@ -333,6 +336,9 @@ public class UIItemInventory : NorneFen.UI.UIItemStorage
 		else
 		{
 			Debug.Log("Have Item in Inventory -- Using");
+			// Buttons are disabled once the item is pending and enabled again when it is used or
+			// cancelled.
+			PSALogic.bEnableButton = false;
 			pendingUseItem = itemInstance;
 			InventoryManager.instance.HideInventoryLabels();
 			SwitchFuntion();
