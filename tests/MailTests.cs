@@ -8,7 +8,8 @@ using PopStarArcade;
 using Xunit;
 using ItemManager = PopStarArcade.ItemManager;
 
-// The mailbox badge, composing a mail, and the seven-day reward with its after-notice, against the game server stand-in.
+// The mailbox badge, composing a mail, the ranking's own row, and the seven-day reward with its after-notice, against the
+// game server stand-in.
 public class MailTests : ServerTest
 {
 	static GameObject At(string path)
@@ -81,6 +82,17 @@ public class MailTests : ServerTest
 		finally { Console.SetOut(console); }
 		Assert.Contains("{\"Message\":\"My hearts are gone\"}", inbox.ToString());
 		Assert.Null(At("Dialog(NewMail)(Clone)"));
+	}
+
+	// The ranking's own row sends nothing: its heart, mail and invite buttons stay off.
+	[Fact]
+	public void TheRankingsOwnRowKeepsItsSendButtonsOff()
+	{
+		Play("a");
+		EngineHost.Click(At("UI Root(2D)/Lobby/Ranking"));
+		EngineHost.Frame();
+		Assert.NotNull(At("Dialog(Ranking)(Clone)/Rank/Friend (0,0)/Self"));
+		Assert.All(At("Dialog(Ranking)(Clone)/Rank/Friend (0,0)").GetComponent<RankItem>().buttons, b => Assert.False(b.isEnabled));
 	}
 
 	// Three days after the first sign-in the lobby covers the first three days and ticks the fourth; choosing the reward turns

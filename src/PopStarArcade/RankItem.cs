@@ -176,7 +176,7 @@ namespace PopStarArcade
 
 			foreach (UIButton button in buttons)
 			{
-				button.isEnabled = !coolingDown;
+				button.isEnabled = !coolingDown && !friend.selfUser;
 			}
 			
 			// Resetting to zero forces PrintTimeLeft to write the label and store the real
