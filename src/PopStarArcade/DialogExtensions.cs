@@ -314,7 +314,7 @@ namespace PopStarArcade {
 			UIDlgCommon dlg = UIManager.instance.OpenDialog<UIDlgCommon>(DialogType.Common);
 			dlg.title = string.Empty;
 			dlg.showCloseButton = false;
-			dlg.text = "Message/ShareFailed";
+			dlg.text = "Message/ShareSucceeded";
 			dlg.AddLabelButton("Button/OK", true, null);
 		}
 

@@ -215,6 +215,7 @@ public class PSATutorialLogic : TutorialLogic {
         }
 
         int[] tmp;
+        gamecells.Clear();
         string name = parentName + "(" + (x - 1) + "," + y + ")";
         gamecells.Add(GameObject.Find(name));
 

@@ -69,7 +69,7 @@ namespace PopStarArcade
 						button.normalSprite = sprite.spriteName;
 				}
 
-				if (!content.itemTemplate && mailData.sender.systemUser)
+				if ((content == null || !content.itemTemplate) && mailData.sender.systemUser)
 				{
 					StartCoroutine(TextDaly(textLookButton , true));
 				}
@@ -94,14 +94,16 @@ namespace PopStarArcade
 			{
 				label.text = daysLeft;
 			}
-		content.onReceived.Add(OnReceivedContent);
+		if (content != null)
+			content.onReceived.Add(OnReceivedContent);
 	}
 
 
 	protected override void ReleaseItem()
 	{
 		base.ReleaseItem();
-		mailData.content.onReceived.Remove(OnReceivedContent);
+		if (mailData.content != null)
+			mailData.content.onReceived.Remove(OnReceivedContent);
 	}
 
 	void OnReceivedContent(MailData data)
