@@ -23,14 +23,14 @@ public class SizeToParent : MonoBehaviour
 	}
 
 
-	void onTransformParentChanged()
+	void OnTransformParentChanged()
 	{
 		Refresh();
 	}
 
 	void Refresh()
 	{
-		var parentWidget = transform.parent.GetComponentInParent<UIWidget>();
+		var parentWidget = transform.parent != null ? transform.parent.GetComponentInParent<UIWidget>() : null;
 		if (parentWidget != null)
 		{
 			var widget = GetComponent<UIWidget>();

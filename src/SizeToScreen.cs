@@ -22,7 +22,7 @@ public class SizeToScreen : MonoBehaviour
 	}
 
 
-	void onTransformParentChanged()
+	void OnTransformParentChanged()
 	{
 		Refresh();
 	}

@@ -118,14 +118,14 @@ public class UIAlignmentButton : MonoBehaviour
             {
                 if (arrangement == Arrangement.Horizontal)
                 {
-                    // Adds b.center so a widget whose pivot is not at its middle still fills its
-                    // slot.
-                    pos.x = offset + b.size.x * 0.5f + b.center.x;
+                    // Subtracts b.center so a widget whose pivot is not at its middle still sits in
+                    // its slot.
+                    pos.x = offset + b.size.x * 0.5f - b.center.x;
                     offset += b.size.x + margin;
                 }
                 else
                 {
-                    pos.y = offset + b.size.y * 0.5f + b.center.y;
+                    pos.y = offset + b.size.y * 0.5f - b.center.y;
                     offset += b.size.y + margin;
                 }
             }

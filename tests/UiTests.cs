@@ -70,7 +70,7 @@ public class UiTests : EngineTest
 	}
 
 	[Fact]
-	public void LoadTextureFetchesAUrlOnceForSeveralTextures()
+	public void LoadTextureFetchesAUrlOnceAndSharesItsTextureWithEveryWidgetAndCallback()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -99,20 +99,82 @@ public class UiTests : EngineTest
 		LoadScene("Title");
 		UITexture a = new GameObject("A").AddComponent<UITexture>();
 		UITexture b = new GameObject("B").AddComponent<UITexture>();
+		UITexture d = new GameObject("D").AddComponent<UITexture>();
 		UIManager.instance.LoadTexture(url, a, null);
-		UIManager.instance.LoadTexture(url, b, null);
+		UIManager.instance.LoadTexture(url, a, null);
+		Assert.Equal(1, a.transform.childCount);
+		UIManager.instance.LoadTexture(url, b, delegate(Texture t) { UIManager.instance.LoadTexture(url, d, null); });
 		for(int i = 0; i < 500 && !a.mainTexture; i++)
 		{
 			EngineHost.Frame();
 			Thread.Sleep(10);
 		}
 		Assert.Equal(1, a.mainTexture.width);
-		Assert.Equal(1, b.mainTexture.width);
+		Assert.Same(a.mainTexture, b.mainTexture);
+		Assert.Same(a.mainTexture, d.mainTexture);
 
 		UITexture c = new GameObject("C").AddComponent<UITexture>();
 		UIManager.instance.LoadTexture(url, c, null);
-		Assert.Equal(1, c.mainTexture.width);
+		Assert.Same(a.mainTexture, c.mainTexture);
 		Assert.Equal(1, hits);
+	}
+
+	[Fact]
+	public void APushButtonTakesItsColourAtOnceAndACachedPopupPlaysEachTimeItIsTaken()
+	{
+		LoadScene("Title");
+		GameObject push = new GameObject("Push");
+		UISprite sprite = push.AddComponent<UISprite>();
+		UIPushButton button = push.AddComponent<UIPushButton>();
+		EngineHost.Frame();
+		EngineHost.Click(push);
+		Assert.Equal(button.pushColor, sprite.color);
+
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		GameObject prefab = new GameObject("Popup");
+		prefab.transform.parent = prefabs.transform;
+		prefab.AddComponent<UILabel>();
+		prefab.AddComponent<UIPopupEffect>();
+		GameObject popup = ObjectCacheManager.instance.Instantiate(prefab);
+		EngineHost.Wait(1.5f);
+		Assert.False(popup.activeSelf);
+		Assert.Same(popup, ObjectCacheManager.instance.Instantiate(prefab));
+		EngineHost.Wait(0.5f);
+		Assert.True(popup.activeSelf);
+	}
+
+	[Fact]
+	public void AlignedButtonsSitInTheirSlotsAndAMarkerOfAnObjectBehindTheCameraStaysOnScreen()
+	{
+		GameObject row = new GameObject("Row");
+		UIAlignmentButton alignment = row.AddComponent<UIAlignmentButton>();
+		alignment.useFixedSize = false;
+		Transform[] sprites = new Transform[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject button = new GameObject("Button" + i);
+			button.transform.parent = row.transform;
+			UISprite sprite = new GameObject("Sprite").AddComponent<UISprite>();
+			sprite.transform.parent = button.transform;
+			sprite.transform.localPosition = new Vector3(20f, 0f, 0f);
+			sprite.width = 100;
+			sprite.height = 50;
+			sprites[i] = sprite.transform;
+		}
+		EngineHost.Frame();
+		Assert.Equal(-55f, sprites[0].position.x);
+		Assert.Equal(55f, sprites[1].position.x);
+
+		UIProjector projector = new GameObject("Projector").AddComponent<UIProjector>();
+		projector.mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+		projector.projectionCamera = new GameObject("UI Camera").AddComponent<Camera>();
+		projector.showInScreen = true;
+		projector.mainObject = new GameObject("Target").transform;
+		projector.mainObject.position = new Vector3(20f, 0f, -5f);
+		projector.projectObject = new GameObject("Marker").transform;
+		EngineHost.Frame();
+		Assert.InRange(projector.projectionCamera.WorldToViewportPoint(projector.projectObject.position).x, 0f, 1f);
 	}
 
 	// Title, the lobby's start button, then stage 1 until it is played.

@@ -260,15 +260,12 @@ namespace NorneFen.UI
 			{
 				if(texture)
 				{
-					UITexture find = urlTexture.textures.Find(delegate(UITexture x){ return x == texture; });
-					// A widget that is already queued gets no second spinner: setting it to null
-					// here suppresses one.
+					mTextureDict.Add(texture, url);
+					urlTexture.textures.Add(texture);
+					UITexture find = urlTexture.loadingTextures.Find(delegate(UITexture x){ return x != null && x.transform.parent == texture.transform; });
+					// A widget that already shows this URL's spinner gets no second one: setting it to
+					// null here suppresses one.
 					if(find != null) texture = null;
-					else
-					{
-						mTextureDict.Add(texture, url);
-						urlTexture.textures.Add(texture);
-					}
 				}
 				if(onLoaded != null)
 				{
@@ -311,6 +308,10 @@ namespace NorneFen.UI
 			{
 				yield return www;
 				urlTexture.texture = www.texture;
+				// Marked loaded even when the download failed, so the entry is not fetched again until
+				// it expires; marked before the callbacks, so one that asks for the URL again is served
+				// at once.
+				urlTexture.loaded = true;
 				foreach(UITexture texture in urlTexture.textures)
 				{
 					if(!texture) continue;
@@ -318,7 +319,7 @@ namespace NorneFen.UI
 					// Clearing the material makes NGUI draw mainTexture rather than a previously
 					// assigned material.
 					texture.material = null;
-					texture.mainTexture = www.texture;
+					texture.mainTexture = urlTexture.texture;
 				}
 				foreach(UITexture texture in urlTexture.loadingTextures)
 				{
@@ -339,9 +340,6 @@ namespace NorneFen.UI
 				urlTexture.onLoaded.Clear();
 			}
 
-			// Marked loaded even when the download failed, so the entry is not fetched again until
-			// it expires.
-			urlTexture.loaded = true;
 			urlTexture.loading = false;
 		}
 

@@ -38,6 +38,8 @@ namespace NorneFen.UI
 		
 		protected override void Update()
 		{
+			// A popup taken out of the object cache again plays anew, as Start ran on its first use only.
+			if(mRemain <= 0f) Start();
 			mRemain = Mathf.Max(0f, mRemain - Time.deltaTime);
 
 			// The ratio runs from 1 down to 0, so the curve value goes from startColor to

@@ -40,6 +40,14 @@ namespace NorneFen.UI
 
 			if(showInScreen)
 			{
+				// For points behind the camera, the viewport coordinates come out mirrored about
+				// the centre, so they are flipped back before the clamp.
+				if(pos.z < 0f)
+				{
+					pos.x = 1f - pos.x;
+					pos.y = 1f - pos.y;
+				}
+
 				bool outScreen = false;
 				// screenOffset is a viewport-space margin; with x = 0.05 the point is clamped into
 				// 0.05–0.95.
@@ -63,14 +71,6 @@ namespace NorneFen.UI
 				{
 					outScreen = true;
 					pos.y = 1f - screenOffset.y;
-				}
-
-				// For points behind the camera, the viewport coordinates come out mirrored, so
-				// they are flipped back.
-				if(pos.z < 0f)
-				{
-					pos.x = -pos.x;
-					pos.y = -pos.y;
 				}
 
 				if(widgets != null)

@@ -63,9 +63,13 @@ namespace NorneFen.UI
 			{
 				Color c = shouldBeEnabled ? (isPushed ? pushColor : defaultColor) : disabledColor;
 				TweenColor tc = TweenColor.Begin(tweenTarget, 0.15f, c);
-				// Disabling the tween right after Begin leaves the widget at the target colour
-				// instantly.
-				if (immediate) tc.enabled = false;
+				// Setting the target colour and disabling the tween right after Begin leaves the
+				// widget at it instantly.
+				if (immediate)
+				{
+					tc.value = c;
+					tc.enabled = false;
+				}
 			}
 		}
 	}
