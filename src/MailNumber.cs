@@ -88,7 +88,7 @@ public class MailNumber : MonoBehaviour
 			SingleClass.GetInstance().isFreshNum = false;  // to reset value; 
 		}
 		
-		result = int.TryParse(mailNumLabel.text,out receivedNum);
+		result = mailNumLabel != null && int.TryParse(mailNumLabel.text,out receivedNum);
 		
 		if(result)
 		{

@@ -122,12 +122,12 @@ namespace NorneFen.UI
 					return plus + val.ToString(format);
 				}
 
-			// Only 1, 2 and 3 get special suffixes, so 21 shows as "21th".
+			// The last digit picks the suffix, save 11, 12 and 13: 21 shows as "21st", 12 as "12th".
 			case DisplayType.Ordinal:
 				{
-					if (val == 1) { return "1st"; }
-					if (val == 2) { return "2nd"; }
-					if (val == 3) { return "3rd"; }
+					if (val % 10 == 1 && val % 100 != 11) { return val.ToString(format) + "st"; }
+					if (val % 10 == 2 && val % 100 != 12) { return val.ToString(format) + "nd"; }
+					if (val % 10 == 3 && val % 100 != 13) { return val.ToString(format) + "rd"; }
 					return val.ToString(format) + "th";
 				}
 

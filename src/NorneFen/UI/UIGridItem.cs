@@ -475,8 +475,8 @@ public class UIGridItem : DataContainer
 			float minValue = Mathf.Min(0, offset);
 			float maxValue = Mathf.Max(0, offset);
 
-			mDraggingBuffer.x = mDraggingBuffer.x > 0 ? maxValue : minValue;
 			mDraggingOffset.x = -(mDraggingBuffer.x > 0 ? minValue : maxValue);
+			mDraggingBuffer.x = mDraggingBuffer.x > 0 ? maxValue : minValue;
 		}
 
 		if(mDraggingBuffer.y * mDraggingOffset.y < 0)
@@ -490,8 +490,8 @@ public class UIGridItem : DataContainer
 			float minValue = Mathf.Min(0, offset);
 			float maxValue = Mathf.Max(0, offset);
 
-			mDraggingBuffer.y = mDraggingBuffer.y > 0 ? maxValue : minValue;
 			mDraggingOffset.y = -(mDraggingBuffer.y > 0 ? minValue : maxValue);
+			mDraggingBuffer.y = mDraggingBuffer.y > 0 ? maxValue : minValue;
 		}
 	}
 
