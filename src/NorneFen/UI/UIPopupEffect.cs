@@ -38,7 +38,8 @@ namespace NorneFen.UI
 		
 		protected override void Update()
 		{
-			// A popup taken out of the object cache again plays anew, as Start ran on its first use only.
+			// A popup taken out of the object cache again plays anew, as Start ran on its first use
+			// only.
 			if(mRemain <= 0f) Start();
 			mRemain = Mathf.Max(0f, mRemain - Time.deltaTime);
 
