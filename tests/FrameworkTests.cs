@@ -48,4 +48,18 @@ public class FrameworkTests : EngineTest
 		Assert.Equal(Step.Third, logic.status);
 	}
 
+	[Fact]
+	public void AnAbsoluteRotatorKeepsItsWorldRotationWhileItsParentTurns()
+	{
+		var parent = new GameObject("Parent");
+		var child = new GameObject("Child");
+		child.transform.parent = parent.transform;
+		child.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
+		child.AddComponent<NorneFen.Util.AbsoluteRotator>();
+		EngineHost.RunFrames(1);
+		parent.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		EngineHost.RunFrames(1);
+		Vector3 forward = child.transform.rotation * new Vector3(0f, 0f, 1f), expected = Quaternion.Euler(30f, 0f, 0f) * new Vector3(0f, 0f, 1f);
+		Assert.True((forward - expected).magnitude < 1e-4f, forward.ToString());
+	}
 }
