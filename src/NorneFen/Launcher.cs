@@ -12,7 +12,7 @@ namespace NorneFen
 		public bool destroyAfterLaunch = true;
 
 		#region virtual methods
-		protected virtual void OnLuanched(GameObject launched)
+		protected virtual void OnLaunched(GameObject launched)
 		{
 		}
 		#endregion
@@ -28,7 +28,7 @@ namespace NorneFen
 			{
 				var launched = ManagerBase<ObjectCacheManager>.instance.Instantiate(objectToLaunch, transform.parent, true);
 				NGUITools.SetLayer(launched, gameObject.layer);
-				OnLuanched(launched);
+				OnLaunched(launched);
 			}
 
 			if (destroyAfterLaunch == true)

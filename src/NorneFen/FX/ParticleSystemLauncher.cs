@@ -8,7 +8,7 @@ namespace NorneFen.FX
 
         public UIPanel panel;
 
-        protected override void OnLuanched(GameObject launched)
+        protected override void OnLaunched(GameObject launched)
         {
             if (particleScaler)
             {
