@@ -36,7 +36,7 @@ namespace NorneFen.Util
 		/// <summary>
 		/// Time in milliseconds.
 		/// </summary>
-		public static float reportThreashold = 2000f;
+		public static float reportThreshold = 2000f;
 		
 		protected static List<Timer> mTimers = new List<Timer> ();
 		protected static List<Item> mItems = new List<Item> ();
