@@ -38,11 +38,11 @@ namespace NorneFen
 			// send below always runs regardless.
 			if (ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance && ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfUser != null)
 			{
-				DataStorageValue interpreteData;
-				interpreteData = new DataStorageValue();
-				if (DataStorageValue.TryParseValue(value, ref interpreteData))
+				DataStorageValue interpretedData;
+				interpretedData = new DataStorageValue();
+				if (DataStorageValue.TryParseValue(value, ref interpretedData))
 				{
-					ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfUser[key] = interpreteData;
+					ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfUser[key] = interpretedData;
 				}
 			}
 			SendString(key, value, accessLevel);
