@@ -45,7 +45,7 @@ namespace NorneFen
 
 			if (dataContainer != null)
 			{
-				dataContainer.RegisterObserver(dataName, (IDataObserver)this);
+				dataContainer.RegisterObserver(dataName, this);
 			}
 		}
 

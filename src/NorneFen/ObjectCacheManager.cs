@@ -30,7 +30,7 @@ namespace NorneFen
 			}
 			if (!clone)
 			{
-				clone = (GameObject)Object.Instantiate(originalObject);
+				clone = Object.Instantiate(originalObject);
 				mOriginals[clone] = originalObject;
 			}
 

@@ -20,7 +20,7 @@ namespace NorneFen.Util
 			// itself.
 			if (!rotator)
 			{
-				if (!(bool)mTransform.parent)
+				if (!mTransform.parent)
 				{
 					enabled = false;
 					return;
