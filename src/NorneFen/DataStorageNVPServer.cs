@@ -57,8 +57,7 @@ namespace NorneFen
 			{
 				foreach (var pair in data)
 				{
-					var rawData = pair.Value.rawData;
-					OnResponse(pair.Key, rawData);
+					OnResponse(pair.Key, pair.Value.rawData);
 				}
 			}
 			else

@@ -51,8 +51,7 @@ namespace NorneFen
         public override string LoadString(string key)
         {
             key = MakeKey(key);
-            var value = PlayerPrefs.GetString(key);
-            return value;
+            return PlayerPrefs.GetString(key);
 
         }
     }
