@@ -49,10 +49,10 @@ namespace NorneFen {
 		/// </summary>
 		internal void ReportCrash()
 		{
-			int maxpost = 0;
+			int postCount = 0;
 			foreach (CrashReport report in CrashReport.reports)
 			{
-				if(++maxpost > 3)
+				if(++postCount > 3)
 				{
 					break;
 				}

@@ -50,19 +50,19 @@ namespace NorneFen
                 return;
             }
 
-            Vector3 p = new Vector3(
+            Vector3 position = new Vector3(
                 Random.Range(moveRangeX.x, moveRangeX.y),
                 Random.Range(moveRangeY.x, moveRangeY.y),
                 Random.Range(moveRangeZ.x, moveRangeZ.y)
                 );
 
-            mTransform.localPosition = p;
+            mTransform.localPosition = position;
 
-            Vector3 s = new Vector3(1, 1, 1);
+            Vector3 scale = new Vector3(1, 1, 1);
             // Scaling is uniform, with one random factor applied to all three axes, e.g. 2.5 gives
             // (2.5,2.5,2.5).
-            s *= Random.Range(scaleRange.x, scaleRange.y);
-            mTransform.localScale = s;
+            scale *= Random.Range(scaleRange.x, scaleRange.y);
+            mTransform.localScale = scale;
         }
     }
 

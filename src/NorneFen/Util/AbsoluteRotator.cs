@@ -38,10 +38,10 @@ namespace NorneFen.Util
 				return;
 			}
 
-			var newPR = mTransform.parent.rotation;
+			var newParentRotation = mTransform.parent.rotation;
 			// Undoes this frame's parent rotation change so the world rotation stays fixed.
-			mTransform.rotation = mParentRotation * Quaternion.Inverse (newPR) * mTransform.rotation;
-			mParentRotation = newPR;
+			mTransform.rotation = mParentRotation * Quaternion.Inverse (newParentRotation) * mTransform.rotation;
+			mParentRotation = newParentRotation;
 		}
 
 		Transform mTransform;
