@@ -35,14 +35,14 @@ namespace NorneFen.UI
 			{
 				// Reset before the coroutine starts so a single request opens a single notice.
 				SingleClass.GetInstance().openAfterDialog = false;   // reset value
-				StartCoroutine(DalyOpenAFDlg());
+				StartCoroutine(DelayOpenAFDlg());
 			}
 		}
 		/// <summary>
-		/// Dalies the open AF dlg.
+		/// Delays the open AF dlg.
 		/// </summary>
 		/// <returns>The open AF dlg.</returns>
-		IEnumerator DalyOpenAFDlg()
+		IEnumerator DelayOpenAFDlg()
 		{
 			// Waits 0.15 seconds before requesting the notice.
 			yield return new WaitForSeconds (0.15f);
