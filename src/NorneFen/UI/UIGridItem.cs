@@ -112,8 +112,8 @@ public class UIGridItem : DataContainer
 	[DataObservable]
 	public int index { get { return mItemData==null ? 0 : mItemData.index; } }
 
-	private bool mInitailized = false;
-	public bool initialized { get { return mInitailized; } }
+	private bool mInitialized = false;
+	public bool initialized { get { return mInitialized; } }
 
 	//--------------------------------------------------------------------------
 
@@ -192,7 +192,7 @@ public class UIGridItem : DataContainer
 
 		InitItem();
 		UpdateItem();
-		mInitailized = true;
+		mInitialized = true;
 	}
 
 	public void _ReleaseItem()
@@ -201,7 +201,7 @@ public class UIGridItem : DataContainer
 		ClearChildren();
 
 		mItemData.gridItem = null;
-		mInitailized = false;
+		mInitialized = false;
 	}
 
 	public void ClearChildren()
