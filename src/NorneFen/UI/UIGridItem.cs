@@ -599,10 +599,10 @@ public class UIGridItem : DataContainer
 
 	public virtual void OnReplaced(int row, int col)
 	{
-		// By now row and column already hold the new cell, so oldPos is where the tile should rest
+		// By now row and column already hold the new cell, so newPos is where the tile should rest
 		// from now on.
-		Vector3 oldPos = mGrid.GetOriginPosition(this.row, column);
-		if(mover) oldPos.z += dragZ;
+		Vector3 newPos = mGrid.GetOriginPosition(this.row, column);
+		if(mover) newPos.z += dragZ;
 
 		if(isDragging)
 		{
@@ -612,8 +612,8 @@ public class UIGridItem : DataContainer
 			}
 
 			// The offset is rebased onto the new origin so the tile stays under the finger.
-			mDraggingOffset.x -= oldPos.x - mOriginPosition.x;
-			mDraggingOffset.y -= oldPos.y - mOriginPosition.y;
+			mDraggingOffset.x -= newPos.x - mOriginPosition.x;
+			mDraggingOffset.y -= newPos.y - mOriginPosition.y;
 
 			// With snap on, the moved axis jumps to the new cell and the leftover distance goes
 			// into the buffer that CalcDragBuffer drains.
@@ -632,7 +632,7 @@ public class UIGridItem : DataContainer
 			}
 		}
 
-		mOriginPosition = oldPos;
+		mOriginPosition = newPos;
 	}
 	//--------------------------------------------------------------------------
 	// update
