@@ -460,7 +460,7 @@ public class StageLogic : LogicStatusBase<StageLogicStatus> {
         
         var dialog = UIManager.instance.OpenDialog<UIDlgUseItem>(DialogType.UseItem);
         // resurrect selects which item the dialog offers and is also kept in isGameResult.
-        dialog.itemInstance2 = resurrect ? ItemManager.instance.resurrectItem.itemInstance : ItemManager.instance.retryItem.itemInstance;
+        dialog.itemInstance = resurrect ? ItemManager.instance.resurrectItem.itemInstance : ItemManager.instance.retryItem.itemInstance;
         dialog.text = "Dialog/Retry/Content";
         dialog.onCancelItem.Add(OnCancelRetryItem);
         dialog.onUseItem = OnUseRetryItem;
@@ -494,7 +494,7 @@ public class StageLogic : LogicStatusBase<StageLogicStatus> {
     /// </summary>
     public UIDialogBase OpenSaveDialog() {
         var dialog = UIManager.instance.OpenDialog<UIDlgUseItem>(DialogType.UseItem);
-        dialog.itemInstance2 = ItemManager.instance.saveItem.itemInstance;
+        dialog.itemInstance = ItemManager.instance.saveItem.itemInstance;
         dialog.text = "Dialog/Save/Content";
         dialog.onCancelItem.Add(OnCancelSaveItem);
         dialog.onUseItem = OnUseSaveItem;

@@ -17,7 +17,7 @@ namespace NorneFen.UI
 
 		protected ItemInstance mItemInstance;
 
-		public ItemInstance itemInstance2
+		public ItemInstance itemInstance
 		{
 			set
 			{
