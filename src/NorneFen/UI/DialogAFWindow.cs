@@ -61,7 +61,7 @@ namespace NorneFen.UI
 			else
 				uiroot = UnityEngine.Object.FindObjectOfType(typeof(UIRoot)) as UIRoot;
 			
-			GameObject obj = Instantiate(prefab) as GameObject;
+			GameObject obj = Instantiate(prefab);
 			// Attached under the UI root, and the prefab's local transform is then copied over.
 			obj.transform.parent = uiroot.transform;
 			obj.transform.localPosition = prefab.transform.localPosition;
