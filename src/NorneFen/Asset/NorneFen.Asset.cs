@@ -1,4 +1,4 @@
-// Named by the usings of NorneFen/Notice/NorneFen.Notice_NoticeAfterData.cs; none of the code's types lives in it.
+// Named by the usings of NorneFen/Notice/NoticeAfterData.cs; none of the code's types lives in it.
 namespace NorneFen.Asset
 {
 }
