@@ -126,14 +126,14 @@ namespace NorneFen.Network
         /// </summary>
         protected Dictionary<string, object> PreparePacket(int packetType, int packetId)
         {
-            var packetDictinary = new Dictionary<string, object>();
-            packetDictinary["Type"] = packetType;
-            packetDictinary["PacketId"] = packetId;
-            packetDictinary["SNS"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.snsType;
-            packetDictinary["GameName"] = mGameName;
-            packetDictinary["UserId"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfId;
-            packetDictinary["SessionId"] = mSessionId;
-            return packetDictinary;
+            var packetDictionary = new Dictionary<string, object>();
+            packetDictionary["Type"] = packetType;
+            packetDictionary["PacketId"] = packetId;
+            packetDictionary["SNS"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.snsType;
+            packetDictionary["GameName"] = mGameName;
+            packetDictionary["UserId"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfId;
+            packetDictionary["SessionId"] = mSessionId;
+            return packetDictionary;
         }
 
         /// <summary>

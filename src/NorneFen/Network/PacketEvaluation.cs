@@ -52,17 +52,17 @@ namespace NorneFen.Network
         /// <summary>
         /// Sends without a response callback.
         /// </summary>
-        public void RequestEvaluation(string name, int evalType, float evalVale)
+        public void RequestEvaluation(string name, int evalType, float evalValue)
         {
-            this.RequestEvaluation(name, evalType, evalVale, (Action<EvaluationRequest, EvaluationResponse>)null);
+            this.RequestEvaluation(name, evalType, evalValue, (Action<EvaluationRequest, EvaluationResponse>)null);
         }
 
-        public void RequestEvaluation(string name, int evalType, float evalVale, Action<EvaluationRequest, EvaluationResponse> onResponse)
+        public void RequestEvaluation(string name, int evalType, float evalValue, Action<EvaluationRequest, EvaluationResponse> onResponse)
         {
             var packet = base.NewRequest(onResponse);
             packet.packetData.Name = name;
             packet.packetData.EvalType = evalType;
-            packet.packetData.EvalValue = evalVale;
+            packet.packetData.EvalValue = evalValue;
             base.network.SendRequest(packet);
         }
     }
