@@ -40,6 +40,6 @@ namespace NorneFen.Mail
 		/// </summary>
 		public abstract bool ReceiveContent();
 		public abstract void SendContent();
-		public abstract string nameAccpet { get; }
+		public abstract string nameAccept { get; }
 	}
 }

@@ -68,7 +68,7 @@ namespace NorneFen.Mail
 			}
 		}
 
-		public override string nameAccpet { get { return mNameMail; } }
+		public override string nameAccept { get { return mNameMail; } }
 
 		public string nameMail
 		{
