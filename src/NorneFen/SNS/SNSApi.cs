@@ -99,7 +99,7 @@ namespace NorneFen.SNS
 		/// <summary>
 		/// Only warns if not overridden, unlike the calls that throw.
 		/// </summary>
-		public virtual void InitUserInfo (string usreInfo)
+		public virtual void InitUserInfo (string userInfo)
 		{
 			Logger.LogWarning ("SNSApi.InitUserInfo() exception : no implementation !!!");
 		}
