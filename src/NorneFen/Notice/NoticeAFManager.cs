@@ -14,7 +14,7 @@ namespace NorneFen.Notice
 		public string noticeId;
 		public UIDlgNoticeAFContent dialog;
 
-		public void ReqeuestNoticeAF()
+		public void RequestNoticeAF()
 		{
 			PHNoticeAFContent.instance.RequestNoticeAFContent(noticeId, OnNoticeAFContent);
 		}

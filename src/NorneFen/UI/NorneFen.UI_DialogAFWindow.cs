@@ -25,7 +25,7 @@ namespace NorneFen.UI
 			
 			if(rewardDlg != 0)
 			{
-				ManagerBase<NoticeAFManager>.instance.ReqeuestNoticeAF();
+				ManagerBase<NoticeAFManager>.instance.RequestNoticeAF();
 			}
 		}
 
@@ -46,7 +46,7 @@ namespace NorneFen.UI
 		{
 			// Waits 0.15 seconds before requesting the notice.
 			yield return new WaitForSeconds (0.15f);
-			ManagerBase<NoticeAFManager>.instance.ReqeuestNoticeAF();
+			ManagerBase<NoticeAFManager>.instance.RequestNoticeAF();
 		}
 
 		/// <summary>
