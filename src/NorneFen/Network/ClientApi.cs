@@ -88,10 +88,10 @@ namespace NorneFen.Network
                 {
                     if (!this.mSendQueue[i].isProcessing)
                     {
-                        bool flag;
-                        if (!this.CheckPacket(this.mSendQueue[i], out flag))
+                        bool drop;
+                        if (!this.CheckPacket(this.mSendQueue[i], out drop))
                         {
-                            if (flag)
+                            if (drop)
                             {
                                 // The i-- keeps the index in step after RemoveAt, so the next
                                 // packet is not skipped.
@@ -368,21 +368,21 @@ namespace NorneFen.Network
         /// </summary>
         private bool OnReceive(Packet packet, Dictionary<string, object> data)
         {
-            bool flag = false;
-            int key = 0;
+            bool accepted = false;
+            int packetId = 0;
             int packetType = 0;
             string result = string.Empty;
             PacketUnit unit = null;
             try
             {
-                if ((!MiniJSON.Util.ParseInt(data, "PacketId", ref key) || !MiniJSON.Util.ParseInt(data, "Type", ref packetType)) || !MiniJSON.Util.ParseString(data, "Result", ref result))
+                if ((!MiniJSON.Util.ParseInt(data, "PacketId", ref packetId) || !MiniJSON.Util.ParseInt(data, "Type", ref packetType)) || !MiniJSON.Util.ParseString(data, "Result", ref result))
                 {
                     _Debug.LogError("ClientNVP.OnReceive() error : can't parse packet '" + Json.Serialize(data) + "' !!!");
                     return false;
                 }
-                if (!packet.packetUnitDict.TryGetValue(key, out unit))
+                if (!packet.packetUnitDict.TryGetValue(packetId, out unit))
                 {
-                    _Debug.LogError("ClientNVP.OnReceive() error : can't find PacketUnit '" + Json.Serialize(data) + "' ," + key.ToString() + " !!!");
+                    _Debug.LogError("ClientNVP.OnReceive() error : can't find PacketUnit '" + Json.Serialize(data) + "' ," + packetId.ToString() + " !!!");
                     return false;
                 }
                 _ResponsePacketBase response = NewResponsePacket(packetType, unit.request);
@@ -399,17 +399,17 @@ namespace NorneFen.Network
                     response.errorCode = ErrorCode.SERVER;
                     response.errorString = (result == null) ? "<null>" : result;
                 }
-                flag = this.OnReceive(response);
+                accepted = this.OnReceive(response);
             }
             catch (Exception exception)
             {
                 _Debug.LogException(exception);
             }
-            if (flag && (unit != null))
+            if (accepted && (unit != null))
             {
                 this.RemovePacketUnit(unit);
             }
-            return flag;
+            return accepted;
         }
 
         public override string clientType

@@ -65,16 +65,16 @@ namespace NorneFen.Network
                     this.EnterStatus(ClientStatus.None);
                 }
                 this.mSelectedApi = -1;
-                for (int num2 = 0; num2 < this.apis.Length; num2++)
+                for (int i = 0; i < this.apis.Length; i++)
                 {
-                    if (this.apis[num2].clientType == value)
+                    if (this.apis[i].clientType == value)
                     {
-                        this.mSelectedApi = num2;
-                        this.apis[num2].enabled = true;
+                        this.mSelectedApi = i;
+                        this.apis[i].enabled = true;
                     }
                     else
                     {
-                        this.apis[num2].enabled = false;
+                        this.apis[i].enabled = false;
                     }
                 }
                 UpdateData();
@@ -277,8 +277,8 @@ namespace NorneFen.Network
         // packet
         public _RequestPacketBase GetRequest(int packetId)
         {
-            _RequestPacketBase base2;
-            return this.mRequestPackets.TryGetValue(packetId, out base2) ? base2 : null;
+            _RequestPacketBase request;
+            return this.mRequestPackets.TryGetValue(packetId, out request) ? request : null;
         }
 
         /// <summary>
@@ -287,18 +287,18 @@ namespace NorneFen.Network
         /// </summary>
         public _ResponsePacketBase NewResponsePacket(int responsePacketType, _RequestPacketBase request)
         {
-            PacketHandlerBase base2;
-            if (!this.mPacketHandlers.TryGetValue(responsePacketType, out base2))
+            PacketHandlerBase handler;
+            if (!this.mPacketHandlers.TryGetValue(responsePacketType, out handler))
             {
                 return null;
             }
-            _ResponsePacketBase base3 = base2.NewResponse();
+            _ResponsePacketBase response = handler.NewResponse();
             if (request != null)
             {
-                base3.request = request;
-                request.responses.Add(base3);
+                response.request = request;
+                request.responses.Add(response);
             }
-            return base3;
+            return response;
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace NorneFen.Network
         /// </summary>
         public bool OnReceive(_ResponsePacketBase response)
         {
-            bool flag = false;
+            bool accepted = false;
             try
             {
                 this.mErrorCode = response.errorCode;
@@ -315,11 +315,11 @@ namespace NorneFen.Network
                 if (response.errorCode != ErrorCode.OK)
                 {
                     response.InvokeDelegates();
-                    return flag;
+                    return accepted;
                 }
-                flag = response.handler.ReceiveResponse(response);
+                accepted = response.handler.ReceiveResponse(response);
                 response.InvokeDelegates();
-                if (flag && (response.errorCode == ErrorCode.OK))
+                if (accepted && (response.errorCode == ErrorCode.OK))
                 {
                     this.RemoveRequest(response.packetId);
                 }
@@ -327,9 +327,9 @@ namespace NorneFen.Network
             catch (Exception exception)
             {
                 Logger.LogException(exception);
-                flag = false;
+                accepted = false;
             }
-            return flag;
+            return accepted;
         }
 
         /// <summary>
@@ -379,12 +379,12 @@ namespace NorneFen.Network
                 {
                     this.api.SendRequest(packet);
                 }
-                catch (Exception exception2)
+                catch (Exception exception)
                 {
                     Logger.LogError("NetworkManager.SendRequest() exception : packet type '" + packet.packetId.ToString() + "' !!!");
-                    Logger.LogException(exception2);
+                    Logger.LogException(exception);
                     this.RemoveRequest(packet.packetId);
-                    packet.InvokeDelegates(ErrorCode.NOAPI, exception2.Message);
+                    packet.InvokeDelegates(ErrorCode.NOAPI, exception.Message);
                 }
             }
         }

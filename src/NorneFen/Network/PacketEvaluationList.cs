@@ -55,9 +55,9 @@ namespace NorneFen.Network
             {
                 // Each entry replaces any cached entry with the same Name, so the cache holds only
                 // the latest value per Name.
-                foreach (EvaluationDataResponse response2 in response.packetData.Datas)
+                foreach (EvaluationDataResponse data in response.packetData.Datas)
                 {
-                    PHEvaluationData.instance.SetEvaluationData(response2);
+                    PHEvaluationData.instance.SetEvaluationData(data);
                 }
             }
             return true;
