@@ -516,7 +516,7 @@ namespace NorneFen.Network
 
         private IEnumerator ProcessResponse(_RequestPacketBase request)
         {
-            yield return new WaitForSeconds(UnityEngine.Random.Range((float)0.1f, (float)1f));
+            yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 1f));
             // Without a handler, the response type is taken as the request type plus one.
             _ResponsePacketBase response = NewResponsePacket(request.handler != null ? request.handler.responsePacketType : request.packetType + 1, request);
             OnReceive(response);
@@ -553,7 +553,7 @@ namespace NorneFen.Network
 
         private IEnumerator ProcessResponse(_RequestPacketBase request)
         {
-            yield return new WaitForSeconds(UnityEngine.Random.Range((float)0.1f, (float)1f));
+            yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 1f));
             _ResponsePacketBase response = NewResponsePacket(request.handler != null ? request.handler.responsePacketType : request.packetType + 1, request);
             OnReceive(response);
         }

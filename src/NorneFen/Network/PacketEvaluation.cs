@@ -54,7 +54,7 @@ namespace NorneFen.Network
         /// </summary>
         public void RequestEvaluation(string name, int evalType, float evalValue)
         {
-            this.RequestEvaluation(name, evalType, evalValue, (Action<EvaluationRequest, EvaluationResponse>)null);
+            this.RequestEvaluation(name, evalType, evalValue, null);
         }
 
         public void RequestEvaluation(string name, int evalType, float evalValue, Action<EvaluationRequest, EvaluationResponse> onResponse)

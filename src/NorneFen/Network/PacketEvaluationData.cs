@@ -63,7 +63,7 @@ namespace NorneFen.Network
 
         public void RequestEvaluationData(string name, int evalType)
         {
-            this.RequestEvaluationData(name, evalType, (Action<EvaluationDataRequest, EvaluationDataResponse>)null);
+            this.RequestEvaluationData(name, evalType, null);
         }
 
         public void RequestEvaluationData(string name, int evalType, Action<EvaluationDataRequest, EvaluationDataResponse> onResponse)

@@ -65,7 +65,7 @@ namespace NorneFen.Network
 
         public void RequestEvaluationList(int evalType, int order, int start, int count)
         {
-            this.RequestEvaluationList(evalType, order, start, count, (Action<EvaluationListRequest, EvaluationListResponse>)null);
+            this.RequestEvaluationList(evalType, order, start, count, null);
         }
 
         /// <summary>

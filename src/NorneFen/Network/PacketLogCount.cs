@@ -1,7 +1,5 @@
 namespace NorneFen.Network
 {
-    using System;
-
     /// <summary>
     /// Counts a use of something on the server, e.g. a completed letter with the coins owned.
     /// </summary>
@@ -46,7 +44,7 @@ namespace NorneFen.Network
 
         public void RequestLogCount(string name, string category, string desc, int count, int total)
         {
-            var packet = base.NewRequest((Action<LogCountRequest, LogCountResponse>)null);
+            var packet = base.NewRequest(null);
             packet.packetData.Name = name;
             packet.packetData.Category = category;
             packet.packetData.Desc = desc;

@@ -53,7 +53,7 @@ namespace NorneFen.Network
 
         public void RequestNoticeAFContent(string noticeId)
         {
-            this.RequestNoticeAFContent(noticeId, (Action<NoticeAFContentRequest, NoticeAFContentResponse>)null);
+            this.RequestNoticeAFContent(noticeId, null);
         }
 
         public void RequestNoticeAFContent(string noticeId, Action<NoticeAFContentRequest, NoticeAFContentResponse> onResponse)

@@ -70,7 +70,7 @@ namespace NorneFen.Network
 
         public void RequestSelfData(string key)
         {
-            this.RequestSelfData(key, (Action<SelfDataRequest, SelfDataResponse>)null);
+            this.RequestSelfData(key, null);
         }
 
         public void RequestSelfData(string key, Action<SelfDataRequest, SelfDataResponse> onResponse)

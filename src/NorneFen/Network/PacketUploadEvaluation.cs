@@ -49,7 +49,7 @@ namespace NorneFen.Network
 
         public void RequestUploadEvaluation(string name, string userId, int evalType)
         {
-            this.RequestUploadEvaluation(name, userId, evalType, (Action<UploadEvaluationRequest, UploadEvaluationResponse>)null);
+            this.RequestUploadEvaluation(name, userId, evalType, null);
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
 namespace NorneFen.Network
 {
-    using System;
-
     /// <summary>
     /// Stores one of the player's values on the server with its access level (DataAccessLevel).
     /// </summary>
@@ -44,7 +42,7 @@ namespace NorneFen.Network
 
         public void RequestUploadSelfData(string key, string value, int accessLevel)
         {
-            var packet = base.NewRequest((Action<UploadSelfDataRequest, UploadSelfDataResponse>)null);
+            var packet = base.NewRequest(null);
             packet.packetData.Key = key;
             packet.packetData.Value = value;
             packet.packetData.AccessLevel = accessLevel;
