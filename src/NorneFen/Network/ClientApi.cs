@@ -88,10 +88,10 @@ namespace NorneFen.Network
                 {
                     if (!this.mSendQueue[i].isProcessing)
                     {
-                        bool flag;
-                        if (!this.CheckPacket(this.mSendQueue[i], out flag))
+                        bool drop;
+                        if (!this.CheckPacket(this.mSendQueue[i], out drop))
                         {
-                            if (flag)
+                            if (drop)
                             {
                                 // The i-- keeps the index in step after RemoveAt, so the next
                                 // packet is not skipped.
@@ -126,14 +126,14 @@ namespace NorneFen.Network
         /// </summary>
         protected Dictionary<string, object> PreparePacket(int packetType, int packetId)
         {
-            var packetDictinary = new Dictionary<string, object>();
-            packetDictinary["Type"] = packetType;
-            packetDictinary["PacketId"] = packetId;
-            packetDictinary["SNS"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.snsType;
-            packetDictinary["GameName"] = mGameName;
-            packetDictinary["UserId"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfId;
-            packetDictinary["SessionId"] = mSessionId;
-            return packetDictinary;
+            var packetDictionary = new Dictionary<string, object>();
+            packetDictionary["Type"] = packetType;
+            packetDictionary["PacketId"] = packetId;
+            packetDictionary["SNS"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.snsType;
+            packetDictionary["GameName"] = mGameName;
+            packetDictionary["UserId"] = ManagerLogic<NorneFen.SNS.SNSManager, NorneFen.SNS.Status>.instance.selfId;
+            packetDictionary["SessionId"] = mSessionId;
+            return packetDictionary;
         }
 
         /// <summary>
@@ -368,21 +368,21 @@ namespace NorneFen.Network
         /// </summary>
         private bool OnReceive(Packet packet, Dictionary<string, object> data)
         {
-            bool flag = false;
-            int key = 0;
+            bool accepted = false;
+            int packetId = 0;
             int packetType = 0;
             string result = string.Empty;
             PacketUnit unit = null;
             try
             {
-                if ((!MiniJSON.Util.ParseInt(data, "PacketId", ref key) || !MiniJSON.Util.ParseInt(data, "Type", ref packetType)) || !MiniJSON.Util.ParseString(data, "Result", ref result))
+                if ((!MiniJSON.Util.ParseInt(data, "PacketId", ref packetId) || !MiniJSON.Util.ParseInt(data, "Type", ref packetType)) || !MiniJSON.Util.ParseString(data, "Result", ref result))
                 {
                     _Debug.LogError("ClientNVP.OnReceive() error : can't parse packet '" + Json.Serialize(data) + "' !!!");
                     return false;
                 }
-                if (!packet.packetUnitDict.TryGetValue(key, out unit))
+                if (!packet.packetUnitDict.TryGetValue(packetId, out unit))
                 {
-                    _Debug.LogError("ClientNVP.OnReceive() error : can't find PacketUnit '" + Json.Serialize(data) + "' ," + key.ToString() + " !!!");
+                    _Debug.LogError("ClientNVP.OnReceive() error : can't find PacketUnit '" + Json.Serialize(data) + "' ," + packetId.ToString() + " !!!");
                     return false;
                 }
                 _ResponsePacketBase response = NewResponsePacket(packetType, unit.request);
@@ -399,17 +399,17 @@ namespace NorneFen.Network
                     response.errorCode = ErrorCode.SERVER;
                     response.errorString = (result == null) ? "<null>" : result;
                 }
-                flag = this.OnReceive(response);
+                accepted = this.OnReceive(response);
             }
             catch (Exception exception)
             {
                 _Debug.LogException(exception);
             }
-            if (flag && (unit != null))
+            if (accepted && (unit != null))
             {
                 this.RemovePacketUnit(unit);
             }
-            return flag;
+            return accepted;
         }
 
         public override string clientType
@@ -516,7 +516,7 @@ namespace NorneFen.Network
 
         private IEnumerator ProcessResponse(_RequestPacketBase request)
         {
-            yield return new WaitForSeconds(UnityEngine.Random.Range((float)0.1f, (float)1f));
+            yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 1f));
             // Without a handler, the response type is taken as the request type plus one.
             _ResponsePacketBase response = NewResponsePacket(request.handler != null ? request.handler.responsePacketType : request.packetType + 1, request);
             OnReceive(response);
@@ -553,7 +553,7 @@ namespace NorneFen.Network
 
         private IEnumerator ProcessResponse(_RequestPacketBase request)
         {
-            yield return new WaitForSeconds(UnityEngine.Random.Range((float)0.1f, (float)1f));
+            yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 1f));
             _ResponsePacketBase response = NewResponsePacket(request.handler != null ? request.handler.responsePacketType : request.packetType + 1, request);
             OnReceive(response);
         }
