@@ -98,7 +98,7 @@ namespace Teldafen.Services
             FB.LogAppEvent(eventVal, 0, payload);
         }
 
-        public void LogInAppPurchase(string transationID, string sku, string name, float price, string currencyCode, int quantity)
+        public void LogInAppPurchase(string transactionID, string sku, string name, float price, string currencyCode, int quantity)
         {
             if (_currentStatus == Status.NotInitialized)
             {
@@ -107,7 +107,7 @@ namespace Teldafen.Services
 
             // Price and currency go as the purchase itself; the remaining fields are parameters.
             Dictionary<string, object> param = new Dictionary<string, object>();
-            param.Add("TransactionID", transationID);
+            param.Add("TransactionID", transactionID);
             param.Add("SKU", sku);
             param.Add("Name", name);
             param.Add("Quantity", quantity);
@@ -435,7 +435,7 @@ namespace Teldafen.Services
 
                 if (iconURL != null)
                 {
-                    icon = Teldafen.Utility.ImageLoader.instance.Loadimage(iconURL, tempUserTexture);
+                    icon = Teldafen.Utility.ImageLoader.instance.LoadImage(iconURL, tempUserTexture);
                 }
             }
 

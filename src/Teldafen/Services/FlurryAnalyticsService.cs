@@ -75,7 +75,7 @@ namespace Teldafen.Services
             });
         }
 
-        public void LogInAppPurchase(string transationID, string sku, string name, float price, string currencyCode, int quantity)
+        public void LogInAppPurchase(string transactionID, string sku, string name, float price, string currencyCode, int quantity)
         {
             Dictionary<string, string> payLoad = new Dictionary<string, string>()
             {

@@ -49,7 +49,7 @@ namespace Teldafen.Services
       GameAnalytics.NewDesignEvent(string.Format("{0}:{1}:{2}", Truncate(category), Truncate(action), Truncate(label)));
     }
 
-    public void LogInAppPurchase(string transationID, string sku, string name, float price, string currencyCode, int quantity)
+    public void LogInAppPurchase(string transactionID, string sku, string name, float price, string currencyCode, int quantity)
     {
       // https://deploy.gameanalytics.com/docs/api-v1/methods/event/design-events.html#design-events-format
       // https://deploy.gameanalytics.com/docs/api-v1/methods/event/business-events.html

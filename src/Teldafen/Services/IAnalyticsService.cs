@@ -7,7 +7,7 @@ namespace Teldafen.Services
 		void LogEvent(string category, string action);
 		void LogEvent(string category, string action, string label);
 		void LogEvent(string category, string action, Dictionary<string, object> payload);
-		void LogInAppPurchase(string transationID, string sku, string name, float price, string currencyCode, int quantity);
+		void LogInAppPurchase(string transactionID, string sku, string name, float price, string currencyCode, int quantity);
 		void LogScreen(string identifier);
 	}
 }

@@ -25,7 +25,7 @@ namespace Teldafen.Services
             }
 
             // Services initialized after construction are appended here, with no duplicate check.
-            _serviceStack.onServiceInitialized += Handle_OnServiceInitilize;
+            _serviceStack.onServiceInitialized += Handle_OnServiceInitialize;
         }
 
         ~SharedAnalytics()
@@ -35,17 +35,17 @@ namespace Teldafen.Services
             _analyticsServices = null;
         }
 
-        private void Handle_OnServiceInitilize(TeldafenService service)
+        private void Handle_OnServiceInitialize(TeldafenService service)
         {
             if (service is IAnalyticsService)
                 _analyticsServices.Add((IAnalyticsService)service);
         }
 
-        public void LogEvent(string category, string acton)
+        public void LogEvent(string category, string action)
         {
             for (int i = _analyticsServices.Count - 1; i > -1; --i)
             {
-                _analyticsServices[i].LogEvent(category, acton);
+                _analyticsServices[i].LogEvent(category, action);
             }
         }
 
@@ -65,11 +65,11 @@ namespace Teldafen.Services
             }
         }
 
-        public void LogInAppPurchase(string transationID, string sku, string name, float price, string currencyCode, int quantity = 1)
+        public void LogInAppPurchase(string transactionID, string sku, string name, float price, string currencyCode, int quantity = 1)
         {
             for (int i = _analyticsServices.Count - 1; i > -1; --i)
             {
-                _analyticsServices[i].LogInAppPurchase(transationID, sku, name, price, currencyCode, quantity);
+                _analyticsServices[i].LogInAppPurchase(transactionID, sku, name, price, currencyCode, quantity);
             }
         }
 

@@ -60,7 +60,7 @@ namespace Teldafen.Utility
 		/// <returns>The texture the image found at url is loaded into.</returns>
 		/// <param name="url">URL.</param>
 		/// <param name="tempTexture">Temp texture.</param>
-		public Texture2D Loadimage(string url, Texture2D tempTexture)
+		public Texture2D LoadImage(string url, Texture2D tempTexture)
 		{
 			// is this url already being loaded or already cached?
 			if (_loadedImages.ContainsKey(url))

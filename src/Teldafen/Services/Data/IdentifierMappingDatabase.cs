@@ -107,13 +107,13 @@ namespace Teldafen.Services.Data
         /// The key is the full type name of the service. An unknown service or identifier yields an
         /// empty string.
         /// </summary>
-        public string GetServiceIdentifier(TeldafenService service, string universalIdentifer)
+        public string GetServiceIdentifier(TeldafenService service, string universalIdentifier)
         {
             string serviceKey = service.GetType().ToString();
 
-            if (identifierMapping.ContainsKey(serviceKey) && identifierMapping[serviceKey].ContainsKey(universalIdentifer))
+            if (identifierMapping.ContainsKey(serviceKey) && identifierMapping[serviceKey].ContainsKey(universalIdentifier))
             {
-                return identifierMapping[serviceKey][universalIdentifer];
+                return identifierMapping[serviceKey][universalIdentifier];
             }
 
             return string.Empty;
