@@ -16,7 +16,7 @@ namespace Teldafen.Services
         private TeldafenServiceStack _serviceStack;
         private PlayAdCallback _mPlayAdCallback;
 
-        private float timeSinceLastAdCached;
+        private float lastAdCacheTime;
         private float RECACHE_TIME = 5f;
 
         private LogType _loggingMask;
@@ -213,10 +213,10 @@ namespace Teldafen.Services
         /// </summary>
         private void CacheVideo()
         {
-            float curTime = UnityEngine.Time.time - timeSinceLastAdCached;
-            if (currentProvider.WaitingOnCached() || curTime < RECACHE_TIME)
+            float timeSinceLastCache = UnityEngine.Time.time - lastAdCacheTime;
+            if (currentProvider.WaitingOnCached() || timeSinceLastCache < RECACHE_TIME)
                 return;
-            timeSinceLastAdCached = Time.time;
+            lastAdCacheTime = Time.time;
 
             currentProvider.CacheAd();
         }
