@@ -159,7 +159,7 @@ public static class GamePlayScene
 		GameObject go = Child(prefabs, name);
 		go.AddComponent<Camera>();
 		go.AddComponent<UICamera>();
-		HideDiaolg hide = go.AddComponent<HideDiaolg>();
+		HideDialogScript hide = go.AddComponent<HideDialogScript>();
 		UIButton giveUp = UIRootBuilder.Button(go.transform, "GiveUp", hide.HideDialog);
 		EventDelegate.Add(giveUp.onClick, hide.ReturnToGame);
 		return go;

@@ -187,8 +187,8 @@ public class UIItemInventory : NorneFen.UI.UIItemStorage
 	{
 		PSALogic.bEnableButton = true;
 
-		if (HideDiaolg.giftBagUI)
-			HideDiaolg.cancelUI = true;
+		if (HideDialogScript.giftBagUI)
+			HideDialogScript.cancelUI = true;
 		if (pendingUseItem == null || mDebutThis.hiding || mDebutThis.showing)
 		{
 			return;
@@ -329,7 +329,7 @@ public class UIItemInventory : NorneFen.UI.UIItemStorage
 		if (playerShuffles <= 0)
 		{
 			Debug.Log("Not Enought Items To Use -- Opening Purchase Screen");
-			HideDiaolg.isCloseUI = false;//誤ってダイヤル配布画面を閉じれないようにする
+			HideDialogScript.isCloseUI = false;//誤ってダイヤル配布画面を閉じれないようにする
 			// Run on ItemManager so the coroutine keeps going if this bar is disabled or hidden.
 			ItemManager.instance.StartCoroutine(ProcessPurchase());
 		}

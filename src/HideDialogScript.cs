@@ -1,7 +1,7 @@
 using UnityEngine;
 using PopStarArcade;
 
-public class HideDiaolg : MonoBehaviour {
+public class HideDialogScript : MonoBehaviour {
 
 	///<summary>
 	///
