@@ -230,10 +230,10 @@ public class DialogTutorialPanel : MonoBehaviour
 
         GameObject gameObj = cellInfo.gameCell.gameObject;
 
-        Transform anthor = GameObject.Find("Cells").transform;
+        Transform cells = GameObject.Find("Cells").transform;
 
-        gameObj.transform.parent = anthor;
-        NGUITools.SetLayer(gameObj, anthor.gameObject.layer);
+        gameObj.transform.parent = cells;
+        NGUITools.SetLayer(gameObj, cells.gameObject.layer);
 
         UIWidget[] uiWidgets = gameObj.transform.GetComponentsInChildren<UIWidget>();
         foreach (UIWidget uiWidget in uiWidgets)

@@ -97,10 +97,10 @@ public class MailNumber : MonoBehaviour
 			if(num != receivedNum)         // check receive mail num chenage with local or not
 				RefreshMailNum ();
 		}
-		DalyActive ();
+		HideFrameIfEmpty ();
 	}
 	
-	void DalyActive()
+	void HideFrameIfEmpty()
 	{
 		if(frameObj!=null)
 		{

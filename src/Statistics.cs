@@ -55,7 +55,7 @@ public class Statistics<T>
     // 時戳, 4byte 亂數
     public int TimeStamp;
 
-    private StringBuilder strBuidler = new StringBuilder();
+    private StringBuilder strBuilder = new StringBuilder();
 
 
     public Statistics(T data, int type, int packetId, string openId)
@@ -78,17 +78,17 @@ public class Statistics<T>
             Debug.Log(property.GetValue(data, null));
             // Only public instance properties go into the signature; fields do not. A null value
             // appends nothing.
-            strBuidler.Append(property.GetValue(data, null));
+            strBuilder.Append(property.GetValue(data, null));
         }
 
         // Order: property values, Type, PacketId, SNS, GameName, UserId, SessionId, TimeStamp,
         // then the MD5 of the static key. With Type 16 and PacketId 16, "1616" follows the data
         // values. Reordering changes Sig.
-        Sig = strBuidler.ToString() + Type + PacketId + SNS + GameName + UserId + SessionId + TimeStamp.ToString()+ GameConfig.GetMD5Hash(GameConfig.mStaticKeySrc);
+        Sig = strBuilder.ToString() + Type + PacketId + SNS + GameName + UserId + SessionId + TimeStamp.ToString()+ GameConfig.GetMD5Hash(GameConfig.mStaticKeySrc);
         Sig = GameConfig.GetMD5Hash(Sig);
 
         // Clears the builder so it keeps none of the signing text.
-        strBuidler.Remove(0, strBuidler.Length);
+        strBuilder.Remove(0, strBuilder.Length);
         
     }
 

@@ -62,7 +62,7 @@ public class PayDataLog {
 }
 
 //网游数据上报数据结构 4      道具使用
-public class UsePoprLog {
+public class UsePropsLog {
 	
 	private string openID;         //分配的玩家ID
 	
@@ -118,7 +118,7 @@ public class BuyItemLog{
 	private string costCoins;      //购买道具所被消耗的游戏币数量
 	
 	/// <summary>
-	/// username exposes the openID field, as in UsePoprLog.
+	/// username exposes the openID field, as in UsePropsLog.
 	/// </summary>
 	public string username {
 		get{ return openID;}

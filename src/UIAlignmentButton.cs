@@ -17,7 +17,7 @@ public class UIAlignmentButton : MonoBehaviour
         Horizontal,
         Vertical,
     }
-    public enum Alignement
+    public enum Alignment
     {
         Bottom_Left,
         Center,
@@ -25,7 +25,7 @@ public class UIAlignmentButton : MonoBehaviour
     }
 
     public Arrangement arrangement;
-    public Alignement alignment = Alignement.Center;
+    public Alignment alignment = Alignment.Center;
     public bool useFixedSize = true;
 
     public float fixedSize = 100.0f;
@@ -93,9 +93,9 @@ public class UIAlignmentButton : MonoBehaviour
         // Bottom_Left starts at zero, Center starts at minus half the length, Top_Right at minus
         // the full length. Example: three fixed 100 slots with margin 10 give a sum of 320, so
         // Center starts at -160.
-        if (alignment == Alignement.Center)
+        if (alignment == Alignment.Center)
             offset = -sum * 0.5f;
-        else if (alignment == Alignement.Top_Right)
+        else if (alignment == Alignment.Top_Right)
             offset = -sum;
 
         for (int i = 0; i < childs.Count; i++)
