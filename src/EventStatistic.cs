@@ -8,7 +8,7 @@ public class EventStatistic : MonoBehaviour
 {
 	private static EventStatistic eventStatistic;
 
-    private Queue<Packet> queueStr = new Queue<Packet>();
+    private Queue<Packet> packetQueue = new Queue<Packet>();
 
 	void Start()
 	{
@@ -30,16 +30,16 @@ public class EventStatistic : MonoBehaviour
         Packet packet = new Packet();
         packet.json = json;
         packet.callBack = callBack;
-        queueStr.Enqueue(packet);
+        packetQueue.Enqueue(packet);
      }
 	
      public void Update()
      {
        // Sends at most one packet per frame. Each send runs as its own coroutine, so replies can
        // arrive out of order.
-       if (queueStr.Count > 0)
+       if (packetQueue.Count > 0)
        {
-         StartCoroutine (SendPacket (queueStr.Dequeue ()));
+         StartCoroutine (SendPacket (packetQueue.Dequeue ()));
        }
      }
 
