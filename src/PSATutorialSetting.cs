@@ -16,7 +16,7 @@ public class PSATutorialSetting : MonoBehaviour {
 	public virtual IEnumerator ProcessShowTutorial() {
 		// The dialog is parented under UI and its scale is reset to 1. Reparenting keeps world
 		// scale, which would otherwise distort it under the UI root.
-		var go = Instantiate(tutorialDialog) as GameObject;
+		var go = Instantiate(tutorialDialog);
 		
 		go.transform.parent = UI.transform;
 		go.transform.localScale = new Vector3(1f, 1f, 1f);

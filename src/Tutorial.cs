@@ -61,7 +61,7 @@ public class Tutorial : MonoBehaviour
     {
         string readText = PlayerPrefs.GetString("TutorialSkip");
 
-        if (readText.ToString() == "Yes")
+        if (readText == "Yes")
             return true;
         else
             return false;
@@ -76,7 +76,7 @@ public class Tutorial : MonoBehaviour
     {
         if (TutorialPanel != null)
         {
-            GameObject panel = (GameObject)Instantiate(TutorialPanel);
+            GameObject panel = Instantiate(TutorialPanel);
             // Needs an object named "UI Root(2D)" in the scene.
             panel.transform.parent = GameObject.Find("UI Root(2D)").transform;
             panel.transform.localPosition = new Vector3(0, 0, 0);
