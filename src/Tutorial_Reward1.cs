@@ -10,7 +10,7 @@ public class Tutorial_Reward1 : MonoBehaviour {
 
 	void OnBtnRewardClick (GameObject btn) {
 		InventoryManager.instance.SetPlayerCoins(10);
-		InventoryManager.instance.UpdateInventoryLabels(1);
+		InventoryManager.instance.UpdateInventoryLabels((int)ZPLAYUIType.InGame);
 		
 		// Coins are granted on every click; only step 9 advances to step 10.
 		if(DialogTutorialPanel.mInstance.mTutorialMission.m_iTutorialStep == 9)

@@ -10,7 +10,7 @@ public class Tutorial_Reward2 : MonoBehaviour {
 
 	void OnBtnRewardClick (GameObject btn) {
 		InventoryManager.instance.SetPlayerCoins(20);
-		InventoryManager.instance.UpdateInventoryLabels(1);
+		InventoryManager.instance.UpdateInventoryLabels((int)ZPLAYUIType.InGame);
 		
 		// This reward ends the tutorial, passing false where the exit dialog passes true.
 		DialogTutorialPanel.mInstance.EndTutorial(false);
