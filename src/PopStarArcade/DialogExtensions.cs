@@ -380,30 +380,30 @@ namespace PopStarArcade {
 		public GameObject objectItemCount;
 		public GameObject objectItem;
 
-		private NorneFen.SNS.SNSUser mRecipiend;
+		private NorneFen.SNS.SNSUser mRecipient;
 		public NorneFen.EventDelegates0 onSendSuccess = new NorneFen.EventDelegates0();
 
 		[DataObservable]
 		public NorneFen.SNS.SNSUser recipient {
-			get { return mRecipiend; }
+			get { return mRecipient; }
 			set {
 				// Assigning the same user again does nothing, so UpdateData is not called twice.
-				if (mRecipiend == value) {
+				if (mRecipient == value) {
 					return;
 				}
-				mRecipiend = value;
-				if (mRecipiend != null) {
-					mRecipiend.UpdateData();
+				mRecipient = value;
+				if (mRecipient != null) {
+					mRecipient.UpdateData();
 				}
 
 				if (labelRecipient) {
-					labelRecipient.text = mRecipiend != null ? mRecipiend.name : string.Empty;
+					labelRecipient.text = mRecipient != null ? mRecipient.name : string.Empty;
 				}
 
 				if (objectItem) {
 					// The recipient is dereferenced here without a null check, so a null recipient
 					// requires objectItem to be unset.
-					objectItem.SetActive(!mRecipiend.systemUser);
+					objectItem.SetActive(!mRecipient.systemUser);
 				}
 			}
 		}
@@ -420,7 +420,7 @@ namespace PopStarArcade {
 		public bool itemHeart {
 			// The heart is chosen only when there is a non-system recipient and the slider is off.
 			// Without a slider, neither heart nor coin is chosen.
-			get { return mRecipiend != null && !mRecipiend.systemUser && (toggleItem ? !toggleItem.isOn : false); }
+			get { return mRecipient != null && !mRecipient.systemUser && (toggleItem ? !toggleItem.isOn : false); }
 			set {
 				if (!toggleItem || (toggleItem.isOn == !value)) {
 					return;
@@ -433,7 +433,7 @@ namespace PopStarArcade {
 		}
 
 		public bool itemCoin {
-			get { return mRecipiend != null && !mRecipiend.systemUser && (toggleItem ? toggleItem.isOn : false); }
+			get { return mRecipient != null && !mRecipient.systemUser && (toggleItem ? toggleItem.isOn : false); }
 			set {
 				if (!toggleItem || (toggleItem.isOn == value)) {
 					return;
