@@ -24,9 +24,9 @@ namespace PopStarArcade
 		{
 			// Loops over a snapshot, so a change to selectedCells during the loop cannot disturb
 			// it. Any cell that isn't a PSACellInfo throws on the cast.
-			var candicatetCellList = new List<GameCellInfoBase<GameCellStatus, GameCellType>>(PSALogic.instance.gameGrid.selectedCells);
+			var candidateCellList = new List<GameCellInfoBase<GameCellStatus, GameCellType>>(PSALogic.instance.gameGrid.selectedCells);
 			
-			foreach (PSACellInfo cellInfo in candicatetCellList)
+			foreach (PSACellInfo cellInfo in candidateCellList)
 			{
 				if (cellInfo.cellType != GameCellType.Star)
 				{
