@@ -358,12 +358,12 @@ namespace PopStarArcade
 			// WeatherEffect.None is assumed to be 0, so the first real weather maps to index 0 of
 			// weatherSpriteNames and weatherUiFx. The sprite lookup is not bounds-checked, but the
 			// effect lookup is.
-			int weatherFX = (int)weather - 1;
+			int weatherIndex = (int)weather - 1;
 
 			if (spriteWeather)
-				spriteWeather.spriteName = weatherSpriteNames[weatherFX];
-			if (weatherFX < weatherUiFx.Length)
-				weatherUiFx[weatherFX].Play(this);
+				spriteWeather.spriteName = weatherSpriteNames[weatherIndex];
+			if (weatherIndex < weatherUiFx.Length)
+				weatherUiFx[weatherIndex].Play(this);
 			if (weatherScoreObject)
 				weatherScoreObject.SetActive(true);
 			if (weatherGauge)
@@ -385,14 +385,14 @@ namespace PopStarArcade
 					mWeather = weather;
 					mWeatherDuration = duration;
 
-					int weatherFX = (int)weather - 1;
+					int weatherIndex = (int)weather - 1;
 
 					if (weatherScoreObject)
 						weatherScoreObject.SetActive(true);
 					if (spriteWeather)
-						spriteWeather.spriteName = weatherSpriteNames[weatherFX];
-					if (weatherFX < weatherUiFx.Length && !weatherUiFx[weatherFX].isPlaying)
-						weatherUiFx[weatherFX].Play(this);
+						spriteWeather.spriteName = weatherSpriteNames[weatherIndex];
+					if (weatherIndex < weatherUiFx.Length && !weatherUiFx[weatherIndex].isPlaying)
+						weatherUiFx[weatherIndex].Play(this);
 					fx.duration = duration;
 					fx.Play(this);
 					if (weatherGauge)
