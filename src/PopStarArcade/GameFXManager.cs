@@ -516,12 +516,10 @@ namespace PopStarArcade
 		private void OnPopCells(EventType eventType, object args)
 		{
 			PSACellInfo cellInfo = args as PSACellInfo;
-			IEnumerator popCells;
 
 			if (cellInfo == null)
 				return;
-			popCells = ProcessPopCells(cellInfo);
-			StartCoroutine(popCells);
+			StartCoroutine(ProcessPopCells(cellInfo));
 		}
 
 		private IEnumerator ProcessPopCells(PSACellInfo cellInfo)
