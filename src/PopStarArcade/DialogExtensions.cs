@@ -156,7 +156,7 @@ namespace PopStarArcade {
 			if (gameScore) {
 				// The speed is set so the count-up takes about scoringTime seconds. Example: 8,000
 				// points over 2 s counts 4,000 per second.
-				float scoreSpeed = (float)finalScore / scoringTime;
+				float scoreSpeed = finalScore / scoringTime;
 
 				// Small scores count twice as fast, so 600 points finish in about 1 s instead of
 				// 2.
