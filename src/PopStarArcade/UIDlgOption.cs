@@ -32,8 +32,8 @@ namespace PopStarArcade {
 			if (toggleOneClick && toggleDoubleClick) {
 				// A stored value of 0, or no key at all, means single-click, so single-click is
 				// the default.
-				bool b = PlayerPrefs.GetInt("IsSingleClick") == 0 ? true : false;
-				if (b) {
+				bool singleClick = PlayerPrefs.GetInt("IsSingleClick") == 0 ? true : false;
+				if (singleClick) {
 					toggleOneClick.value = true;
 				} else {
 					toggleDoubleClick.value = true;
