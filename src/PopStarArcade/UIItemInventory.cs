@@ -341,13 +341,13 @@ public class UIItemInventory : NorneFen.UI.UIItemStorage
 			PSALogic.bEnableButton = false;
 			pendingUseItem = itemInstance;
 			InventoryManager.instance.HideInventoryLabels();
-			SwitchFuntion();
+			SwitchFunction();
 		}
 	}
 
-	void SwitchFuntion()
+	void SwitchFunction()
 	{
-		Debug.Log("SwitchFuntion()");
+		Debug.Log("SwitchFunction()");
 
 		Dictionary<string, object> paramMap = new Dictionary<string, object>(); 
 		paramMap.Add("Level",StageLogic.instance.stage);
