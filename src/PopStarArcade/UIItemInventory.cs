@@ -317,16 +317,16 @@ public class UIItemInventory : NorneFen.UI.UIItemStorage
 		if (!itemInstance.isUsable)
 			return;
 
-		int playerShuffles = -1;
+		int ownedCount = -1;
 		switch (itemInstance.gameItem.itemFunction)
 		{
-			case GameItemFunction.Shuffle: playerShuffles = InventoryManager.instance.GetPlayerShuffles(); break;
-			case GameItemFunction.Hammer: playerShuffles = InventoryManager.instance.GetPlayerHammers(); break;
-			case GameItemFunction.Paint: playerShuffles = InventoryManager.instance.GetPlayerBrushes(); break;
+			case GameItemFunction.Shuffle: ownedCount = InventoryManager.instance.GetPlayerShuffles(); break;
+			case GameItemFunction.Hammer: ownedCount = InventoryManager.instance.GetPlayerHammers(); break;
+			case GameItemFunction.Paint: ownedCount = InventoryManager.instance.GetPlayerBrushes(); break;
 		}
 
 		//check if we have that item to pass the level
-		if (playerShuffles <= 0)
+		if (ownedCount <= 0)
 		{
 			Debug.Log("Not Enought Items To Use -- Opening Purchase Screen");
 			HideDiaolg.isCloseUI = false;//誤ってダイヤル配布画面を閉じれないようにする
