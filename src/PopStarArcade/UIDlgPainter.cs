@@ -152,11 +152,11 @@ namespace PopStarArcade {
 					
 					// One row's spacing from the distance between cells (0,0) and (1,0); the
 					// picker sits 1.5 rows above the cell.
-					float btnHalf = Mathf.Abs(Vector3.Distance(PSALogic.instance.gameGrid.GetCellInfo(0, 0).cell.gameObject.transform.position, PSALogic.instance.gameGrid.GetCellInfo(1, 0).cell.gameObject.transform.position));
+					float rowSpacing = Mathf.Abs(Vector3.Distance(PSALogic.instance.gameGrid.GetCellInfo(0, 0).cell.gameObject.transform.position, PSALogic.instance.gameGrid.GetCellInfo(1, 0).cell.gameObject.transform.position));
 					
 					gameObject.transform.position =
 						new Vector3(attachCell.cell.transform.position.x,
-						            attachCell.cell.transform.position.y + btnHalf*1.5f,
+						            attachCell.cell.transform.position.y + rowSpacing*1.5f,
 						            attachCell.cell.transform.position.z);
 				}
 			}
