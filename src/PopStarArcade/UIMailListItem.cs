@@ -47,7 +47,7 @@ namespace PopStarArcade
 			if (label)
 			{
 				label.text = content == null ? string.Empty : content.message;
-				StartCoroutine(TextDaly(textChildButton , true));
+				StartCoroutine(TextDelay(textChildButton , true));
 			}
 		foreach (UISprite sprite in spriteItem)
 			if (sprite)
@@ -57,7 +57,7 @@ namespace PopStarArcade
 				else
 				{
 					sprite.gameObject.SetActive(true);
-					StartCoroutine(TextDaly(textLookButton , false));
+					StartCoroutine(TextDelay(textLookButton , false));
 
 					if (content.itemTemplate == ItemManager.instance.heartItem.itemTemplate)
 						sprite.spriteName = heartSpriteName;
@@ -71,7 +71,7 @@ namespace PopStarArcade
 
 				if ((content == null || !content.itemTemplate) && mailData.sender.systemUser)
 				{
-					StartCoroutine(TextDaly(textLookButton , true));
+					StartCoroutine(TextDelay(textLookButton , true));
 				}
 			}
 
@@ -148,7 +148,7 @@ namespace PopStarArcade
 		}else { Debug.LogError("dialog Window is null!!"); }
 	}
 
-	System.Collections.IEnumerator TextDaly(UIButton button , bool isActive){
+	System.Collections.IEnumerator TextDelay(UIButton button , bool isActive){
 		yield return null;
 		if (button) {
 			button.gameObject.SetActive (isActive) ;
