@@ -181,9 +181,9 @@ namespace PopStarArcade
 		if (isLooked == 0) {
 			PlayerPrefs.SetInt (mailName, 1);
 			mailIsLooked.spriteName = boxChange;
-			int num = PlayerPrefs.GetInt ("haveSeen");
-			num++;
-			PlayerPrefs.SetInt ("haveSeen", num);
+			int seenCount = PlayerPrefs.GetInt ("haveSeen");
+			seenCount++;
+			PlayerPrefs.SetInt ("haveSeen", seenCount);
 			SingleClass.GetInstance().isFreshNum = true;
 		}
 		SingleClass.GetInstance().deleteKey = mailName;
@@ -194,9 +194,9 @@ namespace PopStarArcade
 
 		isLooked = PlayerPrefs.GetInt (mailName);
 		if (isLooked == 1) {
-			int num = PlayerPrefs.GetInt ("haveSeen");
-			num--;
-			PlayerPrefs.SetInt ("haveSeen", num);
+			int seenCount = PlayerPrefs.GetInt ("haveSeen");
+			seenCount--;
+			PlayerPrefs.SetInt ("haveSeen", seenCount);
 		}
 		PlayerPrefs.DeleteKey (mailName);
 
