@@ -54,7 +54,7 @@ public class Tutorial_Painter : MonoBehaviour {
 		}
 	}
 	
-	void SetColor(int i)
+	void SetColor(int starType)
 	{
 		// Only the cell at (3, 3) is recoloured; a missing cell is skipped silently.
 		PSACellInfo cellInfo = PSALogic.instance.gameGrid.GetCellInfo(3, 3);
@@ -62,7 +62,7 @@ public class Tutorial_Painter : MonoBehaviour {
 		{
 			return;
 		}
-		cellInfo.starType = i;
+		cellInfo.starType = starType;
 	}
 	
 }
