@@ -159,7 +159,7 @@ namespace PopStarArcade
 			if (item != null)
 			{
 				message = item.message;
-				itemTemplate = item.itemTemplate as ItemTemplate;
+				itemTemplate = item.itemTemplate;
 				itemCount = item.itemCount;
 			}
 			else

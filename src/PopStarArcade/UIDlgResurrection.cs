@@ -125,7 +125,7 @@ namespace PopStarArcade
 			{
 				root = FindObjectOfType(typeof(UIRoot)) as UIRoot;
 			}
-			GameObject goDlg = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			GameObject goDlg = UnityEngine.Object.Instantiate(prefab);
 			goDlg.transform.SetParent(root.transform);
 			goDlg.transform.localPosition = prefab.transform.localPosition;
 			goDlg.transform.localRotation = prefab.transform.localRotation;

@@ -142,7 +142,7 @@ namespace PopStarArcade
 
 	public override void ReadContent()
 	{
-		var dialog = UIManager.instance.OpenDialog<UIDlgReadMail>(DialogType.ReadMail) as UIDlgReadMail;
+		var dialog = UIManager.instance.OpenDialog<UIDlgReadMail>(DialogType.ReadMail);
 		if(dialog) {
 			dialog.mailData = mailData;
 		}else { Debug.LogError("dialog Window is null!!"); }
