@@ -179,11 +179,11 @@ namespace PopStarArcade
 			// Delete.
 			if (itemTemplate && mailData.status != MailStatus.ContentReceived && mailData.content.receivable)
 			{
-				UIDialogButton btn = AddLabelButton("Button/Receive", false, OnReceiveContent);
+				AddLabelButton("Button/Receive", false, OnReceiveContent);
 			}
 			else
 			{
-				UIDialogButton btn = AddLabelButton("Button/Delete", true, OnDeleteMail);
+				AddLabelButton("Button/Delete", true, OnDeleteMail);
 			}
 			
 			if (receivedItem)

@@ -110,8 +110,7 @@ namespace PopStarArcade
 		
 		public void SetCurrentStageNum()
 		{
-			int writeStage = StageLogic.instance.stage;
-			PlayerPrefs.SetInt("PastStageNumber", writeStage);
+			PlayerPrefs.SetInt("PastStageNumber", StageLogic.instance.stage);
 		}
 		
 		private GameObject OpenVideoDlg(GameObject prefab)
