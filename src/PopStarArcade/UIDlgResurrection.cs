@@ -110,8 +110,7 @@ namespace PopStarArcade
 		
 		public void SetCurrentStageNum()
 		{
-			int writeStage = StageLogic.instance.stage;
-			PlayerPrefs.SetInt("PastStageNumber", writeStage);
+			PlayerPrefs.SetInt("PastStageNumber", StageLogic.instance.stage);
 		}
 		
 		private GameObject OpenVideoDlg(GameObject prefab)
@@ -125,7 +124,7 @@ namespace PopStarArcade
 			{
 				root = FindObjectOfType(typeof(UIRoot)) as UIRoot;
 			}
-			GameObject goDlg = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			GameObject goDlg = UnityEngine.Object.Instantiate(prefab);
 			goDlg.transform.SetParent(root.transform);
 			goDlg.transform.localPosition = prefab.transform.localPosition;
 			goDlg.transform.localRotation = prefab.transform.localRotation;

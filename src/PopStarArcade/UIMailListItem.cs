@@ -47,7 +47,7 @@ namespace PopStarArcade
 			if (label)
 			{
 				label.text = content == null ? string.Empty : content.message;
-				StartCoroutine(TextDaly(textChildButton , true));
+				StartCoroutine(TextDelay(textChildButton , true));
 			}
 		foreach (UISprite sprite in spriteItem)
 			if (sprite)
@@ -57,7 +57,7 @@ namespace PopStarArcade
 				else
 				{
 					sprite.gameObject.SetActive(true);
-					StartCoroutine(TextDaly(textLookButton , false));
+					StartCoroutine(TextDelay(textLookButton , false));
 
 					if (content.itemTemplate == ItemManager.instance.heartItem.itemTemplate)
 						sprite.spriteName = heartSpriteName;
@@ -71,7 +71,7 @@ namespace PopStarArcade
 
 				if ((content == null || !content.itemTemplate) && mailData.sender.systemUser)
 				{
-					StartCoroutine(TextDaly(textLookButton , true));
+					StartCoroutine(TextDelay(textLookButton , true));
 				}
 			}
 
@@ -142,13 +142,13 @@ namespace PopStarArcade
 
 	public override void ReadContent()
 	{
-		var dialog = UIManager.instance.OpenDialog<UIDlgReadMail>(DialogType.ReadMail) as UIDlgReadMail;
+		var dialog = UIManager.instance.OpenDialog<UIDlgReadMail>(DialogType.ReadMail);
 		if(dialog) {
 			dialog.mailData = mailData;
 		}else { Debug.LogError("dialog Window is null!!"); }
 	}
 
-	System.Collections.IEnumerator TextDaly(UIButton button , bool isActive){
+	System.Collections.IEnumerator TextDelay(UIButton button , bool isActive){
 		yield return null;
 		if (button) {
 			button.gameObject.SetActive (isActive) ;
@@ -181,9 +181,9 @@ namespace PopStarArcade
 		if (isLooked == 0) {
 			PlayerPrefs.SetInt (mailName, 1);
 			mailIsLooked.spriteName = boxChange;
-			int num = PlayerPrefs.GetInt ("haveSeen");
-			num++;
-			PlayerPrefs.SetInt ("haveSeen", num);
+			int seenCount = PlayerPrefs.GetInt ("haveSeen");
+			seenCount++;
+			PlayerPrefs.SetInt ("haveSeen", seenCount);
 			SingleClass.GetInstance().isFreshNum = true;
 		}
 		SingleClass.GetInstance().deleteKey = mailName;
@@ -194,9 +194,9 @@ namespace PopStarArcade
 
 		isLooked = PlayerPrefs.GetInt (mailName);
 		if (isLooked == 1) {
-			int num = PlayerPrefs.GetInt ("haveSeen");
-			num--;
-			PlayerPrefs.SetInt ("haveSeen", num);
+			int seenCount = PlayerPrefs.GetInt ("haveSeen");
+			seenCount--;
+			PlayerPrefs.SetInt ("haveSeen", seenCount);
 		}
 		PlayerPrefs.DeleteKey (mailName);
 
