@@ -1715,7 +1715,7 @@ namespace PopStarArcade
 			UIManager.instance.OpenDialog(DialogType.Option);
 		}
 
-		public virtual void OnPressEmtpy()
+		public virtual void OnPressEmpty()
 		{
 			ClearSelection();
 

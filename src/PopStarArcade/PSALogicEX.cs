@@ -650,7 +650,7 @@ public class PSABackground : MonoBehaviour {
         // Any press on the background counts as an empty press. The collider is visible only while
         // pressed, and OnDrag(zero) moves it to the touch point at once.
         if (pressed) {
-            PSALogic.instance.OnPressEmtpy();
+            PSALogic.instance.OnPressEmpty();
         }
 
         if (colliderFinger) {
