@@ -1695,16 +1695,16 @@ namespace PopStarArcade
 				return;
 			}
 
-			bool connceted = false;
+			bool connected = false;
 
 			if (follower) {
 			} else {
 				if (cellInfo.isStar && cellInfo.starType > 0 && cellInfo.starType == mateType && !cellInfos.Contains(cellInfo)) {
-					connceted = true;
+					connected = true;
 				}
 			}
 
-			if (connceted) {
+			if (connected) {
 				cellInfos.Add(cellInfo);
 				neighbors.Add(cellInfo);
 			}
