@@ -565,12 +565,12 @@ namespace PopStarArcade
 
 		public void StageReturnUI(GameObject prefab)
 		{
-			UIRoot UIdialog = null;
+			UIRoot uiRoot = null;
 
-			UIdialog = FindObjectOfType(typeof(UIRoot)) as UIRoot;
+			uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
 			GameObject dialog = UnityEngine.Object.Instantiate(prefab) as GameObject;
 
-			dialog.transform.SetParent(UIdialog.transform);
+			dialog.transform.SetParent(uiRoot.transform);
 			dialog.transform.localPosition = prefab.transform.localPosition;
 			dialog.transform.localRotation = prefab.transform.localRotation;
 			dialog.transform.localScale = prefab.transform.localScale;
