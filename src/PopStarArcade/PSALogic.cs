@@ -568,7 +568,7 @@ namespace PopStarArcade
 			UIRoot uiRoot = null;
 
 			uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
-			GameObject dialog = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			GameObject dialog = UnityEngine.Object.Instantiate(prefab);
 
 			dialog.transform.SetParent(uiRoot.transform);
 			dialog.transform.localPosition = prefab.transform.localPosition;
