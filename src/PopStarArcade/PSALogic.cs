@@ -1740,13 +1740,13 @@ namespace PopStarArcade
 		// Function to apply collected color to the selected color
 		public void SetStarColor(int starType)
 		{
-			PSACellCursor theCell = UIItemInventory.GetCursor();
+			PSACellCursor cursor = UIItemInventory.GetCursor();
 
-			if (theCell == null) {
+			if (cursor == null) {
 				return;
 			}
 
-			PSACellInfo cellInfo = gameGrid.GetCellInfo(theCell.row, theCell.column);
+			PSACellInfo cellInfo = gameGrid.GetCellInfo(cursor.row, cursor.column);
 
 			if (cellInfo == null) {
 				return;
@@ -1766,9 +1766,9 @@ namespace PopStarArcade
 				mGameEnded = true;
 			}
 
-			if (theCell) {
-				gameGrid.RemoveMover(theCell);
-				theCell = null;
+			if (cursor) {
+				gameGrid.RemoveMover(cursor);
+				cursor = null;
 			}
 
 			// Each repaint costs 5 coins times the scale, which rises 5, 10, 15 and then stays at
