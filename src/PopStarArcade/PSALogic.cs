@@ -154,7 +154,7 @@ namespace PopStarArcade
 		private int SingleCount;
 		private int RecordCount;
 		private int LetterCount;
-		private bool Switch;
+		private bool singleClickPressed;
 
 		private int pastStageNum;
 
@@ -1070,8 +1070,8 @@ namespace PopStarArcade
 			RecordCount = RecordCount + SingleCount;
 			LetterCount = 0;
 
-			// Switch is set by a single-click press, so this runs once per tapped move.
-			if (Switch) {
+			// singleClickPressed is set by a single-click press, so this runs once per tapped move.
+			if (singleClickPressed) {
 				if (SingleCount >= 8 && PlayerPrefs.GetString("UseWeather") == "No" && !isUseWeatherTool && !PSAWeather.bSingleWeather) {
 					// The more cells removed beyond 8, the likelier a weather cell is added. Above
 					// 16 it always happens, and each step down lowers the chance of Range(1,10),
@@ -1080,9 +1080,9 @@ namespace PopStarArcade
 						isUseWeatherTool = true;
 						PSALogic.instance.weatherCell = 1;
 						PSALogic.instance.SetWeather();
-						// Recursive re-check after adding the weather cell. Switch is still true
-						// here, but isUseWeatherTool is now set, so the nested call does not
-						// re-enter this branch.
+						// Recursive re-check after adding the weather cell. singleClickPressed is
+						// still true here, but isUseWeatherTool is now set, so the nested call does
+						// not re-enter this branch.
 						PSALogic.instance.CheckGameEnd();
 					} else if (SingleCount - 8 > 7) {
 						int useWeatherGetPer = UnityEngine.Random.Range(1, 10);
@@ -1159,7 +1159,7 @@ namespace PopStarArcade
 					}
 				}
 
-				Switch = false;
+				singleClickPressed = false;
 			}
 
 			// Clearing every star forces the end, and scoring then takes the all-clear path.
@@ -1848,7 +1848,7 @@ namespace PopStarArcade
 			// In single-click mode a tap selects and pops at once. In double-click mode the first
 			// tap selects and a second tap on a selected cell pops.
 			if (!bDoubleClick) {
-				Switch = true;
+				singleClickPressed = true;
 				bEnableButton = false;
 				StartCoroutine(ProcessSingleClickSelectCell(cellInfo, true));
 
