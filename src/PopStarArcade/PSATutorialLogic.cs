@@ -115,9 +115,9 @@ public class PSATutorialLogic : TutorialLogic {
 
         GameObject mission = GameObject.FindGameObjectWithTag("Mission");
         if (mission != null) {
-            GameObject promopt = GameObject.FindGameObjectWithTag("Prompt");
-            if (promopt != null) {
-                UIPanel panel = promopt.GetComponentInChildren<UIPanel>();
+            GameObject prompt = GameObject.FindGameObjectWithTag("Prompt");
+            if (prompt != null) {
+                UIPanel panel = prompt.GetComponentInChildren<UIPanel>();
                 mission.transform.parent = panel.transform;
                 mission.SetActive(false);
                 mission.SetActive(true);
@@ -133,8 +133,8 @@ public class PSATutorialLogic : TutorialLogic {
     /// </summary>
     int[] getTouchPoint() {
         int[] tmp = null;
-        GameObject[] game_cell = GameObject.FindGameObjectsWithTag("Letter");
-        foreach(GameObject obj in game_cell) {
+        GameObject[] letters = GameObject.FindGameObjectsWithTag("Letter");
+        foreach(GameObject obj in letters) {
             if (obj.activeSelf == true) {
                 tmp = new int[2];
 
@@ -144,12 +144,12 @@ public class PSATutorialLogic : TutorialLogic {
 
                 value = value.Substring(value.IndexOf('(') + 1);
                 value = value.Substring(0, value.IndexOf(')'));
-                string[] test = value.Split(',');
+                string[] coordinates = value.Split(',');
 
-                tmp[0] = int.Parse(test[0]);
-                tmp[1] = int.Parse(test[1]);
+                tmp[0] = int.Parse(coordinates[0]);
+                tmp[1] = int.Parse(coordinates[1]);
 
-                tmp = updatePosition(int.Parse(test[0]), int.Parse(test[1]));
+                tmp = updatePosition(int.Parse(coordinates[0]), int.Parse(coordinates[1]));
                 return tmp;
             }
         }
@@ -230,28 +230,28 @@ public class PSATutorialLogic : TutorialLogic {
         
         foreach (GameObject obj in gamecells) {
             if (obj != null) {
-                UISprite[] obj_sprite_list = LetterObject.GetComponentsInChildren<UISprite>();
-                UISprite[] cell_sprite_list = obj.GetComponentsInChildren<UISprite>();
+                UISprite[] letterSprites = LetterObject.GetComponentsInChildren<UISprite>();
+                UISprite[] cellSprites = obj.GetComponentsInChildren<UISprite>();
 
-                foreach(UISprite cell in cell_sprite_list) {
+                foreach(UISprite cell in cellSprites) {
                     if (cell.name == "Sprite (Cell)") {
                         tmp = new int[2];
 
-                        string[] test1 = cell.spriteName.Split('_');
-                        string value1 = test1[test1.Length - 1];
+                        string[] cellParts = cell.spriteName.Split('_');
+                        string cellColor = cellParts[cellParts.Length - 1];
 
-                        foreach (UISprite sprite in obj_sprite_list) {
-                            string[] test2 = sprite.spriteName.Split('_');
-                            string value2 = test2[test2.Length - 1];
+                        foreach (UISprite sprite in letterSprites) {
+                            string[] spriteParts = sprite.spriteName.Split('_');
+                            string spriteColor = spriteParts[spriteParts.Length - 1];
 
-                            if (value1.ToLower() == value2.ToLower()) {
+                            if (cellColor.ToLower() == spriteColor.ToLower()) {
                                 string value = obj.name;
                                 value = value.Substring(value.IndexOf('(') + 1);
                                 value = value.Substring(0, value.IndexOf(')'));
-                                string[] test = value.Split(',');
+                                string[] coordinates = value.Split(',');
 
-                                tmp[0] = int.Parse(test[0]);
-                                tmp[1] = int.Parse(test[1]);
+                                tmp[0] = int.Parse(coordinates[0]);
+                                tmp[1] = int.Parse(coordinates[1]);
 
                                 return tmp;
                             }
@@ -272,9 +272,9 @@ public class PSATutorialLogic : TutorialLogic {
         GameObject[] selections = GameObject.FindGameObjectsWithTag("Selection");
         foreach(GameObject selection in selections) {
             if (selection.activeSelf == true) {
-                GameObject promopt = GameObject.FindGameObjectWithTag("Prompt");
-                if (promopt != null) {
-                    UIPanel panel = promopt.GetComponentInChildren<UIPanel>();
+                GameObject prompt = GameObject.FindGameObjectWithTag("Prompt");
+                if (prompt != null) {
+                    UIPanel panel = prompt.GetComponentInChildren<UIPanel>();
                     if (selection.transform.parent.parent != panel.transform) {
                         selection.transform.parent.parent = panel.transform;
                         selection.transform.parent.gameObject.SetActive(false);
@@ -291,15 +291,15 @@ public class PSATutorialLogic : TutorialLogic {
     /// </summary>
     private void SelectionObjectView_01() {
         GameObject[] cells = GameObject.FindGameObjectsWithTag("gamecell");
-        GameObject cl = GameObject.Find("Cells");
+        GameObject cellsRoot = GameObject.Find("Cells");
         if (cells != null && cells.Length > 0) {
             foreach (GameObject cell in cells) {
-                cell.transform.parent = cl.transform;
+                cell.transform.parent = cellsRoot.transform;
             }
         }
         GameObject mission = GameObject.FindGameObjectWithTag("Mission");
 
-        mission.transform.parent = cl.transform;
+        mission.transform.parent = cellsRoot.transform;
     }
 
     /// <summary>
