@@ -289,7 +289,7 @@ public class PSATutorialLogic : TutorialLogic {
     /// Puts the game cells and the mission back under "Cells". This assumes "Cells" and a "Mission"
     /// object both exist.
     /// </summary>
-    private void SelectionObjectView_01() {
+    private void ResetCellParents() {
         GameObject[] cells = GameObject.FindGameObjectsWithTag("gamecell");
         GameObject cellsRoot = GameObject.Find("Cells");
         if (cells != null && cells.Length > 0) {
