@@ -349,8 +349,7 @@ public class PSATutorialLogic : TutorialLogic {
             b = 7;
         }
 
-        int[] tmp = { a, b };
-        return tmp;
+        return new int[] { a, b };
     }
     #endregion
 }
