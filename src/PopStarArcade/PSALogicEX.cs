@@ -446,7 +446,7 @@ public class StageLogic : LogicStatusBase<StageLogicStatus> {
         } catch(System.Exception e){
             Debug.LogException(e);
         }
-        var dialog = UIManager.instance.OpenDialog<UIDlgResurrection>(DialogType.Resurrection);
+        UIManager.instance.OpenDialog<UIDlgResurrection>(DialogType.Resurrection);
 
         while(Generic.topDialog) yield return null;
     }
