@@ -32,7 +32,7 @@ public class PSATutorialLogic : TutorialLogic {
 
     /// <summary>
     /// Fixed tutorial board of 100 "|"-separated entries. That is 10 rows of 10, which matches the
-    /// 0..9 bounds checked in isIdentical. Changing the count breaks that match.
+    /// 0..9 bounds checked in FindMatchingNeighbor. Changing the count breaks that match.
     /// </summary>
     [Multiline]
     private string tutorialCellInfo = 
@@ -128,8 +128,8 @@ public class PSATutorialLogic : TutorialLogic {
     #region Drag Tutorial
     /// <summary>
     /// Uses the first active "Letter" object. Its parent must be named like "Name(x,y)", otherwise
-    /// Substring or int.Parse throws. Stores the name prefix and the parent object for isIdentical.
-    /// Returns null when no letter is active.
+    /// Substring or int.Parse throws. Stores the name prefix and the parent object for
+    /// FindMatchingNeighbor. Returns null when no letter is active.
     /// </summary>
     int[] getTouchPoint() {
         int[] tmp = null;
@@ -209,7 +209,7 @@ public class PSATutorialLogic : TutorialLogic {
     /// Returns null when x or y is outside 0..9 or nothing matches. Neighbours off the board are
     /// not found and are skipped.
     /// </summary>
-    int[] isIdentical(int x, int y) {
+    int[] FindMatchingNeighbor(int x, int y) {
         if (x < 0 || x >= 10 || y < 0 || y >= 10) {
             return null;
         }
