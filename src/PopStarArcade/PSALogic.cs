@@ -154,7 +154,7 @@ namespace PopStarArcade
 		private int SingleCount;
 		private int RecordCount;
 		private int LetterCount;
-		private bool Switch;
+		private bool singleClickPressed;
 
 		private int pastStageNum;
 
@@ -565,12 +565,12 @@ namespace PopStarArcade
 
 		public void StageReturnUI(GameObject prefab)
 		{
-			UIRoot UIdialog = null;
+			UIRoot uiRoot = null;
 
-			UIdialog = FindObjectOfType(typeof(UIRoot)) as UIRoot;
-			GameObject dialog = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
+			GameObject dialog = UnityEngine.Object.Instantiate(prefab);
 
-			dialog.transform.SetParent(UIdialog.transform);
+			dialog.transform.SetParent(uiRoot.transform);
 			dialog.transform.localPosition = prefab.transform.localPosition;
 			dialog.transform.localRotation = prefab.transform.localRotation;
 			dialog.transform.localScale = prefab.transform.localScale;
@@ -1070,8 +1070,8 @@ namespace PopStarArcade
 			RecordCount = RecordCount + SingleCount;
 			LetterCount = 0;
 
-			// Switch is set by a single-click press, so this runs once per tapped move.
-			if (Switch) {
+			// singleClickPressed is set by a single-click press, so this runs once per tapped move.
+			if (singleClickPressed) {
 				if (SingleCount >= 8 && PlayerPrefs.GetString("UseWeather") == "No" && !isUseWeatherTool && !PSAWeather.bSingleWeather) {
 					// The more cells removed beyond 8, the likelier a weather cell is added. Above
 					// 16 it always happens, and each step down lowers the chance of Range(1,10),
@@ -1080,9 +1080,9 @@ namespace PopStarArcade
 						isUseWeatherTool = true;
 						PSALogic.instance.weatherCell = 1;
 						PSALogic.instance.SetWeather();
-						// Recursive re-check after adding the weather cell. Switch is still true
-						// here, but isUseWeatherTool is now set, so the nested call does not
-						// re-enter this branch.
+						// Recursive re-check after adding the weather cell. singleClickPressed is
+						// still true here, but isUseWeatherTool is now set, so the nested call does
+						// not re-enter this branch.
 						PSALogic.instance.CheckGameEnd();
 					} else if (SingleCount - 8 > 7) {
 						int useWeatherGetPer = UnityEngine.Random.Range(1, 10);
@@ -1159,7 +1159,7 @@ namespace PopStarArcade
 					}
 				}
 
-				Switch = false;
+				singleClickPressed = false;
 			}
 
 			// Clearing every star forces the end, and scoring then takes the all-clear path.
@@ -1695,16 +1695,16 @@ namespace PopStarArcade
 				return;
 			}
 
-			bool connceted = false;
+			bool connected = false;
 
 			if (follower) {
 			} else {
 				if (cellInfo.isStar && cellInfo.starType > 0 && cellInfo.starType == mateType && !cellInfos.Contains(cellInfo)) {
-					connceted = true;
+					connected = true;
 				}
 			}
 
-			if (connceted) {
+			if (connected) {
 				cellInfos.Add(cellInfo);
 				neighbors.Add(cellInfo);
 			}
@@ -1715,7 +1715,7 @@ namespace PopStarArcade
 			UIManager.instance.OpenDialog(DialogType.Option);
 		}
 
-		public virtual void OnPressEmtpy()
+		public virtual void OnPressEmpty()
 		{
 			ClearSelection();
 
@@ -1740,13 +1740,13 @@ namespace PopStarArcade
 		// Function to apply collected color to the selected color
 		public void SetStarColor(int starType)
 		{
-			PSACellCursor theCell = UIItemInventory.GetCursor();
+			PSACellCursor cursor = UIItemInventory.GetCursor();
 
-			if (theCell == null) {
+			if (cursor == null) {
 				return;
 			}
 
-			PSACellInfo cellInfo = gameGrid.GetCellInfo(theCell.row, theCell.column);
+			PSACellInfo cellInfo = gameGrid.GetCellInfo(cursor.row, cursor.column);
 
 			if (cellInfo == null) {
 				return;
@@ -1766,9 +1766,9 @@ namespace PopStarArcade
 				mGameEnded = true;
 			}
 
-			if (theCell) {
-				gameGrid.RemoveMover(theCell);
-				theCell = null;
+			if (cursor) {
+				gameGrid.RemoveMover(cursor);
+				cursor = null;
 			}
 
 			// Each repaint costs 5 coins times the scale, which rises 5, 10, 15 and then stays at
@@ -1848,7 +1848,7 @@ namespace PopStarArcade
 			// In single-click mode a tap selects and pops at once. In double-click mode the first
 			// tap selects and a second tap on a selected cell pops.
 			if (!bDoubleClick) {
-				Switch = true;
+				singleClickPressed = true;
 				bEnableButton = false;
 				StartCoroutine(ProcessSingleClickSelectCell(cellInfo, true));
 

@@ -446,7 +446,7 @@ public class StageLogic : LogicStatusBase<StageLogicStatus> {
         } catch(System.Exception e){
             Debug.LogException(e);
         }
-        var dialog = UIManager.instance.OpenDialog<UIDlgResurrection>(DialogType.Resurrection);
+        UIManager.instance.OpenDialog<UIDlgResurrection>(DialogType.Resurrection);
 
         while(Generic.topDialog) yield return null;
     }
@@ -650,7 +650,7 @@ public class PSABackground : MonoBehaviour {
         // Any press on the background counts as an empty press. The collider is visible only while
         // pressed, and OnDrag(zero) moves it to the touch point at once.
         if (pressed) {
-            PSALogic.instance.OnPressEmtpy();
+            PSALogic.instance.OnPressEmpty();
         }
 
         if (colliderFinger) {

@@ -32,7 +32,7 @@ public class PSATutorialLogic : TutorialLogic {
 
     /// <summary>
     /// Fixed tutorial board of 100 "|"-separated entries. That is 10 rows of 10, which matches the
-    /// 0..9 bounds checked in isIdentical. Changing the count breaks that match.
+    /// 0..9 bounds checked in FindMatchingNeighbor. Changing the count breaks that match.
     /// </summary>
     [Multiline]
     private string tutorialCellInfo = 
@@ -115,9 +115,9 @@ public class PSATutorialLogic : TutorialLogic {
 
         GameObject mission = GameObject.FindGameObjectWithTag("Mission");
         if (mission != null) {
-            GameObject promopt = GameObject.FindGameObjectWithTag("Prompt");
-            if (promopt != null) {
-                UIPanel panel = promopt.GetComponentInChildren<UIPanel>();
+            GameObject prompt = GameObject.FindGameObjectWithTag("Prompt");
+            if (prompt != null) {
+                UIPanel panel = prompt.GetComponentInChildren<UIPanel>();
                 mission.transform.parent = panel.transform;
                 mission.SetActive(false);
                 mission.SetActive(true);
@@ -128,13 +128,13 @@ public class PSATutorialLogic : TutorialLogic {
     #region Drag Tutorial
     /// <summary>
     /// Uses the first active "Letter" object. Its parent must be named like "Name(x,y)", otherwise
-    /// Substring or int.Parse throws. Stores the name prefix and the parent object for isIdentical.
-    /// Returns null when no letter is active.
+    /// Substring or int.Parse throws. Stores the name prefix and the parent object for
+    /// FindMatchingNeighbor. Returns null when no letter is active.
     /// </summary>
     int[] getTouchPoint() {
         int[] tmp = null;
-        GameObject[] game_cell = GameObject.FindGameObjectsWithTag("Letter");
-        foreach(GameObject obj in game_cell) {
+        GameObject[] letters = GameObject.FindGameObjectsWithTag("Letter");
+        foreach(GameObject obj in letters) {
             if (obj.activeSelf == true) {
                 tmp = new int[2];
 
@@ -144,12 +144,12 @@ public class PSATutorialLogic : TutorialLogic {
 
                 value = value.Substring(value.IndexOf('(') + 1);
                 value = value.Substring(0, value.IndexOf(')'));
-                string[] test = value.Split(',');
+                string[] coordinates = value.Split(',');
 
-                tmp[0] = int.Parse(test[0]);
-                tmp[1] = int.Parse(test[1]);
+                tmp[0] = int.Parse(coordinates[0]);
+                tmp[1] = int.Parse(coordinates[1]);
 
-                tmp = updatePosition(int.Parse(test[0]), int.Parse(test[1]));
+                tmp = updatePosition(int.Parse(coordinates[0]), int.Parse(coordinates[1]));
                 return tmp;
             }
         }
@@ -209,7 +209,7 @@ public class PSATutorialLogic : TutorialLogic {
     /// Returns null when x or y is outside 0..9 or nothing matches. Neighbours off the board are
     /// not found and are skipped.
     /// </summary>
-    int[] isIdentical(int x, int y) {
+    int[] FindMatchingNeighbor(int x, int y) {
         if (x < 0 || x >= 10 || y < 0 || y >= 10) {
             return null;
         }
@@ -230,28 +230,28 @@ public class PSATutorialLogic : TutorialLogic {
         
         foreach (GameObject obj in gamecells) {
             if (obj != null) {
-                UISprite[] obj_sprite_list = LetterObject.GetComponentsInChildren<UISprite>();
-                UISprite[] cell_sprite_list = obj.GetComponentsInChildren<UISprite>();
+                UISprite[] letterSprites = LetterObject.GetComponentsInChildren<UISprite>();
+                UISprite[] cellSprites = obj.GetComponentsInChildren<UISprite>();
 
-                foreach(UISprite cell in cell_sprite_list) {
+                foreach(UISprite cell in cellSprites) {
                     if (cell.name == "Sprite (Cell)") {
                         tmp = new int[2];
 
-                        string[] test1 = cell.spriteName.Split('_');
-                        string value1 = test1[test1.Length - 1];
+                        string[] cellParts = cell.spriteName.Split('_');
+                        string cellColor = cellParts[cellParts.Length - 1];
 
-                        foreach (UISprite sprite in obj_sprite_list) {
-                            string[] test2 = sprite.spriteName.Split('_');
-                            string value2 = test2[test2.Length - 1];
+                        foreach (UISprite sprite in letterSprites) {
+                            string[] spriteParts = sprite.spriteName.Split('_');
+                            string spriteColor = spriteParts[spriteParts.Length - 1];
 
-                            if (value1.ToLower() == value2.ToLower()) {
+                            if (cellColor.ToLower() == spriteColor.ToLower()) {
                                 string value = obj.name;
                                 value = value.Substring(value.IndexOf('(') + 1);
                                 value = value.Substring(0, value.IndexOf(')'));
-                                string[] test = value.Split(',');
+                                string[] coordinates = value.Split(',');
 
-                                tmp[0] = int.Parse(test[0]);
-                                tmp[1] = int.Parse(test[1]);
+                                tmp[0] = int.Parse(coordinates[0]);
+                                tmp[1] = int.Parse(coordinates[1]);
 
                                 return tmp;
                             }
@@ -272,9 +272,9 @@ public class PSATutorialLogic : TutorialLogic {
         GameObject[] selections = GameObject.FindGameObjectsWithTag("Selection");
         foreach(GameObject selection in selections) {
             if (selection.activeSelf == true) {
-                GameObject promopt = GameObject.FindGameObjectWithTag("Prompt");
-                if (promopt != null) {
-                    UIPanel panel = promopt.GetComponentInChildren<UIPanel>();
+                GameObject prompt = GameObject.FindGameObjectWithTag("Prompt");
+                if (prompt != null) {
+                    UIPanel panel = prompt.GetComponentInChildren<UIPanel>();
                     if (selection.transform.parent.parent != panel.transform) {
                         selection.transform.parent.parent = panel.transform;
                         selection.transform.parent.gameObject.SetActive(false);
@@ -289,17 +289,17 @@ public class PSATutorialLogic : TutorialLogic {
     /// Puts the game cells and the mission back under "Cells". This assumes "Cells" and a "Mission"
     /// object both exist.
     /// </summary>
-    private void SelectionObjectView_01() {
+    private void ResetCellParents() {
         GameObject[] cells = GameObject.FindGameObjectsWithTag("gamecell");
-        GameObject cl = GameObject.Find("Cells");
+        GameObject cellsRoot = GameObject.Find("Cells");
         if (cells != null && cells.Length > 0) {
             foreach (GameObject cell in cells) {
-                cell.transform.parent = cl.transform;
+                cell.transform.parent = cellsRoot.transform;
             }
         }
         GameObject mission = GameObject.FindGameObjectWithTag("Mission");
 
-        mission.transform.parent = cl.transform;
+        mission.transform.parent = cellsRoot.transform;
     }
 
     /// <summary>
@@ -349,8 +349,7 @@ public class PSATutorialLogic : TutorialLogic {
             b = 7;
         }
 
-        int[] tmp = { a, b };
-        return tmp;
+        return new int[] { a, b };
     }
     #endregion
 }
