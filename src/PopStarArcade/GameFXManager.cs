@@ -664,7 +664,7 @@ namespace PopStarArcade
 				Debug.LogException(new Exception("GameFXManager.ProcessCompleteLetter() exception : no letter item !!!"));
 			PSALogic.instance.ResetLetter();
 			InventoryManager.instance.SetPlayerCoins(2);
-			InventoryManager.instance.UpdateInventoryLabels(1);
+			InventoryManager.instance.UpdateInventoryLabels((int)ZPLAYUIType.InGame);
 			if (letterCoinFX)
 				letterCoinFX.Play(true);
 			// The coin icon flight is awaited before the count is logged and the letter message is
