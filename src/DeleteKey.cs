@@ -35,8 +35,8 @@ public class DeleteKey : MonoBehaviour {
 		}
 		
 		// Lowers the seen-mail count that MailNumber subtracts from received mails.
-		int num = PlayerPrefs.GetInt("haveSeen");
-		num--;
-		PlayerPrefs.SetInt("haveSeen",num);
+		int seenCount = PlayerPrefs.GetInt("haveSeen");
+		seenCount--;
+		PlayerPrefs.SetInt("haveSeen",seenCount);
 	}
 }
